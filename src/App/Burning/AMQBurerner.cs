@@ -1,0 +1,79 @@
+namespace App.Burning {
+    /// <summary>
+    /// The Start/End pairs look like bounds of a sampled interval, and the tick fields hold the
+    /// times at its ends.
+    /// </summary>
+    internal class Reading {
+        public int StartIndex;
+        public int EndIndex;
+        public double Ratio;
+        public double Scale;
+        public long StartTicks;
+        public long EndTicks;
+    }
+
+    /// <summary>
+    /// Status levels, each being an int constant. Compare them as ints, since no enum type exists
+    /// to enforce the range.
+    /// </summary>
+    public class LevelState {
+        public const int NormalState = 0;
+        public const int WarningState = 1;
+        public const int CriticalState = 2;
+    }
+
+    internal class TextHolder {
+        /// <summary>
+        /// Always returns 0, so the result carries no success or failure information.
+        /// </summary>
+        public int SetText(string text) {
+            Text = text;
+            return 0;
+        }
+        /// <summary>
+        /// Text and Description both start from the same string table entry, so a new holder is
+        /// never null.
+        /// </summary>
+        public string Text = App.StringTable.GetString9();
+        public string Description = App.StringTable.GetString9();
+    }
+
+    internal class TitleText : TextHolder {
+    }
+
+    internal class SubtitleText : TextHolder {
+    }
+
+    /// <summary>
+    /// The codes run without gaps from 0 to 17, and each constant's number matches its name.
+    /// </summary>
+    public class ModeCode {
+        public const int Mode00 = 0;
+        public const int Mode01 = 1;
+        public const int Mode02 = 2;
+        public const int Mode03 = 3;
+        public const int Mode04 = 4;
+        public const int Mode05 = 5;
+        public const int Mode06 = 6;
+        public const int Mode07 = 7;
+        public const int Mode08 = 8;
+        public const int Mode09 = 9;
+        public const int Mode10 = 10;
+        public const int Mode11 = 11;
+        public const int Mode12 = 12;
+        public const int Mode13 = 13;
+        public const int Mode14 = 14;
+        public const int Mode15 = 15;
+        public const int Mode16 = 16;
+        public const int Mode17 = 17;
+    }
+
+    public class ConnectionInfo {
+        public int Left;
+        public int Top;
+        public string Title;
+        public string Subtitle;
+        public string Caption;
+        public string Footer;
+    }
+}

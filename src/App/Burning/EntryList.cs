@@ -1,0 +1,166 @@
+namespace App.Burning
+{
+
+    /// <summary>
+    /// Keeps Entries and the source list for the current kind in parallel, so an index in one
+    /// matches the same item in the other.
+    /// </summary>
+    class EntryList
+    {
+
+        public System.Collections.Generic.List<BurnParameters> Entries = new System.Collections.Generic.List<BurnParameters>();
+
+        public System.Collections.Generic.List<TitleText> CdSources = new System.Collections.Generic.List<TitleText>();
+
+        public System.Collections.Generic.List<SubtitleText> DvdSources = new System.Collections.Generic.List<SubtitleText>();
+
+        public System.Collections.Generic.List<DataSource> DataSources = new System.Collections.Generic.List<DataSource>();
+
+        public System.Collections.Generic.List<AudioSource> AudioSources = new System.Collections.Generic.List<AudioSource>();
+
+        public System.Collections.Generic.List<App.Sources.VideoSource> VideoSources = new System.Collections.Generic.List<App.Sources.VideoSource>();
+
+        public LicenseType EntryKind;
+        public ValidationResult Store;
+
+
+        /// <summary>
+        /// Changing the kind rebuilds every source from the stored entries, so only the list for
+        /// the new kind is filled.
+        /// </summary>
+        public int SetKindAndRebuild(LicenseType deProjectType)
+        {
+            EntryKind = deProjectType;
+            RebuildAll();
+            return 0;
+        }
+
+
+        public int RebuildAll()
+        {
+            ClearSources();
+            foreach (var item in Entries)
+            {
+                // Sources are rebuilt from VolumeName, whereas AddEntry passes the raw path; the
+                // two match only if akm stores that path in VolumeName.
+                AddSource(item.VolumeName);
+            }
+            return 0;
+        }
+
+
+        public int AddEntry(string strPath)
+        {
+            var item = new BurnParameters();
+            item.akm(strPath);
+            Entries.Add(item);
+            return AddSource(strPath);
+        }
+
+
+        /// <summary>
+        /// Removes from both lists at the same index; an index that is out of range throws before
+        /// the source list is touched.
+        /// </summary>
+        public int RemoveEntryAt(int startIndex)
+        {
+            Entries.RemoveAt(startIndex);
+            return RemoveSourceAt(startIndex);
+        }
+
+        public void ClearEntries()
+        {
+            Entries.Clear();
+            ClearSources();
+        }
+
+
+        /// <summary>
+        /// Only the list matching EntryKind grows; for any other kind nothing is added, which would
+        /// break the index pairing with Entries.
+        /// </summary>
+        private int AddSource(string strPath)
+        {
+            int num = 0;
+            if (EntryKind == LicenseType.de_From_Directory1)
+            {
+                TitleText acViewer = new TitleText();
+                acViewer.SetText(strPath);
+                CdSources.Add(acViewer);
+                return num;
+            }
+            if (EntryKind == LicenseType.de_From_Directory2)
+            {
+                SubtitleText adViewer = new SubtitleText();
+                adViewer.SetText(strPath);
+                DvdSources.Add(adViewer);
+                return num;
+            }
+            if (EntryKind == LicenseType.de_From_Directory3)
+            {
+                DataSource filViewer = new DataSource();
+                filViewer.ParseSource(strPath);
+                DataSources.Add(filViewer);
+                return num;
+            }
+            if (EntryKind == LicenseType.de_From_Disc)
+            {
+                AudioSource filViewer = new AudioSource();
+                filViewer.ParseSource(strPath);
+                AudioSources.Add(filViewer);
+                return num;
+            }
+            if (EntryKind == LicenseType.de_From_ISO)
+            {
+                var filViewer = new App.Sources.VideoSource();
+                filViewer.ParseSource(strPath);
+                VideoSources.Add(filViewer);
+            }
+            return num;
+        }
+
+
+        /// <summary>
+        /// If nothing was added for the current kind, this removes nothing, and the lists stay out
+        /// of step.
+        /// </summary>
+        private int RemoveSourceAt(int startIndex)
+        {
+            if (EntryKind == LicenseType.de_From_Directory1)
+            {
+                CdSources.RemoveAt(startIndex);
+            }
+            else if (EntryKind == LicenseType.de_From_Directory2)
+            {
+                DvdSources.RemoveAt(startIndex);
+            }
+            else if (EntryKind == LicenseType.de_From_Directory3)
+            {
+                DataSources.RemoveAt(startIndex);
+            }
+            else if (EntryKind == LicenseType.de_From_Disc)
+            {
+                AudioSources.RemoveAt(startIndex);
+            }
+            else if (EntryKind == LicenseType.de_From_ISO)
+            {
+                VideoSources.RemoveAt(startIndex);
+            }
+            return 0;
+        }
+
+
+        /// <summary>
+        /// Clears every kind's list, not just the active one, so that no stale sources remain after
+        /// a change of kind.
+        /// </summary>
+        private void ClearSources()
+        {
+            CdSources.Clear();
+            DvdSources.Clear();
+            DataSources.Clear();
+            AudioSources.Clear();
+            VideoSources.Clear();
+        }
+    }
+}
