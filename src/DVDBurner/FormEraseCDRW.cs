@@ -6,6 +6,7 @@ using System.Threading;
 
 using FoxSDK;
 using App.Burning;
+using LicenseManager = App.Burning.LicenseManager;
 
 namespace DVDBurner
 {

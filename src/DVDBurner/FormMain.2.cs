@@ -20,19 +20,19 @@ namespace DVDBurner
             // Each handler is attached once here. UnsubscribeBurnerEvents must detach the same
             // list, or the form stays referenced by the burner and handlers fire twice after a
             // resubscribe.
-            discService.Burner.BurnDoneEvent += new FoxSDK.Burner.BurnDoneEventHandler(OnBurnDone);
-            discService.Burner.JobDoneEvent += new FoxSDK.Burner.JobDoneEventHandler(OnScanStarted);
-            discService.Burner.ProcessEvent += new FoxSDK.Burner.ProcessEventHandler(OnProcessProgress);
-            discService.Burner.FinalizeEvent += new FoxSDK.Burner.FinalizeEventHandler(OnBurnStarted);
-            discService.Burner.StartVerifyEvent += new FoxSDK.Burner.StartVerifyEventHandler(OnBurnAborted);
-            discService.Burner.VerifyDoneEvent += new FoxSDK.Burner.VerifyDoneEventHandler(OnVerifyDone);
-            discService.Burner.VerifyFileEvent += new FoxSDK.Burner.VerifyFileEventHandler(OnVerifyFile);
-            discService.Burner.VerifyErrorEvent += new FoxSDK.Burner.VerifyErrorEventHandler(OnVerifyError);
-            discService.Burner.BurnFileEvent += new FoxSDK.Burner.BurnFileEventHandler(OnBurnFile);
-            discService.Burner.CompareFilesForArrangementEvent += new FoxSDK.Burner.CompareFilesForArrangementHandler(CanArrangeFiles);
-            discService.Burner.AddFileEvent += new FoxSDK.Burner.AddFileEventHandler(OnFileAdded);
-            discService.Burner.VideoScannerEvent += new FoxSDK.Burner.VideoScannerEventHandler(OnVideoScanProgress);
-            discService.Burner.VideoScanDoneEvent += new FoxSDK.Burner.VideoScanDoneEventHandler(OnVideoScanDone);
+            discService.BurnerEngine.BurnDoneEvent += new FoxSDK.Burner.BurnDoneEventHandler(OnBurnDone);
+            discService.BurnerEngine.JobDoneEvent += new FoxSDK.Burner.JobDoneEventHandler(OnScanStarted);
+            discService.BurnerEngine.ProcessEvent += new FoxSDK.Burner.ProcessEventHandler(OnProcessProgress);
+            discService.BurnerEngine.FinalizeEvent += new FoxSDK.Burner.FinalizeEventHandler(OnBurnStarted);
+            discService.BurnerEngine.StartVerifyEvent += new FoxSDK.Burner.StartVerifyEventHandler(OnBurnAborted);
+            discService.BurnerEngine.VerifyDoneEvent += new FoxSDK.Burner.VerifyDoneEventHandler(OnVerifyDone);
+            discService.BurnerEngine.VerifyFileEvent += new FoxSDK.Burner.VerifyFileEventHandler(OnVerifyFile);
+            discService.BurnerEngine.VerifyErrorEvent += new FoxSDK.Burner.VerifyErrorEventHandler(OnVerifyError);
+            discService.BurnerEngine.BurnFileEvent += new FoxSDK.Burner.BurnFileEventHandler(OnBurnFile);
+            discService.BurnerEngine.CompareFilesForArrangementEvent += new FoxSDK.Burner.CompareFilesForArrangementHandler(CanArrangeFiles);
+            discService.BurnerEngine.AddFileEvent += new FoxSDK.Burner.AddFileEventHandler(OnFileAdded);
+            discService.BurnerEngine.VideoScannerEvent += new FoxSDK.Burner.VideoScannerEventHandler(OnVideoScanProgress);
+            discService.BurnerEngine.VideoScanDoneEvent += new FoxSDK.Burner.VideoScanDoneEventHandler(OnVideoScanDone);
         }
 
         /// <summary>
@@ -41,19 +41,19 @@ namespace DVDBurner
         /// </summary>
         private void UnsubscribeBurnerEvents()
         {
-            discService.Burner.BurnDoneEvent -= new FoxSDK.Burner.BurnDoneEventHandler(OnBurnDone);
-            discService.Burner.JobDoneEvent -= new FoxSDK.Burner.JobDoneEventHandler(OnScanStarted);
-            discService.Burner.ProcessEvent -= new FoxSDK.Burner.ProcessEventHandler(OnProcessProgress);
-            discService.Burner.FinalizeEvent -= new FoxSDK.Burner.FinalizeEventHandler(OnBurnStarted);
-            discService.Burner.StartVerifyEvent -= new FoxSDK.Burner.StartVerifyEventHandler(OnBurnAborted);
-            discService.Burner.VerifyDoneEvent -= new FoxSDK.Burner.VerifyDoneEventHandler(OnVerifyDone);
-            discService.Burner.VerifyFileEvent -= new FoxSDK.Burner.VerifyFileEventHandler(OnVerifyFile);
-            discService.Burner.VerifyErrorEvent -= new FoxSDK.Burner.VerifyErrorEventHandler(OnVerifyError);
-            discService.Burner.BurnFileEvent -= new FoxSDK.Burner.BurnFileEventHandler(OnBurnFile);
-            discService.Burner.CompareFilesForArrangementEvent -= new FoxSDK.Burner.CompareFilesForArrangementHandler(CanArrangeFiles);
-            discService.Burner.AddFileEvent -= new FoxSDK.Burner.AddFileEventHandler(OnFileAdded);
-            discService.Burner.VideoScannerEvent -= new FoxSDK.Burner.VideoScannerEventHandler(OnVideoScanProgress);
-            discService.Burner.VideoScanDoneEvent -= new FoxSDK.Burner.VideoScanDoneEventHandler(OnVideoScanDone);
+            discService.BurnerEngine.BurnDoneEvent -= new FoxSDK.Burner.BurnDoneEventHandler(OnBurnDone);
+            discService.BurnerEngine.JobDoneEvent -= new FoxSDK.Burner.JobDoneEventHandler(OnScanStarted);
+            discService.BurnerEngine.ProcessEvent -= new FoxSDK.Burner.ProcessEventHandler(OnProcessProgress);
+            discService.BurnerEngine.FinalizeEvent -= new FoxSDK.Burner.FinalizeEventHandler(OnBurnStarted);
+            discService.BurnerEngine.StartVerifyEvent -= new FoxSDK.Burner.StartVerifyEventHandler(OnBurnAborted);
+            discService.BurnerEngine.VerifyDoneEvent -= new FoxSDK.Burner.VerifyDoneEventHandler(OnVerifyDone);
+            discService.BurnerEngine.VerifyFileEvent -= new FoxSDK.Burner.VerifyFileEventHandler(OnVerifyFile);
+            discService.BurnerEngine.VerifyErrorEvent -= new FoxSDK.Burner.VerifyErrorEventHandler(OnVerifyError);
+            discService.BurnerEngine.BurnFileEvent -= new FoxSDK.Burner.BurnFileEventHandler(OnBurnFile);
+            discService.BurnerEngine.CompareFilesForArrangementEvent -= new FoxSDK.Burner.CompareFilesForArrangementHandler(CanArrangeFiles);
+            discService.BurnerEngine.AddFileEvent -= new FoxSDK.Burner.AddFileEventHandler(OnFileAdded);
+            discService.BurnerEngine.VideoScannerEvent -= new FoxSDK.Burner.VideoScannerEventHandler(OnVideoScanProgress);
+            discService.BurnerEngine.VideoScanDoneEvent -= new FoxSDK.Burner.VideoScanDoneEventHandler(OnVideoScanDone);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace DVDBurner
         private void UpdatePanelVisibility()
         {
             // Any mode other than Drive or Image leaves the visibility unchanged.
-            ValidationResult mode = project.Mode;
+            ValidationResult mode = project.Store;
 
             if (mode == ValidationResult.Drive)
             {
@@ -164,7 +164,7 @@ namespace DVDBurner
             // The combo is rebuilt from scratch, so repeated calls never duplicate entries.
             comboDrive.Items.Clear();
 
-            string[] driveArray = discService.GetDrives();
+            string[] driveArray = discService.ListDevices();
             string diskImage;
             foreach (string str in driveArray)
             {
@@ -185,13 +185,13 @@ namespace DVDBurner
                 // mode.
                 if (driveArray.Length != 0)
                 {
-                    discService.SelectDrive(driveArray[0]);
+                    discService.SelectBurnDevice(driveArray[0]);
 
-                    project.Mode = ValidationResult.Drive;
+                    project.Store = ValidationResult.Drive;
                 }
                 else
                 {
-                    project.Mode = ValidationResult.Image;
+                    project.Store = ValidationResult.Image;
                 }
             }
 
@@ -207,7 +207,7 @@ namespace DVDBurner
         /// </summary>
         private void RefreshBurnOptions()
         {
-            ValidationResult mode = project.Mode;
+            ValidationResult mode = project.Store;
 
             if (mode == ValidationResult.Drive)
             {
@@ -228,7 +228,7 @@ namespace DVDBurner
                 // Index 2 is the third entry added above. It must match the ISO_UDF kind passed to
                 // project.Select, and GetBurnKind maps index 2 back to ISO_UDF in drive mode.
                 burnDriveCombo.SelectedIndex = 2;
-                project.Select(LicenseType.ISO_UDF);
+                project.SetKindAndRebuild(LicenseType.ISO_UDF);
                 return;
             }
 
@@ -251,7 +251,7 @@ namespace DVDBurner
                 // Image mode lists only three kinds, so index 0 here is the same kind as index 2
                 // in drive mode. GetBurnKind relies on this per-mode offset.
                 burnDriveCombo.SelectedIndex = 0;
-                project.Select(LicenseType.ISO_UDF);
+                project.SetKindAndRebuild(LicenseType.ISO_UDF);
             }
         }
 
@@ -265,7 +265,7 @@ namespace DVDBurner
             // fills the combo with five entries in drive mode but only three in image mode. A
             // changed item order there must be mirrored here.
             int selectedIndex = burnDriveCombo.SelectedIndex;
-            ValidationResult currentProjectMode = project.Mode;
+            ValidationResult currentProjectMode = project.Store;
 
             if (currentProjectMode == ValidationResult.Drive)
             {
@@ -391,7 +391,7 @@ namespace DVDBurner
         {
             // The project is updated before the layout, so GetMediaProfile below reads the new
             // combo state while the project already holds the kind.
-            project.Select(burnKind);
+            project.SetKindAndRebuild(burnKind);
 
             if (burnKind == LicenseType.FileFormat)
             {
@@ -558,10 +558,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString171(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.CdShort)
             {
@@ -590,10 +590,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString171(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.Dvd)
             {
@@ -624,10 +624,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdSingle)
             {
@@ -664,10 +664,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdDual)
             {
@@ -699,10 +699,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdTriple)
             {
@@ -734,10 +734,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdSingleLong)
             {
@@ -770,10 +770,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdDualLong)
             {
@@ -805,10 +805,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdTripleLong)
             {
@@ -840,10 +840,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.SetTitle(title);
-                imageFiles.SetUsableText(usableText);
-                imageFiles.SetLimitText(caption);
-                imageFiles.SetCapacityText(capacityText);
+                imageFiles.MinText = title;
+                imageFiles.LowText = usableText;
+                imageFiles.MaxText = caption;
+                imageFiles.MidText = capacityText;
             }
 
             // The display is refreshed even when the profile matches none of the branches, so it
@@ -858,7 +858,7 @@ namespace DVDBurner
         private void ApplyFileSelection(string path)
         {
             // The view is refreshed right after, so it never shows a stale selection.
-            project.Select(path);
+            project.AddEntry(path);
             RefreshSelectionView();
         }
 
@@ -1020,8 +1020,8 @@ namespace DVDBurner
         {
             // A value equal to the maximum still counts as within capacity. Only a strictly larger
             // value reports over capacity.
-            int value1 = imageFiles.GetValue();
-            int value2 = imageFiles.GetMaximum();
+            int value1 = imageFiles.Value;
+            int value2 = imageFiles.Maximum;
 
             if (value1 > value2)
             {
@@ -1044,38 +1044,38 @@ namespace DVDBurner
             // or not, checks for BD media.
             if (profile == ErrorCode.CdStandard)
             {
-                return discService.IsCdReady();
+                return discService.IsCdMedium();
             }
             if (profile == ErrorCode.CdShort)
             {
-                return discService.IsCdReady();
+                return discService.IsCdMedium();
             }
             if (profile == ErrorCode.Dvd)
             {
-                return discService.IsDvdReady();
+                return discService.IsDvdMedium();
             }
             if (profile == ErrorCode.BdSingle)
             {
-                return discService.IsBdReady();
+                return discService.IsBdMedium();
             }
             if (profile == ErrorCode.BdDual)
             {
-                return discService.IsBdReady();
+                return discService.IsBdMedium();
             }
             if (profile == ErrorCode.BdTriple)
             {
-                return discService.IsBdReady();
+                return discService.IsBdMedium();
             }
             if (profile == ErrorCode.BdSingleLong)
             {
-                return discService.IsBdReady();
+                return discService.IsBdMedium();
             }
             if (profile == ErrorCode.BdDualLong)
             {
-                return discService.IsBdReady();
+                return discService.IsBdMedium();
             }
             // Any profile outside the listed ones yields false without querying the drive.
-            return profile == ErrorCode.BdTripleLong && discService.IsBdReady();
+            return profile == ErrorCode.BdTripleLong && discService.IsBdMedium();
         }
 
         /// <summary>

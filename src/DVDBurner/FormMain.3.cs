@@ -430,7 +430,7 @@ namespace DVDBurner
 
         private void OnRefreshClicked(object sender, EventArgs e)
         {
-            RefreshDrives();
+            RefreshFileList();
         }
 
         private void OnSkipClicked(object sender, EventArgs e)
@@ -455,7 +455,7 @@ namespace DVDBurner
 
         private void OnShowBusyClicked(object sender, EventArgs e)
         {
-            SetBusyStateAsync(true);
+            SetBusyState(true);
         }
 
         private void OnAddFilesKeyPressed(object sender, EventArgs e)
@@ -475,7 +475,7 @@ namespace DVDBurner
 
         private void OnEraseKeyPressed(object sender, EventArgs e)
         {
-            RefreshDrives();
+            RefreshFileList();
         }
 
         private void OnPlaceholderKeyPressed(object sender, EventArgs e)

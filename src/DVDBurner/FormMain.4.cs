@@ -29,7 +29,7 @@ namespace DVDBurner
                     result = await RunPhase15Async();
                     break;
                 case LicenseType.Ultimate:
-                    result = await RunPhase23Async();
+                    result = await FinalizeModeAsync();
                     break;
             }
 
@@ -60,7 +60,7 @@ namespace DVDBurner
             else
             {
                 if (LicenseManager.Instance().IsTrial())
-                    SetBusyStateAsync(false);
+                    SetBusyState(false);
                 CheckLicenseWarning();
             }
 
@@ -90,7 +90,7 @@ namespace DVDBurner
 
         private async Task<int> RunTrackFromControlAsync()
         {
-            string text = trackTextBox.Text;
+            string text = outputTextBox.Text;
             int result = await RunTrackAsync(text);
             if (result != 0)
                 return result;

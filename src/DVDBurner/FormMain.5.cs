@@ -43,7 +43,7 @@ namespace DVDBurner
 
         private async Task<int> RunPhase06Async()
         {
-            string text = trackSelector.Text;
+            string text = outputTextBox.Text;
             int num = await RunTrackAsync(text);
             // Any nonzero code from RunTrackAsync passes through unchanged; 0 means success.
             if (num != 0)

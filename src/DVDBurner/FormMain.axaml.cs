@@ -48,13 +48,13 @@ namespace DVDBurner
             this.exitItem = new ToolStripMenuItem();
             this.fileMenuSeparatorB = new ToolStripSeparator();
             this.contextDeleteItem = new ToolStripMenuItem();
-            this.moveDownMenuItem = new ToolStripMenuItem();
+            this.contextExtraItem = new ToolStripMenuItem();
             this.contextSeparatorB = new ToolStripSeparator();
             this.themeItemOne = new ToolStripMenuItem();
             this.toolsMenu = new ToolStripMenuItem();
             this.eraseItem = new ToolStripMenuItem();
             this.formatItem = new ToolStripMenuItem();
-            this.eraseDiscItem = new ToolStripMenuItem();
+            this.toolsExtraItem = new ToolStripMenuItem();
             this.copyItem = new ToolStripMenuItem();
             this.aboutItem = new ToolStripMenuItem();
             this.reportItem = new ToolStripMenuItem();
@@ -309,7 +309,7 @@ namespace DVDBurner
             this.saveImageItem.Name = StringTable.GetString276();
             this.saveImageItem.Click += new EventHandler(this.OnExitClicked);
             // saveAsItem
-            this.saveAsItem.DropDownItems.AddRange(new ToolStripItem[] { this.closeImageItem, this.printLabelItem, this.exitItem, this.fileMenuSeparatorB, this.contextDeleteItem, this.moveDownMenuItem, this.contextSeparatorB, this.themeItemOne });
+            this.saveAsItem.DropDownItems.AddRange(new ToolStripItem[] { this.closeImageItem, this.printLabelItem, this.exitItem, this.fileMenuSeparatorB, this.contextDeleteItem, this.contextExtraItem, this.contextSeparatorB, this.themeItemOne });
             this.saveAsItem.Name = StringTable.GetString277();
             resources.ApplyResources(this.saveAsItem, StringTable.GetString277());
             // closeImageItem
@@ -331,10 +331,10 @@ namespace DVDBurner
             resources.ApplyResources(this.contextDeleteItem, StringTable.GetString282());
             this.contextDeleteItem.Name = StringTable.GetString282();
             this.contextDeleteItem.Click += new EventHandler(this.OnMoveUpClicked);
-            // moveDownMenuItem
-            resources.ApplyResources(this.moveDownMenuItem, StringTable.GetString283());
-            this.moveDownMenuItem.Name = StringTable.GetString283();
-            this.moveDownMenuItem.Click += new EventHandler(this.OnMoveDownClicked);
+            // contextExtraItem
+            resources.ApplyResources(this.contextExtraItem, StringTable.GetString283());
+            this.contextExtraItem.Name = StringTable.GetString283();
+            this.contextExtraItem.Click += new EventHandler(this.OnMoveDownClicked);
             // contextSeparatorB
             this.contextSeparatorB.Name = StringTable.GetString284();
             resources.ApplyResources(this.contextSeparatorB, StringTable.GetString284());
@@ -351,13 +351,13 @@ namespace DVDBurner
             this.eraseItem.Name = StringTable.GetString287();
             this.eraseItem.Click += new EventHandler(this.OnSettingsClicked);
             // formatItem
-            this.formatItem.DropDownItems.AddRange(new ToolStripItem[] { this.eraseDiscItem, this.copyItem, this.aboutItem });
+            this.formatItem.DropDownItems.AddRange(new ToolStripItem[] { this.toolsExtraItem, this.copyItem, this.aboutItem });
             this.formatItem.Name = StringTable.GetString288();
             resources.ApplyResources(this.formatItem, StringTable.GetString288());
-            // eraseDiscItem
-            resources.ApplyResources(this.eraseDiscItem, StringTable.GetString289());
-            this.eraseDiscItem.Name = StringTable.GetString289();
-            this.eraseDiscItem.Click += new EventHandler(this.OnEraseClicked);
+            // toolsExtraItem
+            resources.ApplyResources(this.toolsExtraItem, StringTable.GetString289());
+            this.toolsExtraItem.Name = StringTable.GetString289();
+            this.toolsExtraItem.Click += new EventHandler(this.OnEraseClicked);
             // copyItem
             this.copyItem.Name = StringTable.GetString290();
             resources.ApplyResources(this.copyItem, StringTable.GetString290());
@@ -902,13 +902,13 @@ namespace DVDBurner
             this.toolIconsB.Images.SetKeyName(6, StringTable.GetString449());
             // imageFiles
             this.imageFiles.MidThreshold = 100;
-            this.imageFiles.CriticalColor = StringTable.GetString41();
+            this.imageFiles.MidText = StringTable.GetString41();
             this.imageFiles.LowThreshold = 88;
-            this.imageFiles.WarningColor = StringTable.GetString43();
-            this.imageFiles.FrameColor = StringTable.GetString45();
+            this.imageFiles.LowText = StringTable.GetString43();
+            this.imageFiles.MaxText = StringTable.GetString45();
             this.imageFiles.Value = 0;
             this.imageFiles.Maximum = 112;
-            this.imageFiles.NormalColor = StringTable.GetString39();
+            this.imageFiles.MinText = StringTable.GetString39();
             resources.ApplyResources(this.imageFiles, StringTable.GetString473());
             this.imageFiles.Name = StringTable.GetString473();
             // FormMain
@@ -934,7 +934,8 @@ namespace DVDBurner
             this.FormClosing += new FormClosingEventHandler(this.OnFormClosingAsync);
             this.FormClosed += new FormClosedEventHandler(this.OnFormClosed);
             this.Load += new EventHandler(this.OnFormLoad);
-            this.DpiChanged += new DpiChangedEventHandler(this.OnDpiChanged);
+            if (typeof(Form).GetEvent("DpiChanged") != null)
+                this.SubscribeDpiChanged();
             this.Paint += new PaintEventHandler(this.OnPaintRequested);
             this.burnGroupBox.ResumeLayout(false);
             this.burnGroupBox.PerformLayout();
@@ -955,6 +956,15 @@ namespace DVDBurner
             this.mainToolStrip.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        /// <summary>
+        /// Kept apart from InitializeComponent: a runtime whose Form has no DpiChanged event
+        /// fails only if this method runs.
+        /// </summary>
+        private void SubscribeDpiChanged()
+        {
+            this.DpiChanged += new DpiChangedEventHandler(this.OnDpiChanged);
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using FoxSDK;
 using App;
 using App.Burning;
+using LicenseManager = App.Burning.LicenseManager;
 using System.Resources;
 using System.ComponentModel.Design;
 
@@ -1112,21 +1113,21 @@ namespace DVDBurner
 		/// </summary>
 		private void ApplyLocalizedMenuText()
 		{
-			importItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString134());
-			updateItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString135());
-			exportItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString136());
-			themeItemTwo.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString137());
-			helpItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString138());
-			supportItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString139());
-			checkDriveItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString140());
-			clearLogItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString141());
-			logItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString142());
-			reportItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString143());
-			burnRetryItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString144());
-			verifyItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString145());
-			burnOptionsItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString146());
-			burnAbortItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString147());
-			aboutItem.Text = LicenseManager.Instance().GetLocalizedText(StringTable.GetString148());
+			importItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString134());
+			updateItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString135());
+			exportItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString136());
+			themeItemTwo.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString137());
+			helpItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString138());
+			supportItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString139());
+			checkDriveItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString140());
+			clearLogItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString141());
+			logItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString142());
+			reportItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString143());
+			burnRetryItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString144());
+			verifyItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString145());
+			burnOptionsItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString146());
+			burnAbortItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString147());
+			aboutItem.Text = LicenseManager.Instance().GetResourceString(StringTable.GetString148());
         }
 
         /// <summary>

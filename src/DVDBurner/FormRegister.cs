@@ -493,7 +493,8 @@ namespace DVDBurner
             MinimizeBox = false;
             Name = App.StringTable.GetString509();
             Load += new EventHandler(FormRegister_Load);
-            DpiChanged += new DpiChangedEventHandler(FormRegister_DpiChanged);
+            if (typeof(Form).GetEvent("DpiChanged") != null)
+                SubscribeDpiChanged();
             RegistryInfo.ResumeLayout(false);
             RegistryInfo.PerformLayout();
             RegRegister.ResumeLayout(false);
@@ -503,6 +504,13 @@ namespace DVDBurner
             ((System.ComponentModel.ISupportInitialize)RegPasswordExample).EndInit();
             ((System.ComponentModel.ISupportInitialize)RegReleaseToExample).EndInit();
             ResumeLayout(false);
+        }
+
+        // Kept apart from InitializeComponent: a runtime whose Form has no DpiChanged event
+        // fails only if this method runs.
+        private void SubscribeDpiChanged()
+        {
+            DpiChanged += new DpiChangedEventHandler(FormRegister_DpiChanged);
         }
     }
 }

@@ -112,7 +112,7 @@ namespace DVDBurner
                         string codecName = streaminfo.Title;
 
                         // Read but not used for any column.
-                        int streamStreamType = streaminfo.Subtitle;
+                        string streamStreamType = streaminfo.Subtitle;
 
                         string v1 = streaminfo.Caption;
                         string v1a = v1;

@@ -97,7 +97,7 @@ namespace DVDBurner
             resources.ApplyResources(btnBrowseTempDir, "btnBrowseTempDir");
             btnBrowseTempDir.Name = "btnBrowseTempDir";
             btnBrowseTempDir.UseVisualStyleBackColor = true;
-            btnBrowseTempDir.Click += btnBrowseTempDir_Click;
+            btnBrowseTempDir.Click += buttonBrowseSaveFolder_Click;
             // 
             // checkBoxCreateNewFolderEachTimeWhenBurningFinished
             // 

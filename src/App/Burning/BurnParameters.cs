@@ -23,5 +23,13 @@ namespace App.Burning
 		    public int		Timeout;
 		    public double	ElapsedSeconds;
 		    public double	TotalSeconds;
+
+		    /// <summary>
+		    /// Takes the path of the listed file; it is kept in VolumeName.
+		    /// </summary>
+		    public void akm(string path)
+		    {
+		        VolumeName = path;
+		    }
 	}
 }

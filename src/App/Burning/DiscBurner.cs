@@ -11,6 +11,17 @@ namespace App.Burning
         public FoxSDK.Burner BurnerEngine = new FoxSDK.Burner();
 
         /// <summary>
+        /// Makes sure there is an engine to attach the event handlers to.
+        /// </summary>
+        public void Initialize()
+        {
+            if (BurnerEngine == null)
+            {
+                BurnerEngine = new FoxSDK.Burner();
+            }
+        }
+
+        /// <summary>
         /// The flag is never reset here, so a later CreateProject will call DeleteProject again on
         /// the same engine.
         /// </summary>

@@ -17,12 +17,18 @@ namespace App.Burning
     {
         Manual = 0,
         Automatic = 1,
+        Idle = Manual,
+        Erasing = 2,
     }
 
     public enum ValidationResult
     {
         Valid = 0,
         Invalid = 1,
+        Ok = Valid,
+        Drive = Valid,
+        NoDevice = Invalid,
+        Image = Invalid,
     }
 
     public enum LicenseType
@@ -32,6 +38,21 @@ namespace App.Burning
         Standard = 2,
         Professional = 3,
         Enterprise = 4,
+        Basic = 5,
+        Ultimate = 6,
+        FileFormat = Trial,
+        Udf = Basic,
+        ISO_UDF = Standard,
+        Hybrid = Professional,
+        Iso = Ultimate,
+        de_From_Directory1 = FileFormat,
+        de_From_Directory2 = Udf,
+        de_From_Directory3 = ISO_UDF,
+        de_From_Disc = Hybrid,
+        de_From_ISO = Iso,
+        BluRay = Hybrid,
+        Avchd = Iso,
+        Video = ISO_UDF,
     }
 
     internal enum ErrorCode
@@ -45,6 +66,21 @@ namespace App.Burning
         Revoked = 6,
         Mismatch = 7,
         Unknown = 8,
+        CdStandard = 9,
+        CdShort = 10,
+        Dvd = 11,
+        BdSingle = 12,
+        BdDual = 13,
+        BdTriple = 14,
+        BdSingleLong = 15,
+        BdDualLong = 16,
+        BdTripleLong = 17,
+        BluRay25 = BdSingle,
+        BluRay50 = BdDual,
+        BluRay100 = BdTriple,
+        BluRay25Compact = BdSingleLong,
+        BluRay50Compact = BdDualLong,
+        BluRay100Compact = BdTripleLong,
     }
 
     internal enum ProductEdition
@@ -56,6 +92,9 @@ namespace App.Burning
         Premium = 4,
         Ultimate = 5,
         Custom = 6,
+        Idle = Basic,
+        Burning = 7,
+        Complete = 8,
     }
 
     internal partial class LicenseManager : LicenseBase
@@ -239,7 +278,7 @@ namespace App.Burning
                 int mode = mw;
                 // If n.jl rejects the key and code pair, the result falls back to mw (0) rather
                 // than the mode it may have written.
-                if (!n.jl(key, code, out mode))
+                if (!KeyVerifier.Verify(key, code, out mode))
                 {
                     return mw;
                 }

@@ -1,0 +1,394 @@
+/*
+ * Stand-in for the native DVD/BD helper library GTDVDHelperDll_x64, written from the
+ * program's DllImport declarations (src/App/Burning/DvdHelper.cs). It does the work by
+ * handing on to Debian's tools: mplex (mjpegtools) or ffmpeg, dvdauthor, genisoimage, ffprobe.
+ *
+ * This file: the Blu-ray jobs.
+ *   GTStartMakeBD(szSources[], nSrcCount, szBDMFName, bIsVideoCD, bMovFirstSec)
+ *       A PLAIN STAND-IN: no served package authors Blu-ray, so this writes no index.bdmv,
+ *       MovieObject.bdmv, playlists or clip information. It makes the plain BDMV folder tree
+ *       (BDMV/PLAYLIST, CLIPINF, STREAM, BACKUP and CERTIFICATE/) under szBDMFName (a path
+ *       that itself ends in BDMV means its parent) and muxes the given streams with ffmpeg
+ *       (stream copy, MPEG-TS with 192-byte m2ts packets) into BDMV/STREAM/00000.m2ts.
+ *       Sources are taken in order; a source with a video stream starts a new clip (00001,
+ *       00002, ...) when the current clip already has video, other sources (audio) join the
+ *       current clip, so "video, audio, audio" gives one clip and "movie, movie" gives two.
+ *       Video and audio streams are muxed; subtitle streams are left out (named in a message).
+ *       bIsVideoCD (BD structure on CD/DVD media) gives the AVCHD file name 00000.MTS.
+ *       bMovFirstSec has no counterpart here and is ignored.
+ *       Clips left in BDMV/STREAM by an earlier run are removed first.
+ *       Raw H.264/HEVC/VC-1 elementary streams carry no timestamps: they are timed from their
+ *       frame rate, and their presentation times are set equal to the decoding times (ffmpeg
+ *       cannot recover B-frame reordering from a raw stream); streams in a container keep theirs.
+ *   GTStartBDMakeISOFromFolder(szInputFolder, szOutPutFile, progress, end)
+ *       makes an image of a BD folder (the one holding BDMV, or BDMV itself) with
+ *       `genisoimage -udf -iso-level 3 -allow-limited-size`; reports only through the two
+ *       callbacks it is given (either may be null); its error text is GTGetErrorMessageMakeBD's.
+ * Each Start blocks until done (see common.c) and returns 0 or a GT_ERR_* code.
+ */
+#define _GNU_SOURCE
+#include "gtdvdhelper.h"
+
+#include <ctype.h>
+#include <dirent.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <unistd.h>
+
+static char err_bd[GT_ERRLEN];
+static gt_job job_bd = GT_JOB_INIT("MakeBD", err_bd);
+static gt_job job_bdiso = GT_JOB_INIT("BDMakeISO", err_bd);
+
+int32_t GTSetCallbackOnMessageMakeBD(gt_msg_cb cb) { job_bd.on_msg = cb; return 0; }
+int32_t GTSetCallbackOnProgressMakeBD(gt_prog_cb cb) { job_bd.on_prog = cb; return 0; }
+int32_t GTSetCallbackOnCompleteMakeBD(gt_done_cb cb) { job_bd.on_done = cb; return 0; }
+const char *GTGetErrorMessageMakeBD(void) { return err_bd; }
+int32_t GTStopMakeBD(void) { return gt_stop(&job_bd); }
+int32_t GTStopBDMakeISOFromFolder(void) { return gt_stop(&job_bdiso); }
+
+typedef struct bd_args {
+    int n;
+    char **src;
+    char *name;
+    int avchd;
+} bd_args;
+
+static int is_clip_name(const char *n)
+{
+    int i;
+    for (i = 0; i < 5; i++)
+        if (!isdigit((unsigned char)n[i]))
+            return 0;
+    return !strcmp(n + 5, ".m2ts") || !strcmp(n + 5, ".MTS");
+}
+
+static void clear_stream_dir(gt_job *j, const char *dir)
+{
+    DIR *d = opendir(dir);
+    struct dirent *e;
+    int n = 0;
+    if (!d)
+        return;
+    while ((e = readdir(d)) != NULL) {
+        char *p;
+        if (!is_clip_name(e->d_name))
+            continue;
+        p = gt_join(dir, e->d_name);
+        if (p && unlink(p) == 0)
+            n++;
+        free(p);
+    }
+    closedir(d);
+    if (n)
+        gt_message(j, "MakeBD: removed %d clip(s) of an earlier run in %s", n, dir);
+}
+
+static int has_type(const gt_probe *p, const char *type)
+{
+    int i;
+    for (i = 0; i < p->n; i++)
+        if (!strcmp(p->s[i].type, type))
+            return 1;
+    return 0;
+}
+
+/* Raw elementary video: no container, so no timestamps of its own. */
+static int raw_video(const gt_probe *p)
+{
+    return !strcmp(p->format, "h264") || !strcmp(p->format, "hevc") || !strcmp(p->format, "vc1") ||
+           !strcmp(p->format, "mpegvideo") || !strcmp(p->format, "m4v") ||
+           !strcmp(p->format, "cavsvideo");
+}
+
+static int needs_setts(const gt_probe *p)
+{
+    return raw_video(p) && strcmp(p->format, "mpegvideo");
+}
+
+/* Muxes sources first..last-1 into one clip file. */
+static int mux_clip(gt_job *j, bd_args *a, gt_probe *pr, int first, int last, const char *out)
+{
+    int cnt = last - first, i, s, k = 0, o = 0, oi = 0, rc;
+    char **argv = calloc((size_t)cnt * 8 + (size_t)cnt * GT_MAXSTREAMS * 4 + 24, sizeof *argv);
+    char **owned = calloc((size_t)cnt * 3 + (size_t)cnt * GT_MAXSTREAMS * 2 + 4, sizeof *owned);
+    char buf[64];
+    if (!argv || !owned) {
+        free(argv);
+        free(owned);
+        return GT_ERR_IO;
+    }
+#define OWN(str) (owned[o++] = strdup(str))
+    argv[k++] = "ffmpeg";
+    argv[k++] = "-nostdin";
+    argv[k++] = "-hide_banner";
+    argv[k++] = "-loglevel";
+    argv[k++] = "warning";
+    argv[k++] = "-y";
+    for (i = first; i < last; i++) {
+        if (raw_video(&pr[i])) {
+            double r = 0;
+            for (s = 0; s < pr[i].n; s++)
+                if (!strcmp(pr[i].s[s].type, "video"))
+                    r = gt_rate_value(pr[i].s[s].rate);
+            argv[k++] = "-fflags";
+            argv[k++] = "+genpts";
+            if (r > 1 && r < 301) {
+                snprintf(buf, sizeof buf, "%.6g", r);
+                argv[k++] = "-framerate";
+                argv[k++] = OWN(buf);
+            }
+        }
+        argv[k++] = "-i";
+        owned[o] = malloc(strlen(a->src[i]) + 6);
+        if (owned[o]) {
+            strcpy(owned[o], "file:");
+            strcat(owned[o], a->src[i]);
+        }
+        argv[k++] = owned[o++];
+    }
+    for (i = first; i < last; i++) {
+        for (s = 0; s < pr[i].n; s++) {
+            const gt_stream *st = &pr[i].s[s];
+            if (!strcmp(st->type, "video") || !strcmp(st->type, "audio")) {
+                snprintf(buf, sizeof buf, "%d:%d", i - first, st->index);
+                argv[k++] = "-map";
+                argv[k++] = OWN(buf);
+                if (!strcmp(st->type, "video") && needs_setts(&pr[i])) {
+                    snprintf(buf, sizeof buf, "-bsf:%d", oi);
+                    argv[k++] = OWN(buf);
+                    argv[k++] = "setts=pts=DTS";
+                }
+                oi++;
+            } else if (!strcmp(st->type, "subtitle")) {
+                gt_message(j, "MakeBD: subtitle stream %d (%s) of %s is not muxed", st->index,
+                           st->codec, a->src[i]);
+            }
+        }
+    }
+    if (oi == 0) {
+        gt_fail(j, "MakeBD: no video or audio stream in the sources of %s", out);
+        rc = GT_ERR_ARGS;
+    } else {
+        argv[k++] = "-c";
+        argv[k++] = "copy";
+        argv[k++] = "-f";
+        argv[k++] = "mpegts";
+        argv[k++] = "-mpegts_m2ts_mode";
+        argv[k++] = "1";
+        owned[o] = malloc(strlen(out) + 6);
+        if (owned[o]) {
+            strcpy(owned[o], "file:");
+            strcat(owned[o], out);
+        }
+        argv[k++] = owned[o++];
+        argv[k] = NULL;
+        rc = GT_OK;
+        for (i = 0; i < k; i++)
+            if (!argv[i])
+                rc = GT_ERR_IO;
+        if (rc == GT_OK)
+            rc = gt_run(j, argv, NULL, out);
+    }
+#undef OWN
+    for (i = 0; i < o; i++)
+        free(owned[i]);
+    free(owned);
+    free(argv);
+    return rc;
+}
+
+static int bd_body(gt_job *j, void *arg)
+{
+    bd_args *a = arg;
+    char *root = NULL, *bdmv = NULL, *stream = NULL;
+    gt_probe *pr = NULL;
+    int i, rc = GT_OK, clip = 0;
+    static const char *sub[] = { "PLAYLIST", "CLIPINF", "STREAM", "BACKUP" };
+
+    if (!a->name || !a->name[0]) {
+        gt_fail(j, "MakeBD: no output folder named");
+        return GT_ERR_ARGS;
+    }
+    if (a->n <= 0) {
+        gt_fail(j, "MakeBD: no sources given");
+        return GT_ERR_ARGS;
+    }
+    for (i = 0; i < a->n; i++) {
+        if (!gt_is_file(a->src[i])) {
+            gt_fail(j, "MakeBD: source not found: %s", a->src[i] ? a->src[i] : "(null)");
+            return GT_ERR_ARGS;
+        }
+        j->total += gt_file_size(a->src[i]);
+    }
+    pr = calloc((size_t)a->n, sizeof *pr);
+    if (!pr)
+        return GT_ERR_IO;
+    for (i = 0; i < a->n; i++) {
+        if (gt_probe_file(a->src[i], &pr[i]) != 0) {
+            gt_fail(j, "MakeBD: ffprobe cannot read %s", a->src[i]);
+            rc = gt_have_tool("ffprobe") ? GT_ERR_ARGS : GT_ERR_TOOL;
+            goto out;
+        }
+    }
+
+    gt_strip_slashes(a->name);
+    if (!strcasecmp(gt_basename(a->name), "BDMV")) {
+        root = gt_dirname(a->name);
+        bdmv = strdup(a->name);
+    } else {
+        root = strdup(a->name);
+        bdmv = gt_join(a->name, "BDMV");
+    }
+    if (!root || !bdmv) {
+        rc = GT_ERR_IO;
+        goto out;
+    }
+    for (i = 0; i < 4 && rc == GT_OK; i++) {
+        char *d = gt_join(bdmv, sub[i]);
+        if (!d || gt_mkdirs(d) != 0) {
+            gt_fail(j, "MakeBD: cannot make the folder %s", d ? d : bdmv);
+            rc = GT_ERR_IO;
+        }
+        free(d);
+    }
+    if (rc == GT_OK) {
+        char *d = gt_join(root, "CERTIFICATE/BACKUP");
+        if (!d || gt_mkdirs(d) != 0) {
+            gt_fail(j, "MakeBD: cannot make the folder %s/CERTIFICATE", root);
+            rc = GT_ERR_IO;
+        }
+        free(d);
+    }
+    if (rc != GT_OK)
+        goto out;
+    stream = gt_join(bdmv, "STREAM");
+    if (!stream) {
+        rc = GT_ERR_IO;
+        goto out;
+    }
+    clear_stream_dir(j, stream);
+    gt_message(j, "MakeBD: %d source(s) into %s (plain stand-in: streams muxed into BDMV/STREAM, "
+                  "no BD navigation files)", a->n, bdmv);
+    gt_progress(j, 0);
+
+    for (i = 0; i < a->n && rc == GT_OK;) {
+        int last = i + 1, video = has_type(&pr[i], "video");
+        int64_t bytes = gt_file_size(a->src[i]);
+        char name[32], *out;
+        while (last < a->n && !(video && has_type(&pr[last], "video"))) {
+            video |= has_type(&pr[last], "video");
+            bytes += gt_file_size(a->src[last]);
+            last++;
+        }
+        snprintf(name, sizeof name, "%05d.%s", clip, a->avchd ? "MTS" : "m2ts");
+        out = gt_join(stream, name);
+        if (!out) {
+            rc = GT_ERR_IO;
+            break;
+        }
+        gt_message(j, "MakeBD: clip %s from %d source(s)", name, last - i);
+        rc = mux_clip(j, a, pr, i, last, out);
+        if (rc != GT_OK)
+            unlink(out);
+        free(out);
+        j->base += bytes;
+        clip++;
+        i = last;
+    }
+out:
+    free(pr);
+    free(root);
+    free(bdmv);
+    free(stream);
+    return rc;
+}
+
+int32_t GTStartMakeBD(const uint16_t **szSources, int32_t nSrcCount, const uint16_t *szBDMFName,
+                      int32_t bIsVideoCD, int32_t bMovFirstSec)
+{
+    bd_args a;
+    int i, rc;
+    (void)bMovFirstSec;
+    memset(&a, 0, sizeof a);
+    a.name = gt_path(szBDMFName);
+    a.avchd = bIsVideoCD != 0;
+    if (nSrcCount > 0 && szSources) {
+        a.src = calloc((size_t)nSrcCount, sizeof *a.src);
+        if (a.src) {
+            a.n = nSrcCount;
+            for (i = 0; i < nSrcCount; i++)
+                a.src[i] = gt_path(szSources[i]);
+        }
+    }
+    rc = gt_start(&job_bd, bd_body, &a, 0, NULL, NULL);
+    for (i = 0; i < a.n; i++)
+        free(a.src[i]);
+    free(a.src);
+    free(a.name);
+    return rc;
+}
+
+/* ---------- BD image from folder ---------- */
+
+typedef struct bdiso_args {
+    char *folder;
+    char *out;
+} bdiso_args;
+
+static int bdiso_body(gt_job *j, void *arg)
+{
+    bdiso_args *a = arg;
+    char *bdmv, *label, *dir;
+    int rc;
+    if (!a->folder || !a->folder[0] || !a->out || !a->out[0]) {
+        gt_fail(j, "BDMakeISO: folder and image file must both be named");
+        return GT_ERR_ARGS;
+    }
+    gt_strip_slashes(a->folder);
+    if (!strcasecmp(gt_basename(a->folder), "BDMV")) {
+        char *parent = gt_dirname(a->folder);
+        free(a->folder);
+        a->folder = parent;
+    }
+    bdmv = gt_join(a->folder, "BDMV");
+    if (!bdmv || !gt_is_dir(bdmv)) {
+        gt_fail(j, "BDMakeISO: no BDMV folder in %s", a->folder);
+        free(bdmv);
+        return GT_ERR_ARGS;
+    }
+    free(bdmv);
+    dir = gt_dirname(a->out);
+    if (!dir || gt_mkdirs(dir) != 0) {
+        gt_fail(j, "BDMakeISO: cannot make the folder %s", dir ? dir : a->out);
+        free(dir);
+        return GT_ERR_IO;
+    }
+    free(dir);
+    j->total = gt_tree_size(a->folder);
+    label = gt_volume_label(a->folder, "BLURAY");
+    gt_progress(j, 0);
+    {
+        char *argv[] = { "genisoimage", "-udf", "-iso-level", "3", "-allow-limited-size", "-V",
+                         label ? label : "BLURAY", "-o", a->out, a->folder, NULL };
+        rc = gt_run(j, argv, NULL, a->out);
+    }
+    free(label);
+    if (rc != GT_OK)
+        unlink(a->out);
+    return rc;
+}
+
+int32_t GTStartBDMakeISOFromFolder(const uint16_t *szInputFolder, const uint16_t *szOutPutFile,
+                                   gt_prog_cb pCallBackProgress, gt_done_cb pCallBackEnd)
+{
+    bdiso_args a;
+    int rc;
+    a.folder = gt_path(szInputFolder);
+    a.out = gt_path(szOutPutFile);
+    rc = gt_start(&job_bdiso, bdiso_body, &a, 1, pCallBackProgress, pCallBackEnd);
+    free(a.folder);
+    free(a.out);
+    return rc;
+}

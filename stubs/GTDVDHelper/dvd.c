@@ -1,0 +1,461 @@
+/*
+ * Stand-in for the native DVD/BD helper library GTDVDHelperDll_x64, written from the
+ * program's DllImport declarations (src/App/Burning/DvdHelper.cs). It does the work by
+ * handing on to Debian's tools: mplex (mjpegtools) or ffmpeg, dvdauthor, genisoimage, ffprobe.
+ *
+ * This file: the four RegisterDll_* calls and the DVD jobs.
+ *   GTStartMPlex(nCount, szOutPutFile, szSources[], nFLGSrc)
+ *       multiplexes the elementary streams szSources[0..nCount-1] (MPEG-2 video .m2v, AC-3,
+ *       MPEG audio, LPCM, ...) into one DVD MPEG program stream szOutPutFile with
+ *       `mplex -f 8` (ffmpeg `-f dvd` when mplex is not installed). nFLGSrc is not needed:
+ *       the format comes from the streams.
+ *   GTStartMakeDVD(nCount, szOutPutDir, szSources[], nFLGSrc)
+ *       authors the program streams szSources[] into a DVD-Video folder with dvdauthor: one
+ *       title per source, played one after the other; szOutPutDir receives VIDEO_TS (and
+ *       AUDIO_TS); a path that itself ends in VIDEO_TS means its parent. Authored files left in
+ *       that VIDEO_TS by an earlier run are removed first (dvdauthor would add to them).
+ *       nFLGSrc is the video standard as elsewhere in the program: 1 PAL, 2 NTSC; any other
+ *       value lets the first source decide (25 fps or 576 lines: PAL, else NTSC).
+ *   GTStartMakeDVDISO(szRetainedFilesFolder, szDstFile)
+ *       makes a DVD-Video image of the authored folder (the one holding VIDEO_TS, or VIDEO_TS
+ *       itself) with `genisoimage -dvd-video`.
+ * Each Start blocks until the tool has finished (see common.c), reports through the callbacks
+ * registered with GTSetCallbackOn*<Job>, and returns 0 or a GT_ERR_* code; the reason stays in
+ * GTGetErrorMessage<Job>() until the next Start of that job. A single output file left
+ * half-written by a failed or stopped job is removed.
+ */
+#define _GNU_SOURCE
+#include "gtdvdhelper.h"
+
+#include <dirent.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <unistd.h>
+
+static char err_mplex[GT_ERRLEN], err_dvd[GT_ERRLEN], err_dvdiso[GT_ERRLEN];
+static gt_job job_mplex = GT_JOB_INIT("MPlex", err_mplex);
+static gt_job job_dvd = GT_JOB_INIT("MakeDVD", err_dvd);
+static gt_job job_dvdiso = GT_JOB_INIT("MakeDVDISO", err_dvdiso);
+
+/* ---------- registration (paths the program passes are kept, nothing needs them) ---------- */
+
+static char reg_paths[4][2][512];
+
+static int32_t keep(int k, const char *a, const char *b)
+{
+    snprintf(reg_paths[k][0], sizeof reg_paths[k][0], "%s", a ? a : "");
+    snprintf(reg_paths[k][1], sizeof reg_paths[k][1], "%s", b ? b : "");
+    return 0;
+}
+
+int32_t RegisterDll_MPlex(const char *szGenMPlexPath, const char *szAacEncPath)
+{
+    return keep(0, szGenMPlexPath, szAacEncPath);
+}
+
+int32_t RegisterDll_MakeDVDISO(const char *szRetainedFilesFolder, const char *szMakeDvdBase)
+{
+    return keep(1, szRetainedFilesFolder, szMakeDvdBase);
+}
+
+int32_t RegisterDll_DVDAuthor(const char *szRetainedFilesFolder, const char *szMakeDvdBase)
+{
+    return keep(2, szRetainedFilesFolder, szMakeDvdBase);
+}
+
+int32_t RegisterDll_BDAuthor(const char *szRetainedFilesFolder, const char *szMakeDvdBase)
+{
+    return keep(3, szRetainedFilesFolder, szMakeDvdBase);
+}
+
+/* ---------- callbacks and error texts ---------- */
+
+int32_t GTSetCallbackOnMessageMPlex(gt_msg_cb cb) { job_mplex.on_msg = cb; return 0; }
+int32_t GTSetCallbackOnProgressMPlex(gt_prog_cb cb) { job_mplex.on_prog = cb; return 0; }
+int32_t GTSetCallbackOnCompleteMPlex(gt_done_cb cb) { job_mplex.on_done = cb; return 0; }
+int32_t GTSetCallbackOnMessageMakeDVD(gt_msg_cb cb) { job_dvd.on_msg = cb; return 0; }
+int32_t GTSetCallbackOnProgressMakeDVD(gt_prog_cb cb) { job_dvd.on_prog = cb; return 0; }
+int32_t GTSetCallbackOnCompleteMakeDVD(gt_done_cb cb) { job_dvd.on_done = cb; return 0; }
+int32_t GTSetCallbackOnMessageMakeDVDISO(gt_msg_cb cb) { job_dvdiso.on_msg = cb; return 0; }
+int32_t GTSetCallbackOnProgressMakeDVDISO(gt_prog_cb cb) { job_dvdiso.on_prog = cb; return 0; }
+int32_t GTSetCallbackOnCompleteMakeDVDISO(gt_done_cb cb) { job_dvdiso.on_done = cb; return 0; }
+
+const char *GTGetErrorMessageMPlex(void) { return err_mplex; }
+const char *GTGetErrorMessageMakeDVD(void) { return err_dvd; }
+const char *GTGetErrorMessageMakeDVDISO(void) { return err_dvdiso; }
+
+int32_t GTStopMPlex(void) { return gt_stop(&job_mplex); }
+int32_t GTStopMakeDVD(void) { return gt_stop(&job_dvd); }
+int32_t GTStopMakeDVDISO(void) { return gt_stop(&job_dvdiso); }
+
+/* ---------- arguments ---------- */
+
+typedef struct list_args {
+    int n;
+    char **src;
+    char *out;
+    int flag;
+} list_args;
+
+static void free_list(list_args *a)
+{
+    int i;
+    for (i = 0; i < a->n; i++)
+        free(a->src[i]);
+    free(a->src);
+    free(a->out);
+}
+
+static void read_list(list_args *a, int32_t n, const uint16_t *out, const uint16_t **src, int32_t flag)
+{
+    int i;
+    memset(a, 0, sizeof *a);
+    a->out = gt_path(out);
+    a->flag = flag;
+    if (n > 0 && src) {
+        a->src = calloc((size_t)n, sizeof *a->src);
+        if (a->src) {
+            a->n = n;
+            for (i = 0; i < n; i++)
+                a->src[i] = gt_path(src[i]);
+        }
+    }
+    if (a->out)
+        gt_strip_slashes(a->out);
+}
+
+/* Checks the sources exist; sets j->total to their size. */
+static int check_sources(gt_job *j, list_args *a)
+{
+    int i;
+    if (!a->out || !a->out[0]) {
+        gt_fail(j, "%s: no output named", j->name);
+        return GT_ERR_ARGS;
+    }
+    if (a->n <= 0) {
+        gt_fail(j, "%s: no sources given", j->name);
+        return GT_ERR_ARGS;
+    }
+    for (i = 0; i < a->n; i++) {
+        if (!gt_is_file(a->src[i])) {
+            gt_fail(j, "%s: source not found: %s", j->name, a->src[i] ? a->src[i] : "(null)");
+            return GT_ERR_ARGS;
+        }
+        j->total += gt_file_size(a->src[i]);
+    }
+    return GT_OK;
+}
+
+static int make_parent(gt_job *j, const char *file)
+{
+    char *d = gt_dirname(file);
+    int rc = (d && gt_mkdirs(d) == 0) ? GT_OK : GT_ERR_IO;
+    if (rc != GT_OK)
+        gt_fail(j, "%s: cannot make the folder %s", j->name, d ? d : file);
+    free(d);
+    return rc;
+}
+
+static char *file_arg(const char *p)
+{
+    char *s = malloc(strlen(p) + 6);
+    if (s) {
+        strcpy(s, "file:");
+        strcat(s, p);
+    }
+    return s;
+}
+
+/* ---------- MPlex ---------- */
+
+static int mplex_body(gt_job *j, void *arg)
+{
+    list_args *a = arg;
+    char **argv;
+    int rc, i, k = 0;
+    rc = check_sources(j, a);
+    if (rc != GT_OK)
+        return rc;
+    rc = make_parent(j, a->out);
+    if (rc != GT_OK)
+        return rc;
+    argv = calloc((size_t)a->n * 5 + 20, sizeof *argv);
+    if (!argv)
+        return GT_ERR_IO;
+    gt_message(j, "MPlex: %d stream(s) into %s", a->n, a->out);
+    gt_progress(j, 0);
+    if (gt_have_tool("mplex")) {
+        argv[k++] = "mplex";
+        argv[k++] = "-v";
+        argv[k++] = "1";
+        argv[k++] = "-f";
+        argv[k++] = "8";
+        argv[k++] = "-o";
+        argv[k++] = a->out;
+        for (i = 0; i < a->n; i++)
+            argv[k++] = a->src[i];
+        rc = gt_run(j, argv, NULL, a->out);
+    } else {
+        char **owned = calloc((size_t)a->n * 2 + 2, sizeof *owned);
+        int o = 0;
+        argv[k++] = "ffmpeg";
+        argv[k++] = "-nostdin";
+        argv[k++] = "-hide_banner";
+        argv[k++] = "-loglevel";
+        argv[k++] = "warning";
+        argv[k++] = "-y";
+        for (i = 0; owned && i < a->n; i++) {
+            argv[k++] = "-fflags";
+            argv[k++] = "+genpts";
+            argv[k++] = "-i";
+            argv[k++] = owned[o++] = file_arg(a->src[i]);
+        }
+        for (i = 0; owned && i < a->n; i++) {
+            char m[16];
+            snprintf(m, sizeof m, "%d", i);
+            argv[k++] = "-map";
+            argv[k++] = owned[o++] = strdup(m);
+        }
+        argv[k++] = "-c";
+        argv[k++] = "copy";
+        argv[k++] = "-f";
+        argv[k++] = "dvd";
+        argv[k++] = owned ? (owned[o++] = file_arg(a->out)) : NULL;
+        rc = owned ? gt_run(j, argv, NULL, a->out) : GT_ERR_IO;
+        for (i = 0; owned && i < o; i++)
+            free(owned[i]);
+        free(owned);
+    }
+    free(argv);
+    if (rc != GT_OK)
+        unlink(a->out);
+    return rc;
+}
+
+int32_t GTStartMPlex(int32_t nCount, const uint16_t *szOutPutFile, const uint16_t **szSources, int32_t nFLGSrc)
+{
+    list_args a;
+    int rc;
+    read_list(&a, nCount, szOutPutFile, szSources, nFLGSrc);
+    rc = gt_start(&job_mplex, mplex_body, &a, 0, NULL, NULL);
+    free_list(&a);
+    return rc;
+}
+
+/* ---------- MakeDVD ---------- */
+
+/* "PAL" or "NTSC" from nFLGSrc (1 / 2) or from the first source's video stream. */
+static const char *video_standard(gt_job *j, list_args *a)
+{
+    gt_probe *p;
+    const char *std = NULL;
+    int i;
+    if (a->flag == 1)
+        return "PAL";
+    if (a->flag == 2)
+        return "NTSC";
+    p = malloc(sizeof *p);
+    if (p && gt_probe_file(a->src[0], p) == 0) {
+        for (i = 0; i < p->n && !std; i++) {
+            double r;
+            if (strcmp(p->s[i].type, "video"))
+                continue;
+            r = gt_rate_value(p->s[i].rate);
+            if ((r > 24.5 && r < 25.5) || p->s[i].height == 576 || p->s[i].height == 288)
+                std = "PAL";
+            else
+                std = "NTSC";
+        }
+    }
+    free(p);
+    if (!std) {
+        gt_message(j, "MakeDVD: video standard not found in %s, using NTSC", a->src[0]);
+        std = "NTSC";
+    }
+    return std;
+}
+
+static int authored_name(const char *n)
+{
+    const char *dot = strrchr(n, '.');
+    if (!dot || (strcmp(dot, ".IFO") && strcmp(dot, ".BUP") && strcmp(dot, ".VOB")))
+        return 0;
+    return !strncmp(n, "VIDEO_TS.", 9) || !strncmp(n, "VTS_", 4);
+}
+
+static void clear_video_ts(gt_job *j, const char *vts)
+{
+    DIR *d = opendir(vts);
+    struct dirent *e;
+    int n = 0;
+    if (!d)
+        return;
+    while ((e = readdir(d)) != NULL) {
+        char *p;
+        if (!authored_name(e->d_name))
+            continue;
+        p = gt_join(vts, e->d_name);
+        if (p && unlink(p) == 0)
+            n++;
+        free(p);
+    }
+    closedir(d);
+    if (n)
+        gt_message(j, "MakeDVD: removed %d file(s) of an earlier authoring in %s", n, vts);
+}
+
+static void xml_escaped(FILE *f, const char *s)
+{
+    for (; *s; s++) {
+        switch (*s) {
+        case '&': fputs("&amp;", f); break;
+        case '<': fputs("&lt;", f); break;
+        case '>': fputs("&gt;", f); break;
+        case '"': fputs("&quot;", f); break;
+        case '\'': fputs("&apos;", f); break;
+        default: fputc(*s, f);
+        }
+    }
+}
+
+static int write_dvdauthor_xml(list_args *a, const char *std, char *path)
+{
+    FILE *f;
+    int i, fd = mkstemps(path, 4);
+    char lower[8];
+    if (fd < 0)
+        return -1;
+    f = fdopen(fd, "w");
+    if (!f) {
+        close(fd);
+        return -1;
+    }
+    snprintf(lower, sizeof lower, "%s", std[0] == 'P' ? "pal" : "ntsc");
+    fprintf(f, "<dvdauthor>\n  <vmgm />\n  <titleset>\n    <titles>\n");
+    fprintf(f, "      <video format=\"%s\" />\n", lower);
+    for (i = 0; i < a->n; i++) {
+        fprintf(f, "      <pgc>\n        <vob file=\"");
+        xml_escaped(f, a->src[i]);
+        fprintf(f, "\" />\n");
+        if (i + 1 < a->n)
+            fprintf(f, "        <post>jump title %d;</post>\n", i + 2);
+        fprintf(f, "      </pgc>\n");
+    }
+    fprintf(f, "    </titles>\n  </titleset>\n</dvdauthor>\n");
+    return fclose(f) == 0 ? 0 : -1;
+}
+
+static int dvd_body(gt_job *j, void *arg)
+{
+    list_args *a = arg;
+    const char *std, *tmp = getenv("TMPDIR");
+    char xml[4096], env[32], *vts;
+    char *envv[2];
+    int rc;
+    rc = check_sources(j, a);
+    if (rc != GT_OK)
+        return rc;
+    if (!strcasecmp(gt_basename(a->out), "VIDEO_TS")) {
+        char *parent = gt_dirname(a->out);
+        free(a->out);
+        a->out = parent;
+    }
+    vts = gt_join(a->out, "VIDEO_TS");
+    if (!vts || gt_mkdirs(a->out) != 0) {
+        gt_fail(j, "MakeDVD: cannot make the folder %s", a->out);
+        free(vts);
+        return GT_ERR_IO;
+    }
+    clear_video_ts(j, vts);
+    std = video_standard(j, a);
+    gt_message(j, "MakeDVD: %d title(s), %s, into %s", a->n, std, a->out);
+    gt_progress(j, 0);
+
+    snprintf(xml, sizeof xml, "%s/gtdvdauthor-XXXXXX.xml", tmp && *tmp ? tmp : "/tmp");
+    if (write_dvdauthor_xml(a, std, xml) != 0) {
+        gt_fail(j, "MakeDVD: cannot write the dvdauthor description %s", xml);
+        free(vts);
+        return GT_ERR_IO;
+    }
+    snprintf(env, sizeof env, "VIDEO_FORMAT=%s", std);
+    envv[0] = env;
+    envv[1] = NULL;
+    {
+        char *argv[] = { "dvdauthor", "-o", a->out, "-x", xml, NULL };
+        rc = gt_run(j, argv, envv, vts);
+    }
+    unlink(xml);
+    free(vts);
+    return rc;
+}
+
+int32_t GTStartMakeDVD(int32_t nCount, const uint16_t *szOutPutDir, const uint16_t **szSources, int32_t nFLGSrc)
+{
+    list_args a;
+    int rc;
+    read_list(&a, nCount, szOutPutDir, szSources, nFLGSrc);
+    rc = gt_start(&job_dvd, dvd_body, &a, 0, NULL, NULL);
+    free_list(&a);
+    return rc;
+}
+
+/* ---------- MakeDVDISO ---------- */
+
+typedef struct iso_args {
+    char *folder;
+    char *out;
+} iso_args;
+
+static int dvdiso_body(gt_job *j, void *arg)
+{
+    iso_args *a = arg;
+    char *vts, *label;
+    int rc;
+    if (!a->folder || !a->folder[0] || !a->out || !a->out[0]) {
+        gt_fail(j, "MakeDVDISO: folder and image file must both be named");
+        return GT_ERR_ARGS;
+    }
+    gt_strip_slashes(a->folder);
+    if (!strcasecmp(gt_basename(a->folder), "VIDEO_TS")) {
+        char *parent = gt_dirname(a->folder);
+        free(a->folder);
+        a->folder = parent;
+    }
+    vts = gt_join(a->folder, "VIDEO_TS");
+    if (!vts || !gt_is_dir(vts)) {
+        gt_fail(j, "MakeDVDISO: no VIDEO_TS folder in %s", a->folder);
+        free(vts);
+        return GT_ERR_ARGS;
+    }
+    free(vts);
+    rc = make_parent(j, a->out);
+    if (rc != GT_OK)
+        return rc;
+    j->total = gt_tree_size(a->folder);
+    label = gt_volume_label(a->folder, "DVD_VIDEO");
+    gt_message(j, "MakeDVDISO: %s into %s", a->folder, a->out);
+    gt_progress(j, 0);
+    {
+        char *argv[] = { "genisoimage", "-dvd-video", "-V", label ? label : "DVD_VIDEO", "-o", a->out,
+                         a->folder, NULL };
+        rc = gt_run(j, argv, NULL, a->out);
+    }
+    free(label);
+    if (rc != GT_OK)
+        unlink(a->out);
+    return rc;
+}
+
+int32_t GTStartMakeDVDISO(const uint16_t *szRetainedFilesFolder, const uint16_t *szDstFile)
+{
+    iso_args a;
+    int rc;
+    a.folder = gt_path(szRetainedFilesFolder);
+    a.out = gt_path(szDstFile);
+    rc = gt_start(&job_dvdiso, dvdiso_body, &a, 0, NULL, NULL);
+    free(a.folder);
+    free(a.out);
+    return rc;
+}
