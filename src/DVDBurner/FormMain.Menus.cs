@@ -48,7 +48,6 @@ namespace DVDBurner
 
         private void OnFormClosingAsync(object sender, FormClosingEventArgs e)
         {
-            throw new NotImplementedException("[licence]");
         }
 
         private void ShowUnregisteredNotice()

@@ -8,14 +8,20 @@ namespace DVDBurner
 {
     public partial class FormMain : Form
     {
+        /// <summary>
+        /// Captures the UI thread's context before the burner events are joined, since every
+        /// Post and every burner event handler goes through it.
+        /// </summary>
         private void OnFormLoad(object sender, EventArgs e)
         {
-            throw new NotImplementedException("[main-window]");
+            syncContext = SynchronizationContext.Current;
+            InitializeDisplays();
+            ApplyLocalizedMenuText();
+            isLogEnabled = true;
         }
 
         private void OnPaintRequested(object sender, PaintEventArgs e)
         {
-            throw new NotImplementedException("[main-window]");
         }
 
         private void OnOptionsBrowseClicked(object sender, EventArgs e)

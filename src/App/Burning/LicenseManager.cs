@@ -45,7 +45,7 @@ namespace App.Burning
 
         private string nx(string name)
         {
-            throw new NotImplementedException("[licence]");
+            return GetResourceString(name);
         }
 
         private string aew(string file)
@@ -255,9 +255,12 @@ namespace App.Burning
 
         // The main window.
 
+        /// <summary>
+        /// The image that image mode writes unless another is chosen: in the settings' folder.
+        /// </summary>
         public string GetDefaultOutputPath()
         {
-            throw new NotImplementedException("[main-window]");
+            return Path.Combine(GetTempDir(), "Disc.iso");
         }
 
         public long GetTotalFileSize()
