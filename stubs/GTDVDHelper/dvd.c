@@ -197,6 +197,9 @@ static int mplex_body(gt_job *j, void *arg)
         for (i = 0; i < a->n; i++)
             argv[k++] = a->src[i];
         rc = gt_run(j, argv, NULL, a->out);
+    } else if (!gt_have_tool("ffmpeg")) {
+        gt_fail(j, "MPlex: neither mplex (mjpegtools) nor ffmpeg is installed");
+        rc = GT_ERR_TOOL;
     } else {
         char **owned = calloc((size_t)a->n * 2 + 2, sizeof *owned);
         int o = 0;
