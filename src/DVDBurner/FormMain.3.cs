@@ -611,7 +611,7 @@ namespace DVDBurner
         /// </summary>
         private int OpenLogFile()
         {
-            LicenseManager.Instance().ShowPurchasePage();
+            LicenseManager.Instance().OpenPurchase();
             return 0;
         }
 
@@ -621,7 +621,7 @@ namespace DVDBurner
             // handled by ConfirmBlockingIssue.
             if (LicenseManager.Instance().HasLicenseKey())
             {
-                long secondsLeft = LicenseManager.Instance().GetSecondsLeft();
+                long secondsLeft = LicenseManager.Instance().GetRemainingTrialDays();
                 long graceSecondsLeft = LicenseManager.Instance().GetGraceSecondsLeft();
                 // Takes whichever end lies further away, so the grace period can put off the
                 // warning.
@@ -641,7 +641,7 @@ namespace DVDBurner
                     if (MessageBox.Show(LicenseManager.Instance().GetResourceString(StringTable.GetString224()), title,
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        LicenseManager.Instance().RenewLicense();
+                        LicenseManager.Instance().OpenPurchase();
                     }
                 }
             }
@@ -667,7 +667,7 @@ namespace DVDBurner
                 if (MessageBox.Show(string.Concat(message, Environment.NewLine, Environment.NewLine, question), title,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    LicenseManager.Instance().ShowPurchasePage();
+                    LicenseManager.Instance().OpenPurchase();
                 }
                 return true;
             }

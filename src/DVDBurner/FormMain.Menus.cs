@@ -46,13 +46,28 @@ namespace DVDBurner
 
         // The licence notices.
 
+        /// <summary>
+        /// The close check, once: ConfirmClose's own guard stops a second run.
+        /// </summary>
         private void OnFormClosingAsync(object sender, FormClosingEventArgs e)
         {
+            ConfirmClose();
         }
 
+        /// <summary>
+        /// Tells an unregistered user how much of the trial is left, and offers to buy.
+        /// </summary>
         private void ShowUnregisteredNotice()
         {
-            throw new NotImplementedException("[licence]");
+            LicenseManager manager = LicenseManager.Instance();
+            long days = (manager.GetRemainingTrialDays() + 86399) / 86400;
+            string text = manager.IsTrialExpired() ? manager.GetResourceString("TrialExpired")
+                : string.Format(manager.GetResourceString("TrialDaysLeft"), days);
+            if (MessageBox.Show(text + Environment.NewLine + Environment.NewLine + manager.GetResourceString("DlgAskIsBuyPro"),
+                manager.GetProductName(), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
+            {
+                manager.OpenPurchase();
+            }
         }
     }
 }

@@ -20,8 +20,21 @@ namespace DVDBurner
             isLogEnabled = true;
         }
 
+        /// <summary>
+        /// The one-time notice at start: an unregistered copy is told of its trial on the first
+        /// paint, a registered one is warned when its licence is about to end.
+        /// </summary>
         private void OnPaintRequested(object sender, PaintEventArgs e)
         {
+            Paint -= OnPaintRequested;
+            if (!LicenseManager.Instance().HasLicenseKey())
+            {
+                BeginInvoke(new Action(ShowUnregisteredNotice));
+            }
+            else
+            {
+                CheckLicenseWarning();
+            }
         }
 
         private void OnOptionsBrowseClicked(object sender, EventArgs e)

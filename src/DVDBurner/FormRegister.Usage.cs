@@ -7,14 +7,27 @@ namespace DVDBurner
 {
     public partial class FormRegister : Form
     {
+        /// <summary>
+        /// The usage text takes the room left of the buy button, whatever the scale made of it.
+        /// </summary>
         private void AdjustLayout()
         {
-            throw new NotImplementedException("[licence]");
+            UsesInfo.Width = releaseButton.Left - UsesInfo.Left - 6;
         }
 
+        /// <summary>
+        /// Shows the days of the trial that are left, or that it has ended.
+        /// </summary>
         private void UpdateUsageInfo()
         {
-            throw new NotImplementedException("[licence]");
+            LicenseManager manager = LicenseManager.Instance();
+            if (manager.IsTrialExpired())
+            {
+                UsesInfo.Text = manager.GetResourceString("TrialExpired");
+                return;
+            }
+            long days = (manager.GetRemainingTrialDays() + 86399) / 86400;
+            UsesInfo.Text = string.Format(manager.GetResourceString("TrialDaysLeft"), days);
         }
     }
 }

@@ -44,6 +44,7 @@ namespace DVDBurner
         public FormRegister()
         {
             InitializeComponent();
+            App.Burning.ng.Instance = this;
         }
 
         /// <summary>
@@ -140,7 +141,7 @@ namespace DVDBurner
         {
             if (!App.Burning.LicenseManager.Instance().HasLicenseKey())
             {
-                App.Burning.LicenseManager.Instance().BuyNow();
+                App.Burning.LicenseManager.Instance().OpenPurchase();
             }
         }
 
@@ -149,7 +150,7 @@ namespace DVDBurner
         /// hint labels. Unregistered shows the hints, empties the fields and starts the usage
         /// refresh.
         /// </summary>
-        private void UpdateRegistrationState()
+        internal void UpdateRegistrationState()
         {
             string creatorPassword, releaseToes;
 

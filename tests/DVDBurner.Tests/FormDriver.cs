@@ -26,9 +26,25 @@ namespace DVDBurner.Tests
                 configured = true;
             }
             var form = new FormMain();
-            form.Show();
-            Pump(() => form.Visible, 10);
+            // The start notice of a trial copy is answered No (no purchase page).
+            WithDialogs(() =>
+            {
+                form.Show();
+                Pump(() => false, 2);
+            }, DialogResult.No);
             return form;
+        }
+
+        /// <summary>
+        /// Closes the form, answering No to the close check's notice.
+        /// </summary>
+        public static void Close(Form form)
+        {
+            WithDialogs(() =>
+            {
+                form.Close();
+                Pump(() => form.IsDisposed, 5);
+            }, DialogResult.No);
         }
 
         /// <summary>
@@ -84,7 +100,9 @@ namespace DVDBurner.Tests
 
         private static string TextOf(Control control)
         {
-            string text = "";
+            // Mono's message box draws its text itself and keeps it in a private field.
+            FieldInfo message = control.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            string text = message == null ? "" : message.GetValue(control) + " ";
             foreach (Control child in control.Controls)
             {
                 text += child.Text + " " + TextOf(child);

@@ -17,7 +17,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
     }

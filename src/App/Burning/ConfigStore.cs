@@ -11,13 +11,15 @@ namespace App.Burning
     internal class ConfigStore
     {
         private readonly string path;
+
+        public readonly string Folder;
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
         public ConfigStore()
         {
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DVDBurner");
-            Directory.CreateDirectory(folder);
-            path = Path.Combine(folder, "settings.txt");
+            Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DVDBurner");
+            Directory.CreateDirectory(Folder);
+            path = Path.Combine(Folder, "settings.txt");
             if (File.Exists(path))
             {
                 foreach (string line in File.ReadAllLines(path))

@@ -245,7 +245,7 @@ namespace App.Burning
 
         public bool IsBuildAllowed()
         {
-            string key = Instance().__nf2b14c641490f85e4b5d80b7();
+            string key = Instance().GetPassword();
             if (key.StartsWith(StringTable.GetString58()))
             {
                 // The numeric part is everything after the first nine characters. It counts only
@@ -273,8 +273,8 @@ namespace App.Burning
             // pair decides the mode.
             if (Instance().of())
             {
-                string key = Instance().__nf2b14c641490f85e4b5d80b7();
-                string code = Instance().__n883d1905340555c7ce0468f0();
+                string key = Instance().GetPassword();
+                string code = Instance().GetReleaseTo();
                 int mode = mw;
                 // If n.jl rejects the key and code pair, the result falls back to mw (0) rather
                 // than the mode it may have written.
@@ -363,7 +363,7 @@ namespace App.Burning
             // Only Yes opens the purchase action; No or closing the box does nothing.
             if (result == DialogResult.Yes)// 如果用户愿意购买点数。
             {
-                Instance().ol();
+                Instance().OpenPurchase();
             }
             return;
         }
@@ -378,7 +378,7 @@ namespace App.Burning
                 , MessageBoxIcon.Question);
             if (result == DialogResult.Yes)// 如果用户愿意购买。
             {
-                Instance().ol();
+                Instance().OpenPurchase();
             }
             return;
         }
@@ -393,7 +393,7 @@ namespace App.Burning
                 , MessageBoxIcon.Question);
             if (result == DialogResult.Yes)// 如果用户愿意购买。
             {
-                Instance().ol();
+                Instance().OpenPurchase();
             }
             return;
         }
@@ -511,7 +511,7 @@ namespace App.Burning
                 // BeginInvoke posts the refresh to the form's UI thread without waiting. The
                 // disposal check above keeps it from being posted to a closed form.
                 App.Burning.ng.Instance.BeginInvoke(() => {
-                    App.Burning.ng.Instance.__n16713cccc740ce2c94eb9186();
+                    App.Burning.ng.Instance.UpdateRegistrationState();
                 });
             }
         }
@@ -527,7 +527,7 @@ namespace App.Burning
             // written in every case.
             if (aeu.nz() == 0)
             {
-                string key = Instance().__nf2b14c641490f85e4b5d80b7();
+                string key = Instance().GetPassword();
                 string sn = aew(abf() + "DVDVCDCutDelete.txt");
                 // An empty file result falls back to the stored key as the serial.
                 if (sn == "")

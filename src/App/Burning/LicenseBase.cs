@@ -36,9 +36,12 @@ namespace App.Burning
     /// </summary>
     internal abstract class ActivationBase
     {
-        protected string zi
+        /// <summary>
+        /// The address of the online check: a setting, this machine by default.
+        /// </summary>
+        internal string zi
         {
-            get { throw new NotImplementedException("[licence]"); }
+            get { return LicenseManager.Instance().GetCheckAddress(); }
         }
 
         public virtual string GetStatusMessage()
@@ -46,81 +49,87 @@ namespace App.Burning
             return "";
         }
 
+        /// <summary>
+        /// How long the check may take, in milliseconds.
+        /// </summary>
         protected long zh()
         {
-            throw new NotImplementedException("[licence]");
+            return m.TimeoutMs;
         }
 
         protected string zj()
         {
-            throw new NotImplementedException("[licence]");
+            return Environment.UserName;
         }
 
         protected string zk()
         {
-            throw new NotImplementedException("[licence]");
+            return Environment.MachineName;
         }
 
         protected string zl()
         {
-            throw new NotImplementedException("[licence]");
+            return Environment.OSVersion.Platform.ToString();
         }
     }
 
     /// <summary>
-    /// The clock the trial is measured by.
+    /// The clock the trial is measured by: seconds since 1970 (UTC).
     /// </summary>
     internal static class q
     {
         public static long jz()
         {
-            throw new NotImplementedException("[licence]");
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
     }
 
     /// <summary>
-    /// Sends the online check request.
+    /// Sends the online check request and returns the answer.
     /// </summary>
     internal static class m
     {
-        public static Task jg(string url)
+        public const int TimeoutMs = 5000;
+
+        public static async Task<string> jg(string url)
         {
-            throw new NotImplementedException("[licence]");
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                client.Timeout = TimeSpan.FromMilliseconds(TimeoutMs);
+                return await client.GetStringAsync(url);
+            }
         }
     }
 
     /// <summary>
-    /// Tells whether the stored key is checked online.
+    /// Tells whether the stored key is checked online: 0 when a key is stored.
     /// </summary>
     internal static class aeu
     {
         public static int nz()
         {
-            throw new NotImplementedException("[licence]");
+            return LicenseManager.Instance().GetPassword() == "" ? 1 : 0;
         }
     }
 
     /// <summary>
-    /// The window that shows the licence state and is refreshed after the online check.
+    /// The registration window, refreshed after the online check.
     /// </summary>
-    internal class ng : System.Windows.Forms.Form
+    internal static class ng
     {
-        public static ng Instance;
-
-        public void __n16713cccc740ce2c94eb9186()
-        {
-            throw new NotImplementedException("[licence]");
-        }
+        public static DVDBurner.FormRegister Instance;
     }
 
     /// <summary>
-    /// Checks a registration key against its code and gives the edition it unlocks.
+    /// Checks a registration key against its name and gives the edition it unlocks. No key
+    /// scheme is known here, so every key is refused.
     /// </summary>
     internal static class KeyVerifier
     {
         public static bool Verify(string keyWord, string serialNo, out int edition)
         {
-            throw new NotImplementedException("[licence]");
+            edition = 0;
+            return false;
         }
     }
 }

@@ -38,10 +38,18 @@ namespace App.Burning
 
         // Licence and trial.
 
+        /// <summary>
+        /// The folder the licence files are kept in: the settings' folder.
+        /// </summary>
         private string agj
         {
-            get { throw new NotImplementedException("[licence]"); }
+            get { return store.Folder + Path.DirectorySeparatorChar; }
         }
+
+        /// <summary>
+        /// What the last online check of the key answered: an activation type, 0 for none.
+        /// </summary>
+        private int activationType;
 
         private string nx(string name)
         {
@@ -50,207 +58,205 @@ namespace App.Burning
 
         private string aew(string file)
         {
-            throw new NotImplementedException("[licence]");
+            return File.Exists(file) ? File.ReadAllText(file).Trim() : "";
         }
 
         private string abf()
         {
-            throw new NotImplementedException("[licence]");
+            return agj;
         }
 
-        private Task nai(string key, string sn)
+        /// <summary>
+        /// Checks the key and serial online; the answer is the activation type.
+        /// </summary>
+        private async Task nai(string key, string sn)
         {
-            throw new NotImplementedException("[licence]");
+            string answer = await m.jg(GetCheckAddress() + "?Key=" + Uri.EscapeDataString(key)
+                + "&SN=" + Uri.EscapeDataString(sn));
+            int.TryParse(answer.Trim(), out activationType);
         }
 
         private Task nal(string file, string text)
         {
-            throw new NotImplementedException("[licence]");
+            return Task.Run(() => File.WriteAllText(file, text));
         }
 
         private string nm()
         {
-            throw new NotImplementedException("[licence]");
+            return activationType.ToString();
         }
 
         private string __n078c3b9187bba22ee73714f0()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("StatusMessage", "");
         }
 
         private string __nebbaeff94ac306615f1cc71a()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("LicenseInfo", "");
         }
 
+        /// <summary>
+        /// Once the trial has been seen expired it stays expired, whatever the clock says later.
+        /// </summary>
         private bool __n3d83813f5056a2fed5984f66()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("TrialExpired", "False") == "True";
         }
 
+        /// <summary>
+        /// The trial start, stored on the first run.
+        /// </summary>
         private long __n4fc050ef1d0f70e6d67e7dff()
         {
-            throw new NotImplementedException("[licence]");
+            long start;
+            if (!long.TryParse(store.Get("TrialStart", ""), out start))
+            {
+                start = q.jz();
+                store.Set("TrialStart", start.ToString());
+            }
+            return start;
         }
 
         private void __n1bcfb6d09f222b7017c613ae()
         {
-            throw new NotImplementedException("[licence]");
+            store.Set("TrialExpired", "True");
         }
 
+        /// <summary>
+        /// A stored key counts only when it verifies.
+        /// </summary>
         private bool of()
         {
-            throw new NotImplementedException("[licence]");
+            int edition;
+            return GetPassword() != "" && KeyVerifier.Verify(GetPassword(), GetReleaseTo(), out edition);
         }
 
         private bool og()
         {
-            throw new NotImplementedException("[licence]");
-        }
-
-        private string __nf2b14c641490f85e4b5d80b7()
-        {
-            throw new NotImplementedException("[licence]");
-        }
-
-        private string __n883d1905340555c7ce0468f0()
-        {
-            throw new NotImplementedException("[licence]");
+            return __n30bff196e7dcd18be6333129() != 0;
         }
 
         private int __n30bff196e7dcd18be6333129()
         {
-            throw new NotImplementedException("[licence]");
-        }
-
-        private void ol()
-        {
-            throw new NotImplementedException("[licence]");
+            return activationType;
         }
 
         private int oz()
         {
-            throw new NotImplementedException("[licence]");
+            return int.Parse(store.Get("AspectMode", "0"));
         }
 
         private int pa()
         {
-            throw new NotImplementedException("[licence]");
+            return int.Parse(store.Get("PrintType", "0"));
         }
 
         private string po()
         {
-            throw new NotImplementedException("[licence]");
+            return GetPassword();
         }
 
         private string pg()
         {
-            throw new NotImplementedException("[licence]");
+            return agj;
         }
 
         private string pm()
         {
-            throw new NotImplementedException("[licence]");
+            return Environment.MachineName;
         }
 
         private string pq()
         {
-            throw new NotImplementedException("[licence]");
+            return DateTime.Now.ToString("yyyyMMdd");
         }
 
         public string pqju()
         {
-            throw new NotImplementedException("[licence]");
+            return typeof(LicenseManager).Assembly.GetName().Version.ToString();
         }
 
         public string __n16de91ec16b843f75f48de99()
         {
-            throw new NotImplementedException("[licence]");
+            return GetStatusMessage();
         }
 
         public bool ow()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("TestBurn", "False") == "True";
         }
 
         public bool ox()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("EjectAfterBurn", "True") == "True";
+        }
+
+        public string GetCheckAddress()
+        {
+            return store.Get("CheckAddress", "http://localhost/check");
         }
 
         public bool IsTrial()
         {
-            throw new NotImplementedException("[licence]");
+            return !IsLicensedMode();
         }
 
+        /// <summary>
+        /// A stored key that no online check has confirmed yet is checked online.
+        /// </summary>
         public bool NeedsOnlineActivation()
         {
-            throw new NotImplementedException("[licence]");
+            return GetPassword() != "" && !og();
         }
 
-        public long GetSecondsLeft()
-        {
-            throw new NotImplementedException("[licence]");
-        }
-
+        /// <summary>
+        /// The grace period: nc seconds past the end of the trial.
+        /// </summary>
         public long GetGraceSecondsLeft()
         {
-            throw new NotImplementedException("[licence]");
-        }
-
-        public void ShowPurchasePage()
-        {
-            throw new NotImplementedException("[licence]");
-        }
-
-        public void RenewLicense()
-        {
-            throw new NotImplementedException("[licence]");
-        }
-
-        public void BuyNow()
-        {
-            throw new NotImplementedException("[licence]");
+            long remain = __n4fc050ef1d0f70e6d67e7dff() + na * 24 * 60 * 60 + nc - q.jz();
+            return remain < 0 ? 0 : remain;
         }
 
         public void ShowLicense()
         {
-            throw new NotImplementedException("[licence]");
+            new DVDBurner.FormRegister().ShowDialog();
         }
 
         public string GetPassword()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("Password", "");
         }
 
         public string GetReleaseTo()
         {
-            throw new NotImplementedException("[licence]");
+            return store.Get("ReleaseTo", "");
         }
 
         public void SetPassword(string text)
         {
-            throw new NotImplementedException("[licence]");
+            store.Set("Password", text);
         }
 
         public void SetReleaseTo(string text)
         {
-            throw new NotImplementedException("[licence]");
+            store.Set("ReleaseTo", text);
         }
 
         public void SetLicenseInfo(string text)
         {
-            throw new NotImplementedException("[licence]");
+            store.Set("LicenseInfo", text);
         }
 
         public void SetStatusMessage(string text)
         {
-            throw new NotImplementedException("[licence]");
+            store.Set("StatusMessage", text);
         }
 
         public void SetEdition(int edition)
         {
-            throw new NotImplementedException("[licence]");
+            store.Set("Edition", edition.ToString());
         }
 
         // The main window.
