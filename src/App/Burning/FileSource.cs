@@ -17,16 +17,11 @@ namespace App.Burning
 
         public int ParseSource(string strPath)
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
-            // The first count is read but never stored; the second and third become Minutes and
-            // Seconds.
-            VideoEditor.GetInstance().ReadStreamCounts(strPath, ref num, ref num2, ref num3);
+            double duration = VideoEditor.GetInstance().ReadDuration(strPath);
             DisplayName = strPath;
             TrackIndexes = null;
-            Minutes = num2;
-            Seconds = num3;
+            Minutes = (int)duration / 60;
+            Seconds = (int)duration % 60;
             return 0;
         }
     }

@@ -263,9 +263,14 @@ namespace App.Burning
             return Path.Combine(GetTempDir(), "Disc.iso");
         }
 
+        /// <summary>
+        /// The listed files' total in MB, handed over by the main window.
+        /// </summary>
+        public long TotalFileSize;
+
         public long GetTotalFileSize()
         {
-            throw new NotImplementedException("[main-window]");
+            return TotalFileSize;
         }
 
         // Help links, about, updates and menu actions.
