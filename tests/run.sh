@@ -7,7 +7,7 @@ dotnet build tests/DVDBurner.Tests/DVDBurner.Tests.csproj -nologo -v q || exit 1
 out=tests/DVDBurner.Tests/bin/Debug/net48
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 log=$(mktemp)
-export XDG_CONFIG_HOME=$(mktemp -d) MONO_IOMAP=all FOXSDK_BURN_DIR=$(mktemp -d)
+export XDG_CONFIG_HOME=$(mktemp -d) MONO_IOMAP=all FOXSDK_BURN_DIR=$(mktemp -d) LD_LIBRARY_PATH=$PWD/src/bin/Debug/net48
 xvfb-run -a -s '-screen 0 1280x1024x24' mono "$runner" "$out/DVDBurner.Tests.dll" -noshadow -parallel none "$@" | tee "$log"
 rc=${PIPESTATUS[0]}
 line=$(grep -E '^=== TEST EXECUTION SUMMARY ===' -A3 "$log" | grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
