@@ -106,13 +106,12 @@ namespace DVDBurner
             DvdHelper.GetInstance().SetMakeBdProgressCallback(scanChecker);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(quaternaryToolItem);
 
-            await RunPhase01Async();
+            int num = await RunPhase01Async();
 
             DvdHelper.GetInstance().SetMakeBdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(null);
-            // The return value is whatever clearing the completion callback reports, not the
-            // result of RunPhase01Async, which is discarded.
-            return DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
+            DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
+            return num;
         }
 
         private async Task<int> RunMediaTypeAsync()

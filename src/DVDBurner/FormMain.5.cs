@@ -15,13 +15,11 @@ namespace DVDBurner
             DvdHelper.GetInstance().SetMakeBdMessageCallback(menuStateFour);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(scanChecker);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(quaternaryToolItem);
-            await RunPhase02Async();
+            int num = await RunPhase02Async();
             DvdHelper.GetInstance().SetMakeBdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(null);
-            // Clearing the last callback also supplies this method's result, so the status of
-            // RunPhase02Async is discarded and the caller gets whatever SetMakeBdCompleteCallback
-            // returns.
-            return DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
+            DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
+            return num;
         }
 
         private async Task<int> DispatchByModeAsync()

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using App;
@@ -10,42 +13,138 @@ namespace DVDBurner
     {
         private async Task<int> RunPhase01Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            return await MakeBdFolderAsync(false);
         }
 
         private async Task<int> RunPhase02Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            return await MakeBdFolderAsync(true);
         }
 
         private async Task<int> RunPhase16Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            int num = await InitialiseDevicesAsync();
+            return num != 0 ? num : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
         }
 
         private async Task<int> RunPhase17Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            return await WriteBdFolderAsync(optionsTextBox.Text);
         }
 
         private async Task<int> RunPhase18Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            return await RunTrackFromControlAsync();
         }
 
         private async Task<int> RunPhase21Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            return await RunPhase17Async();
         }
 
         private async Task<int> RunPhase22Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            return await RunPhase18Async();
         }
 
         private async Task<int> RunPhase24Async()
         {
-            throw new NotImplementedException("[burn-bd]");
+            int num = await RunMediaTypeAsync();
+            return num != 0 ? num : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
+        }
+
+        private string GetBdFolder()
+        {
+            return Path.Combine(LicenseManager.Instance().GetTempDir(), "BD");
+        }
+
+        /// <summary>
+        /// Makes the BDMV structure in GetBdFolder from the listed videos: from their stream lists
+        /// when every entry can be muxed as it is, otherwise from their Blu-ray streams (4K when
+        /// uhd), split into a folder beside it.
+        /// </summary>
+        private async Task<int> MakeBdFolderAsync(bool uhd)
+        {
+            VideoEditor editor = VideoEditor.GetInstance();
+            string streamFolder = GetBdFolder() + "STREAM";
+            List<string> sources = new List<string>();
+            bool useFfmpeg = LicenseManager.Instance().GetUseFfmpeg();
+            bool direct = useFfmpeg ? AllTracksUseFfmpeg() : AllTracksUseTsMuxer();
+            if (Directory.Exists(streamFolder))
+            {
+                Directory.Delete(streamFolder, true);
+            }
+            totalFileCount = project.Entries.Count;
+            for (currentFileIndex = 0; currentFileIndex < totalFileCount; currentFileIndex++)
+            {
+                BurnParameters entry = project.Entries[currentFileIndex];
+                if (direct)
+                {
+                    Tuple<string, int> meta = useFfmpeg ? WriteFfmpegMeta(entry) : WriteTsMuxerMeta(entry);
+                    if (meta.Item2 != 0)
+                    {
+                        return meta.Item2;
+                    }
+                    sources.Add(meta.Item1);
+                    continue;
+                }
+                IntPtr handle = editor.CreateSplitter();
+                editor.SetSplitterMode(handle, VideoEditor.ModeLetterbox);
+                editor.SetSplitterAspectRatio(handle, 16, 9);
+                string name = currentFileIndex.ToString("D3");
+                int[] tracks = entry.TrackSizes;
+                int count = tracks == null ? 0 : tracks.Length;
+                int num;
+                if (uhd)
+                {
+                    handleFive = handle;
+                    num = await editor.SplitToBd4kStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, burnSession, discOptions);
+                }
+                else
+                {
+                    handleFour = handle;
+                    num = await editor.SplitToBd1080pStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, burnSession, discOptions);
+                }
+                editor.ReleaseSplitter(handle);
+                if (num != 0)
+                {
+                    return num;
+                }
+            }
+            if (!direct)
+            {
+                sources.AddRange(Directory.GetFiles(streamFolder).OrderBy(path => path, StringComparer.Ordinal));
+            }
+            int result = await DvdHelper.GetInstance().StartMakeBdAsync(sources.ToArray(), sources.Count, GetBdFolder(), false, false);
+            if (result != 0)
+            {
+                statusText = DvdHelper.GetInstance().GetMakeBdErrorMessage();
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes a BDMV folder as the image at outputPathBox in image mode, or burns it as a
+        /// Blu-ray project in drive mode. A failure leaves the helper's or engine's text in
+        /// statusText.
+        /// </summary>
+        private async Task<int> WriteBdFolderAsync(string folder)
+        {
+            if (project.Store == ValidationResult.Image)
+            {
+                int num = await DvdHelper.GetInstance().StartBdIsoFromFolderAsync(folder, outputPathBox.Text, formatChecker, quinaryToolItem);
+                if (num != 0)
+                {
+                    statusText = DvdHelper.GetInstance().GetMakeBdErrorMessage();
+                }
+                return num;
+            }
+            if (discService.CreateProject(GetBurnKind()) && discService.AddDirectory(folder, StringTable.GetString9()) && discService.BurnDisc())
+            {
+                return 0;
+            }
+            statusText = discService.GetLastErrorText();
+            return -1;
         }
     }
 }
