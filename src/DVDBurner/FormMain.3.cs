@@ -38,6 +38,24 @@ namespace DVDBurner
         public FormMain()
         {
             InitializeComponent();
+            burnSession = PostBurnProgress;
+            drivePoller = PostVerifyProgress;
+            mediaChecker = PostScanProgress;
+            verifyChecker = PostEraseProgress;
+            scanChecker = PostFinalizeProgress;
+            formatChecker = PostImageProgress;
+            discOptions = PostCopyReset;
+            primaryToolItem = PostVerifyReset;
+            secondaryToolItem = PostScanReset;
+            tertiaryToolItem = PostEraseReset;
+            quaternaryToolItem = PostFinalizeReset;
+            quinaryToolItem = PostImageReset;
+            driveOptions = PostErrorText;
+            menuStateOne = PostWarningText;
+            menuStateTwo = PostInfoText;
+            menuStateThree = PostDetailText;
+            menuStateFour = PostNoticeText;
+            menuStateFive = PostHintText;
         }
         #endregion
 

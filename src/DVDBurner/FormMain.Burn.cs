@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using App;
@@ -8,69 +10,196 @@ namespace DVDBurner
 {
     public partial class FormMain : Form
     {
+        /// <summary>
+        /// The trial gate and the size and medium checks come first; a refusal is told and nothing
+        /// runs. The log is opened for the job, whose messages it keeps until the form closes.
+        /// </summary>
         private void ProcessQueueAsync()
         {
-            throw new NotImplementedException("[burn-cd]");
+            if (ConfirmBlockingIssue())
+            {
+                return;
+            }
+            string refusal = null;
+            if (IsOverCapacity())
+            {
+                refusal = "DlgOverCapacity";
+            }
+            else if (project.Store == ValidationResult.Drive && !CanStartBurn())
+            {
+                refusal = "DlgWrongMedium";
+            }
+            if (refusal != null)
+            {
+                LicenseManager.Instance().ShowMessage(LicenseManager.Instance().GetResourceString(refusal));
+                return;
+            }
+            if (logWriter == null)
+            {
+                logWriter = File.AppendText(Path.Combine(LicenseManager.Instance().GetTempDir(), "DVDBurner.log"));
+                logWriter.AutoFlush = true;
+            }
+            VideoEditor.GetInstance().SetMessageCallback(driveOptions);
+            statusText = StringTable.GetString9();
+            SetBusyState(true);
+            burnPhase = ProductEdition.Burning;
+            StartBurnWorkflow();
         }
 
+        /// <summary>
+        /// Shows the failed step's own text, else the burner's last error, and returns to idle.
+        /// </summary>
         private void HandleBurnFailure()
         {
-            throw new NotImplementedException("[burn-cd]");
+            burnPhase = ProductEdition.Idle;
+            ResetProgressDisplay(0);
+            SetBusyState(false);
+            LicenseManager.Instance().ShowMessage(statusText != StringTable.GetString9() ? statusText : discService.GetLastErrorText());
         }
 
         private async Task<int> RunProbeAsync()
         {
-            throw new NotImplementedException("[burn-cd]");
+            return await DispatchByModeAsync();
         }
 
         private async Task<int> RunEncodeAsync()
         {
-            throw new NotImplementedException("[burn-cd]");
+            return await GetDriveStatusAsync();
         }
 
+        /// <summary>
+        /// VCD or SVCD from the listed videos: each is converted into the temporary folder with the
+        /// streams chosen in the track picker, the results are added as tracks to a project of the
+        /// kind, and the disc is burned; the step ends when the burn does. The converted files are
+        /// then deleted as the settings say (after burning, or partial ones after a failure).
+        /// </summary>
         private async Task<int> RunPhase04Async()
         {
-            throw new NotImplementedException("[burn-cd]");
+            bool vcd = GetBurnKind() == LicenseType.FileFormat;
+            LicenseManager settings = LicenseManager.Instance();
+            bool newFolder = settings.GetCreateNewFolder();
+            string folder = newFolder ? Path.Combine(settings.GetTempDir(), DateTime.Now.Ticks.ToString()) : settings.GetTempDir();
+            Directory.CreateDirectory(folder);
+            VideoEditor editor = VideoEditor.GetInstance();
+            List<string> tracks = new List<string>();
+            int result = 0;
+            totalFileCount = project.Entries.Count;
+            PostFileCount(totalFileCount);
+            for (currentFileIndex = 0; result == 0 && currentFileIndex < totalFileCount; currentFileIndex++)
+            {
+                BurnParameters entry = project.Entries[currentFileIndex];
+                string track = Path.Combine(folder, (currentFileIndex + 1) + ".mpg");
+                tracks.Add(track);
+                PostStatusMessage(Path.GetFileName(entry.VolumeName));
+                IntPtr handle = editor.CreateConverter();
+                editor.SetConverterMode(handle, any);
+                editor.SetConverterAspectRatio(handle, 4, 3);
+                int count = entry.TrackSizes == null ? 0 : entry.TrackSizes.Length;
+                if (vcd)
+                {
+                    handleOne = handle;
+                    result = await editor.ConvertToVcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, burnSession, discOptions);
+                }
+                else
+                {
+                    handleTwo = handle;
+                    result = await editor.ConvertToSvcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, burnSession, discOptions);
+                }
+                handleOne = handleTwo = IntPtr.Zero;
+                editor.ReleaseConverter(handle);
+                if (result != 0)
+                {
+                    statusText = string.Format(settings.GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
+                }
+            }
+            if (result == 0 && discService.CreateProject(vcd ? LicenseType.de_From_Directory1 : LicenseType.de_From_Directory2))
+            {
+                tracks.ForEach(pendingPaths.Enqueue);
+                ProcessPendingTasks();
+                result = discService.BurnDisc() ? 0 : -1;
+                while (result == 0 && burnPhase == ProductEdition.Burning)
+                {
+                    await Task.Delay(100);
+                }
+            }
+            else
+            {
+                result = -1;
+            }
+            if (result == 0 ? settings.GetDeleteFilesAfterBurning() : settings.GetDeletePartialFiles())
+            {
+                tracks.ForEach(File.Delete);
+                if (newFolder)
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+            return result;
         }
 
+        /// <summary>
+        /// The CD kinds hide the folder and image tabs; their modes 1 and 2 are the DVD steps'.
+        /// </summary>
         private async Task<int> RunPhase05Async()
         {
-            throw new NotImplementedException("[burn-cd]");
+            return await RunPhase13ResultAsync();
         }
 
         private async Task<int> RunPhase12Async()
         {
-            throw new NotImplementedException("[burn-cd]");
+            return await RunPhase04Async();
         }
 
         private async Task<int> RunPhase13Async()
         {
-            throw new NotImplementedException("[burn-cd]");
+            return await RunPhase09Async();
         }
 
         private async Task<int> RunPhase14Async()
         {
-            throw new NotImplementedException("[burn-cd]");
+            return await RunTrackFromControlAsync();
         }
 
-        private void ProcessOutputAsync()
+        /// <summary>
+        /// Stop: ends the burn and any conversion or helper job that runs; the step then fails (or
+        /// the burn ends with its error) and the form returns to idle.
+        /// </summary>
+        private async void ProcessOutputAsync()
         {
-            throw new NotImplementedException("[progress]");
+            VideoEditor editor = VideoEditor.GetInstance();
+            DvdHelper helper = DvdHelper.GetInstance();
+            discService.AbortBurn();
+            await Task.WhenAll(editor.StopVcdConvertAsync(handleOne), editor.StopSvcdConvertAsync(handleTwo), editor.StopDvdConvertAsync(handleThree), editor.StopSplitToDvdStreamAsync(handleThree),
+                editor.StopSplitToBd1080pStreamAsync(handleFour), editor.StopSplitToBd4kStreamAsync(handleFive), helper.StopMPlexAsync(), helper.StopMakeDvdAsync(), helper.StopMakeDvdIsoAsync(),
+                helper.StopMakeBdAsync(), helper.StopBdIsoFromFolderAsync());
         }
 
+        /// <summary>
+        /// The burner's progress: bytes written of the image size, on the upper half of the bar.
+        /// </summary>
         private void UpdateProcessProgress(object state)
         {
-            throw new NotImplementedException("[progress]");
+            Reading reading = (Reading)state;
+            reading.StartTicks = (long)reading.Ratio;
+            reading.EndTicks = (long)reading.Scale;
+            UpdateCopyProgressBars(reading);
         }
 
         private void ShowFileCount(object state)
         {
-            throw new NotImplementedException("[progress]");
+            fileStatusLabel.Text = string.Format(LicenseManager.Instance().GetResourceString("FileCountText"), state);
         }
 
+        /// <summary>
+        /// Adds the next converted track to the project; the burner scans it, and its scan-done
+        /// event (OnVideoScanDone) takes it off the queue and comes back here for the next one.
+        /// </summary>
         private void ProcessPendingTasks()
         {
-            throw new NotImplementedException("[progress]");
+            if (pendingPaths.Count > 0 && !discService.AddFile(pendingPaths.Peek(), Path.GetFileName(pendingPaths.Peek())))
+            {
+                pendingPaths.Clear();
+            }
         }
     }
 }

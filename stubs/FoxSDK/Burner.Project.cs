@@ -60,6 +60,7 @@ namespace FoxSDK
         /// <summary>
         /// Puts a file on the disc as discFolder/discName (the source's name when discName is
         /// empty; '\' and '/' both separate folders). A file already at that place is replaced.
+        /// A track of a (S)VCD project is scanned at once (VideoScannerEvent, VideoScanDoneEvent).
         /// </summary>
         public bool AddFile(string sourcePath, string discFolder, string discName, bool isTrack, int flags)
         {
@@ -73,6 +74,12 @@ namespace FoxSDK
             }
             string name = string.IsNullOrEmpty(discName) ? Path.GetFileName(sourcePath) : discName;
             Add(sourcePath, DiscPath(discFolder, name), isTrack);
+            if (isTrack && (projectType == ProjectType.VideoCd || projectType == ProjectType.SuperVideoCd))
+            {
+                // A video CD track is scanned as it is added; the stand-in takes it as it is.
+                VideoScannerEvent?.Invoke(this, new VideoScannerEventArgs { m_fPercent = 100 });
+                VideoScanDoneEvent?.Invoke(this, new VideoScanDoneEventArgs());
+            }
             return Succeed();
         }
 

@@ -50,16 +50,17 @@ namespace FoxSDK
         /// <summary>Raised on the caller's thread for each file put into the project.</summary>
         public event AddFileEventHandler AddFileEvent;
 
-        // The stand-in neither verifies, nor arranges files itself, nor scans video, so these
-        // are never raised.
+        /// <summary>Raised on the caller's thread when a track put into a (S)VCD project is scanned.</summary>
+        public event VideoScannerEventHandler VideoScannerEvent;
+        public event VideoScanDoneEventHandler VideoScanDoneEvent;
+
+        // The stand-in neither verifies nor arranges files itself, so these are never raised.
 #pragma warning disable CS0067
         public event StartVerifyEventHandler StartVerifyEvent;
         public event VerifyDoneEventHandler VerifyDoneEvent;
         public event VerifyFileEventHandler VerifyFileEvent;
         public event VerifyErrorEventHandler VerifyErrorEvent;
         public event CompareFilesForArrangementHandler CompareFilesForArrangementEvent;
-        public event VideoScannerEventHandler VideoScannerEvent;
-        public event VideoScanDoneEventHandler VideoScanDoneEvent;
 #pragma warning restore CS0067
 
         private const string DeviceDescription = "FoxSDK stand-in recorder";

@@ -64,7 +64,9 @@ namespace DVDBurner.Tests
                 {
                     if (!known.Contains(f) && f.Modal)
                     {
-                        DialogTexts.Add(f.Text + "|" + TextOf(f));
+                        // Mono's message box draws its text itself: it is kept in msgbox_text.
+                        FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                        DialogTexts.Add(f.Text + "|" + (message == null ? "" : message.GetValue(f) + " ") + TextOf(f));
                         f.DialogResult = answer;
                         f.Close();
                     }

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Burning;
+using Xunit;
+
+namespace DVDBurner.Tests
+{
+    /// <summary>
+    /// Burns of the CD kinds on the stand-in drive (a blank CD-RW), their refusals, progress and
+    /// Stop, driven through the Burn and Stop controls.
+    /// </summary>
+    public class BurnTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "burncd-" + Guid.NewGuid().ToString("N"));
+        private readonly Dictionary<string, string> saved = new Dictionary<string, string>();
+        private readonly string tempDir = LicenseManager.Instance().GetTempDir();
+        // The stand-in keeps each drive's medium for the whole run: every test has its own drive.
+        private readonly string drive = "Cd" + Guid.NewGuid().ToString("N");
+
+        public BurnTests()
+        {
+            Directory.CreateDirectory(folder);
+            Set("FOXSDK_DRIVES", drive);
+            Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            Set("FOXSDK_MEDIUM_TYPE", "7");
+            Set("FOXSDK_MEDIUM_STATUS", "0");
+            Set("FOXSDK_BURN_DIR", Path.Combine(folder, "discs"));
+            LicenseManager.Instance().SetTempDir(folder);
+        }
+
+        public void Dispose()
+        {
+            foreach (var pair in saved)
+            {
+                Environment.SetEnvironmentVariable(pair.Key, pair.Value);
+            }
+            LicenseManager.Instance().SetTempDir(tempDir);
+            Directory.Delete(folder, true);
+        }
+
+        private void Set(string name, string value)
+        {
+            saved[name] = Environment.GetEnvironmentVariable(name);
+            Environment.SetEnvironmentVariable(name, value);
+        }
+
+        private static string Run(string tool, string arguments)
+        {
+            var info = new ProcessStartInfo(tool, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit(60000);
+                return output;
+            }
+        }
+
+        /// <summary>
+        /// Opens the window with the VCD kind chosen and two 2-second videos listed.
+        /// </summary>
+        private FormMain OpenWithVideos(int kindIndex = 0)
+        {
+            FormMain form = FormDriver.Open();
+            FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = kindIndex;
+            foreach (string name in new[] { "a", "b" })
+            {
+                string path = Path.Combine(folder, name + ".mp4");
+                Run("ffmpeg", "-y -f lavfi -i testsrc=duration=2:size=320x240:rate=25 -f lavfi -i sine=duration=2 -shortest -c:v mpeg4 -c:a aac " + path);
+                FormDriver.Call(form, "ApplyFileSelection", path);
+            }
+            return form;
+        }
+
+        private static void Burn(FormMain form, Func<bool> until)
+        {
+            FormDriver.WithDialogs(() =>
+            {
+                FormDriver.Get<Button>(form, "burnButton").PerformClick();
+                Assert.True(FormDriver.Pump(until, 120));
+            });
+        }
+
+        private static bool Idle(FormMain form)
+        {
+            return FormDriver.Get<Button>(form, "burnButton").Enabled;
+        }
+
+        /// <summary>
+        /// Idle, with the job's folder of converted files deleted (as the settings say by default).
+        /// </summary>
+        private bool Done(FormMain form)
+        {
+            return Idle(form) && Directory.GetDirectories(folder).All(path => path.EndsWith("discs"));
+        }
+
+        private static void Close(FormMain form)
+        {
+            FormDriver.Pump(() => false, 1);
+            form.Close();
+        }
+
+        [Fact]
+        public void VcdBurnLeavesTheConvertedTracksOnTheDisc()
+        {
+            FormMain form = OpenWithVideos();
+            try
+            {
+                FormDriver.DialogTexts.Clear();
+                string disc = Path.Combine(folder, "discs", drive + ".iso");
+                Burn(form, () => File.Exists(disc) && Done(form));
+                Assert.Contains("The disc was written successfully.", FormDriver.DialogTexts.Single());
+                string listing = Run("isoinfo", "-J -f -i " + disc);
+                Assert.Contains("/S90/1.mpg", listing);
+                Assert.Contains("/S90/2.mpg", listing);
+                string track = Path.Combine(folder, "track.mpg");
+                Run("sh", "-c \"isoinfo -J -i " + disc + " -x /S90/2.mpg > " + track + "\"");
+                Assert.Contains("mpeg1video", Run("ffprobe", "-v error -show_entries stream=codec_name -of csv=p=0 " + track));
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void BurnWithNothingListedEndsWithTheBurnersReason()
+        {
+            FormMain form = FormDriver.Open();
+            try
+            {
+                FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = 1;
+                FormDriver.DialogTexts.Clear();
+                Burn(form, () => FormDriver.DialogTexts.Count > 0 && Idle(form));
+                Assert.Contains("The project holds no files.", FormDriver.DialogTexts.Single());
+                Assert.False(File.Exists(Path.Combine(folder, "discs", drive + ".iso")));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void BurnOfAVcdOnADvdIsRefused()
+        {
+            Set("FOXSDK_MEDIUM_TYPE", "3");
+            FormMain form = OpenWithVideos();
+            try
+            {
+                FormDriver.DialogTexts.Clear();
+                Burn(form, () => FormDriver.DialogTexts.Count > 0);
+                Assert.Contains("does not suit", FormDriver.DialogTexts.Single());
+                Assert.True(Idle(form));
+                Assert.Empty(Directory.GetDirectories(folder));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void BurnShowsItsProgressAndLogsTheHelpersMessages()
+        {
+            FormMain form = OpenWithVideos(1);
+            try
+            {
+                var seen = new HashSet<string>();
+                int fileBar = 0, totalBar = 0;
+                Label status = FormDriver.Get<Label>(form, "statusTextLabel");
+                ToolStripStatusLabel files = FormDriver.Get<ToolStripStatusLabel>(form, "fileStatusLabel");
+                status.TextChanged += (sender, e) => seen.Add(status.Text);
+                files.TextChanged += (sender, e) => seen.Add(files.Text);
+                // The bars are read whenever the progress text changes, the last time when the
+                // burn's end clears it.
+                FormDriver.Get<ToolStripStatusLabel>(form, "progressStatusLabel").TextChanged += (sender, e) =>
+                {
+                    fileBar = Math.Max(fileBar, FormDriver.Get<ProgressBar>(form, "scanProgressBar").Value);
+                    totalBar = Math.Max(totalBar, FormDriver.Get<ProgressBar>(form, "burnProgressBar").Value);
+                };
+                Burn(form, () => Done(form));
+                Assert.Contains("2 files", seen);
+                Assert.Contains("File 1 of 2: a.mp4", seen);
+                Assert.Contains("File 2 of 2: b.mp4", seen);
+                Assert.Equal(100, fileBar);
+                Assert.Equal(100, totalBar);
+                Assert.Contains("ffmpeg", File.ReadAllText(Path.Combine(folder, "DVDBurner.log")));
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void StopEndsARunningConversion()
+        {
+            FormMain form = OpenWithVideos();
+            try
+            {
+                FormDriver.DialogTexts.Clear();
+                Burn(form, () => FormDriver.Get<ToolStripStatusLabel>(form, "progressStatusLabel").Text.Contains("/"));
+                FormDriver.WithDialogs(() =>
+                {
+                    FormDriver.Get<Button>(form, "addFilesButton").PerformClick();
+                    Assert.True(FormDriver.Pump(() => Idle(form), 30));
+                });
+                Assert.Contains("a.mp4 failed (error 8)", FormDriver.DialogTexts.Single());
+                Assert.False(File.Exists(Path.Combine(folder, "discs", drive + ".iso")));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+    }
+}
