@@ -100,7 +100,7 @@ namespace DVDBurner.Tests
         private static void Close(FormMain form)
         {
             FormDriver.Pump(() => false, 1);
-            form.Close();
+            FormDriver.Close(form);
         }
 
         [Fact]
@@ -140,7 +140,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -159,7 +159,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -214,7 +214,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
     }
