@@ -16,6 +16,10 @@ namespace DVDBurner.Tests
     {
         private static bool configured;
 
+        private static int dialogCallers;
+
+        private static Timer noticeCloser;
+
         public static readonly List<string> DialogTexts = new List<string>();
 
         public static FormMain Open()
@@ -24,6 +28,16 @@ namespace DVDBurner.Tests
             {
                 AppSetup.ConfigureApplication();
                 configured = true;
+                // Outside WithDialogs, a licence notice (a message box) is answered No.
+                noticeCloser = new Timer { Interval = 200 };
+                noticeCloser.Tick += (s, e) =>
+                {
+                    if (dialogCallers == 0)
+                    {
+                        CloseNew(new HashSet<Form>(), DialogResult.No, f => f.GetType().Name == "MessageBoxForm");
+                    }
+                };
+                noticeCloser.Start();
             }
             var form = new FormMain();
             // The start notice of a trial copy is answered No (no purchase page).
@@ -69,23 +83,9 @@ namespace DVDBurner.Tests
         public static void WithDialogs(Action action, DialogResult answer = DialogResult.OK)
         {
             var timer = new Timer { Interval = 100 };
-            var known = new HashSet<Form>();
-            foreach (Form f in Application.OpenForms)
-            {
-                known.Add(f);
-            }
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!known.Contains(f) && f.Modal)
-                    {
-                        DialogTexts.Add(f.Text + "|" + TextOf(f));
-                        f.DialogResult = answer;
-                        f.Close();
-                    }
-                }
-            };
+            var known = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            timer.Tick += (s, e) => CloseNew(known, answer, f => true);
+            dialogCallers++;
             timer.Start();
             try
             {
@@ -95,6 +95,20 @@ namespace DVDBurner.Tests
             {
                 timer.Stop();
                 timer.Dispose();
+                dialogCallers--;
+            }
+        }
+
+        private static void CloseNew(HashSet<Form> known, DialogResult answer, Func<Form, bool> which)
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (!known.Contains(f) && f.Modal && which(f))
+                {
+                    DialogTexts.Add(f.Text + "|" + TextOf(f));
+                    f.DialogResult = answer;
+                    f.Close();
+                }
             }
         }
 

@@ -59,7 +59,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
             Environment.SetEnvironmentVariable("FOXSDK_DRIVES", "Recorder");
             Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", "S89");
@@ -74,7 +74,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
                 Environment.SetEnvironmentVariable("FOXSDK_DRIVES", null);
                 Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", null);
             }
@@ -95,7 +95,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -123,7 +123,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -152,7 +152,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
     }
