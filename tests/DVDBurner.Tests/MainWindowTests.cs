@@ -59,7 +59,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
             Environment.SetEnvironmentVariable("FOXSDK_DRIVES", "Recorder");
             Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", "S89");
@@ -77,7 +77,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
                 Environment.SetEnvironmentVariable("FOXSDK_DRIVES", null);
                 Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", null);
             }
@@ -98,7 +98,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -126,7 +126,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -155,7 +155,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
     }
