@@ -78,13 +78,14 @@ namespace DVDBurner.Tests
 
         /// <summary>
         /// Runs a call that may open modal windows, closing each (with the given result) as it
-        /// appears, and keeping the texts they show.
+        /// appears, and keeping the texts they show. A dialog for which keep returns true is left
+        /// open (keep may act on it).
         /// </summary>
-        public static void WithDialogs(Action action, DialogResult answer = DialogResult.OK)
+        public static void WithDialogs(Action action, DialogResult answer = DialogResult.OK, Func<Form, bool> keep = null)
         {
             var timer = new Timer { Interval = 100 };
             var known = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            timer.Tick += (s, e) => CloseNew(known, answer, f => true);
+            timer.Tick += (s, e) => CloseNew(known, answer, f => keep == null || !keep(f));
             dialogCallers++;
             timer.Start();
             try
