@@ -60,18 +60,22 @@ namespace DVDBurner.Tests
         }
 
         /// <summary>
-        /// Opens the window with the VCD kind chosen and two 2-second videos listed.
+        /// Opens the window with a CD kind chosen (0 VCD, 1 SVCD) and videos of the given lengths
+        /// (seconds) listed as the add-files dialog lists them.
         /// </summary>
-        private FormMain OpenWithVideos(int kindIndex = 0)
+        private FormMain OpenWithVideos(int kindIndex, params int[] seconds)
         {
             FormMain form = FormDriver.Open();
             FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = kindIndex;
-            foreach (string name in new[] { "a", "b" })
+            for (int i = 0; i < seconds.Length; i++)
             {
-                string path = Path.Combine(folder, name + ".mp4");
-                Run("ffmpeg", "-y -f lavfi -i testsrc=duration=2:size=320x240:rate=25 -f lavfi -i sine=duration=2 -shortest -c:v mpeg4 -c:a aac " + path);
+                string path = Path.Combine(folder, (char)('a' + i) + ".mp4");
+                // A long one is made as a still picture at one frame a second, without sound.
+                Run("ffmpeg", seconds[i] > 2 ? "-y -f lavfi -i testsrc=duration=" + seconds[i] + ":size=64x48:rate=1 -c:v mpeg4 " + path
+                    : "-y -f lavfi -i testsrc=duration=2:size=320x240:rate=25 -f lavfi -i sine=duration=2 -shortest -c:v mpeg4 -c:a aac " + path);
                 FormDriver.Call(form, "ApplyFileSelection", path);
             }
+            FormDriver.Call(form, "UpdateCapacityInfo");
             return form;
         }
 
@@ -106,7 +110,7 @@ namespace DVDBurner.Tests
         [Fact]
         public void VcdBurnLeavesTheConvertedTracksOnTheDisc()
         {
-            FormMain form = OpenWithVideos();
+            FormMain form = OpenWithVideos(0, 2, 2);
             try
             {
                 FormDriver.DialogTexts.Clear();
@@ -144,18 +148,37 @@ namespace DVDBurner.Tests
             }
         }
 
+        private void Refused(FormMain form, string reason)
+        {
+            FormDriver.DialogTexts.Clear();
+            Burn(form, () => FormDriver.DialogTexts.Count > 0);
+            Assert.Contains(reason, FormDriver.DialogTexts.Single());
+            Assert.True(Idle(form));
+            Assert.Empty(Directory.GetDirectories(folder));
+        }
+
+        [Fact]
+        public void BurnOverTheCapacityIsRefused()
+        {
+            FormMain form = OpenWithVideos(1, 2800);
+            try
+            {
+                Refused(form, "do not fit");
+            }
+            finally
+            {
+                FormDriver.Close(form);
+            }
+        }
+
         [Fact]
         public void BurnOfAVcdOnADvdIsRefused()
         {
             Set("FOXSDK_MEDIUM_TYPE", "3");
-            FormMain form = OpenWithVideos();
+            FormMain form = OpenWithVideos(0, 2, 2);
             try
             {
-                FormDriver.DialogTexts.Clear();
-                Burn(form, () => FormDriver.DialogTexts.Count > 0);
-                Assert.Contains("does not suit", FormDriver.DialogTexts.Single());
-                Assert.True(Idle(form));
-                Assert.Empty(Directory.GetDirectories(folder));
+                Refused(form, "does not suit");
             }
             finally
             {
@@ -166,7 +189,7 @@ namespace DVDBurner.Tests
         [Fact]
         public void BurnShowsItsProgressAndLogsTheHelpersMessages()
         {
-            FormMain form = OpenWithVideos(1);
+            FormMain form = OpenWithVideos(1, 2, 2);
             try
             {
                 var seen = new HashSet<string>();
@@ -199,7 +222,7 @@ namespace DVDBurner.Tests
         [Fact]
         public void StopEndsARunningConversion()
         {
-            FormMain form = OpenWithVideos();
+            FormMain form = OpenWithVideos(0, 2, 2);
             try
             {
                 FormDriver.DialogTexts.Clear();
