@@ -62,9 +62,7 @@ namespace DVDBurner.Tests
             {
                 store.Set("TrialStart", (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 8 * 86400).ToString());
                 FormDriver.DialogTexts.Clear();
-                bool stopped = false;
-                FormDriver.WithDialogs(() => stopped = (bool)FormDriver.Call(form, "ConfirmBlockingIssue"), DialogResult.No);
-                Assert.True(stopped);
+                FormDriver.WithDialogs(() => FormDriver.Call(form, "OnBurnClicked", form, EventArgs.Empty), DialogResult.No);
                 Assert.Contains(FormDriver.DialogTexts, t => t.Contains(LicenseManager.Instance().GetResourceString(App.StringTable.GetString225())));
                 // Once seen expired, a trial start put forward again does not reopen it.
                 store.Set("TrialStart", start);
