@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using App;
 using App.Burning;
@@ -9,39 +10,83 @@ namespace DVDBurner
     {
         private int any;
 
+        /// <summary>
+        /// The item holds the place of a feature of a higher edition: it offers the upgrade.
+        /// </summary>
         private void ShowPlaceholder()
         {
-            throw new NotImplementedException("[menus]");
+            LicenseManager.Instance().PromptRenew();
         }
 
+        /// <summary>
+        /// Goes on to the DVD assistant's authoring step: the DVD-Video kind from the listed
+        /// videos, authored on uiTimer's next tick. Not while a job runs (the kind is locked).
+        /// </summary>
         private void SkipCurrentStep()
         {
-            throw new NotImplementedException("[menus]");
+            if (burnDriveCombo.Enabled)
+            {
+                burnDriveCombo.SelectedIndex = 2;
+                mainTabs.SelectedIndex = 0;
+                uiTimer.Start();
+            }
         }
 
         private void StartUpdateCheck()
         {
-            throw new NotImplementedException("[menus]");
+            LicenseManager.Instance().CheckForUpdates();
         }
 
+        /// <summary>
+        /// The DVD assistant: the videos asked for, then the authoring step.
+        /// </summary>
         private void MakeDVDAssistant()
         {
-            throw new NotImplementedException("[menus]");
+            ShowAddFilesDialog();
+            SkipCurrentStep();
         }
 
+        /// <summary>
+        /// The assistant's authoring step, run from the message loop once the list is shown.
+        /// </summary>
         private void AuthorDVD()
         {
-            throw new NotImplementedException("[menus]");
+            uiTimer.Stop();
+            if (project.Entries.Count > 0)
+            {
+                ProcessQueueAsync();
+            }
         }
 
+        /// <summary>
+        /// Small, medium or large icons (1, 2, 3) for the screen's DPI: 16, 24 or 32 pixels at 96.
+        /// </summary>
         private void UpdateServicesInfo()
         {
-            throw new NotImplementedException("[menus]");
+            float dpi;
+            using (Graphics graphics = CreateGraphics())
+            {
+                dpi = graphics.DpiX;
+            }
+            int size = dpi < 120 ? 1 : dpi < 168 ? 2 : 3;
+            ApplyToolbarSize(size);
+            ApplyToolbarIcons(size);
+            ApplyContextIcons(size);
         }
 
+        /// <summary>
+        /// The menu items the main and secondary lists leave without a picture, in menu order, as
+        /// far as the list holds images.
+        /// </summary>
         private void ApplyTertiaryMenuIcons(ImageList icons)
         {
-            throw new NotImplementedException("[menus]");
+            ToolStripMenuItem[] items = { openImageItem, themeItemOne, aboutItem, reportItem, burnRetryItem,
+                burnOptionsItem, exportItem, themeItemTwo, helpItem, checkDriveItem, updateItem, supportItem,
+                verifyItem, importItem, logItem, clearLogItem, burnAbortItem };
+            for (int i = 0; i < items.Length && i < icons.Images.Count; i++)
+            {
+                items[i].Image = icons.Images[i];
+            }
         }
 
         // The licence notices.

@@ -20,6 +20,7 @@ namespace DVDBurner
             syncContext = SynchronizationContext.Current;
             InitializeDisplays();
             ApplyLocalizedMenuText();
+            UpdateServicesInfo();
             isLogEnabled = true;
         }
 

@@ -279,81 +279,102 @@ namespace App.Burning
             return TotalFileSize;
         }
 
-        // Help links, about, updates and menu actions.
+        // Help links, about, updates and menu actions. The addresses are the fields set in
+        // the constructors: mu the purchase page, mv the update page, nd to nk the help links.
 
         public void OpenWebsite()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(nd);
         }
 
         public void OpenForum()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(ne);
         }
 
         public void OpenDocs()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(nf);
         }
 
+        /// <summary>
+        /// The about box: the product's title and the program's version.
+        /// </summary>
         public void ShowAbout()
         {
-            throw new NotImplementedException("[menus]");
+            ShowMessage(GetProductName() + Environment.NewLine + typeof(DVDBurner.FormMain).Assembly.GetName().Version);
         }
 
         public void OpenDonate()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(ng);
         }
 
         public void CheckForUpdates()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(mv);
         }
 
         public void OpenContact()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(nh);
         }
 
         public void OpenTranslate()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(ni);
         }
 
         public void OpenPurchase()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(mu);
         }
 
         public void ReportProblem()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(nj);
         }
 
         public void OpenSupport()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(nk);
+        }
+
+        /// <summary>
+        /// Opens an address with the system's handler; where none takes it, nothing happens.
+        /// </summary>
+        private void OpenAddress(string address)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(address);
+            }
+            catch (Exception ex)
+            {
+            }
         }
 
         public void RunMenuAction1()
         {
-            throw new NotImplementedException("[menus]");
+            PromptActivate();
         }
 
         public void RunMenuAction2()
         {
-            throw new NotImplementedException("[menus]");
+            PromptPurchase();
         }
 
         public void RunMenuAction3()
         {
-            throw new NotImplementedException("[menus]");
+            ShowPromptAsync();
         }
 
+        /// <summary>
+        /// The folder the licence files are read from and written to.
+        /// </summary>
         public void RunMenuAction4()
         {
-            throw new NotImplementedException("[menus]");
+            OpenAddress(abf());
         }
 
         // Settings, kept in the settings store.
