@@ -16,6 +16,10 @@ namespace DVDBurner.Tests
     {
         private static bool configured;
 
+        private static int dialogCallers;
+
+        private static Timer noticeCloser;
+
         public static readonly List<string> DialogTexts = new List<string>();
 
         public static FormMain Open()
@@ -24,6 +28,16 @@ namespace DVDBurner.Tests
             {
                 AppSetup.ConfigureApplication();
                 configured = true;
+                // Outside WithDialogs, a licence notice (a message box) is answered No.
+                noticeCloser = new Timer { Interval = 200 };
+                noticeCloser.Tick += (s, e) =>
+                {
+                    if (dialogCallers == 0)
+                    {
+                        CloseNew(new HashSet<Form>(), DialogResult.No, f => f.GetType().Name == "MessageBoxForm");
+                    }
+                };
+                noticeCloser.Start();
             }
             var form = new FormMain();
             // The start notice of a trial copy is answered No (no purchase page).
@@ -64,28 +78,15 @@ namespace DVDBurner.Tests
 
         /// <summary>
         /// Runs a call that may open modal windows, closing each (with the given result) as it
-        /// appears, and keeping the texts they show.
+        /// appears, and keeping the texts they show. A dialog for which keep returns true is left
+        /// open (keep may act on it).
         /// </summary>
-        public static void WithDialogs(Action action, DialogResult answer = DialogResult.OK)
+        public static void WithDialogs(Action action, DialogResult answer = DialogResult.OK, Func<Form, bool> keep = null)
         {
             var timer = new Timer { Interval = 100 };
-            var known = new HashSet<Form>();
-            foreach (Form f in Application.OpenForms)
-            {
-                known.Add(f);
-            }
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!known.Contains(f) && f.Modal)
-                    {
-                        DialogTexts.Add(f.Text + "|" + TextOf(f));
-                        f.DialogResult = answer;
-                        f.Close();
-                    }
-                }
-            };
+            var known = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            timer.Tick += (s, e) => CloseNew(known, answer, f => keep == null || !keep(f));
+            dialogCallers++;
             timer.Start();
             try
             {
@@ -95,6 +96,20 @@ namespace DVDBurner.Tests
             {
                 timer.Stop();
                 timer.Dispose();
+                dialogCallers--;
+            }
+        }
+
+        private static void CloseNew(HashSet<Form> known, DialogResult answer, Func<Form, bool> which)
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (!known.Contains(f) && f.Modal && which(f))
+                {
+                    DialogTexts.Add(f.Text + "|" + TextOf(f));
+                    f.DialogResult = answer;
+                    f.Close();
+                }
             }
         }
 

@@ -59,7 +59,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
             Environment.SetEnvironmentVariable("FOXSDK_DRIVES", "Recorder");
             Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", "S89");
@@ -71,10 +71,13 @@ namespace DVDBurner.Tests
                 Assert.False(Get<TextBox>(form, "outputPathBox").Visible);
                 Assert.Equal(5, Get<ComboBox>(form, "burnDriveCombo").Items.Count);
                 Assert.Equal(LicenseType.ISO_UDF, Get<EntryList>(form, "project").EntryKind);
+                Get<ComboBox>(form, "comboDrive").SelectedIndex = 1;
+                Assert.Equal(ValidationResult.Image, Get<EntryList>(form, "project").Store);
+                Assert.True(Get<TextBox>(form, "outputPathBox").Visible);
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
                 Environment.SetEnvironmentVariable("FOXSDK_DRIVES", null);
                 Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", null);
             }
@@ -95,7 +98,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -123,7 +126,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
 
@@ -152,7 +155,7 @@ namespace DVDBurner.Tests
             }
             finally
             {
-                form.Close();
+                FormDriver.Close(form);
             }
         }
     }
