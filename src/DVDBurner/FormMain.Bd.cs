@@ -125,8 +125,8 @@ namespace DVDBurner
 
         /// <summary>
         /// Writes a BDMV folder as the image at outputPathBox in image mode, or burns it as a
-        /// Blu-ray project in drive mode. A failure leaves the helper's or engine's text in
-        /// statusText.
+        /// Blu-ray project in drive mode (the step ends when the burn does). A failure leaves the
+        /// helper's or engine's text in statusText.
         /// </summary>
         private async Task<int> WriteBdFolderAsync(string folder)
         {
@@ -141,6 +141,10 @@ namespace DVDBurner
             }
             if (discService.CreateProject(GetBurnKind()) && discService.AddDirectory(folder, StringTable.GetString9()) && discService.BurnDisc())
             {
+                while (burnPhase == ProductEdition.Burning)
+                {
+                    await Task.Delay(100);
+                }
                 return 0;
             }
             statusText = discService.GetLastErrorText();

@@ -1,15 +1,41 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using App.Burning;
 using Xunit;
 
 namespace DVDBurner.Tests
 {
-    public class BurnBdTests
+    /// <summary>
+    /// Burns of the two Blu-ray kinds, driven through the Burn button: to an image (in the test's
+    /// folder, which is also the settings' temporary folder) or to the stand-in drive.
+    /// </summary>
+    public class BurnBdTests : IDisposable
     {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "burnbd-" + Guid.NewGuid().ToString("N"));
+        private readonly string tempDir = LicenseManager.Instance().GetTempDir();
+
+        public BurnBdTests()
+        {
+            Directory.CreateDirectory(folder);
+            LicenseManager.Instance().SetTempDir(folder);
+        }
+
+        public void Dispose()
+        {
+            LicenseManager.Instance().SetTempDir(tempDir);
+            Directory.Delete(folder, true);
+        }
+
+        private static string Swap(string name, string value)
+        {
+            string old = Environment.GetEnvironmentVariable(name);
+            Environment.SetEnvironmentVariable(name, value);
+            return old;
+        }
+
         private static string Tool(string name, string arguments)
         {
             var info = new ProcessStartInfo(name, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -22,87 +48,103 @@ namespace DVDBurner.Tests
             }
         }
 
-        private static int Run(FormMain form, string step)
+        /// <summary>
+        /// Opens the window with a kind (combo index) and a tab chosen, the image at folder/out.iso.
+        /// </summary>
+        private FormMain Open(int kindIndex, int tab)
         {
-            var task = (Task<int>)FormDriver.Call(form, step);
-            Assert.True(FormDriver.Pump(() => task.IsCompleted, 300));
-            return task.Result;
+            FormMain form = FormDriver.Open();
+            FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = kindIndex;
+            FormDriver.Get<TabControl>(form, "mainTabs").SelectedIndex = tab;
+            FormDriver.Get<TextBox>(form, "outputPathBox").Text = Path.Combine(folder, "out.iso");
+            return form;
+        }
+
+        private void AddClip(FormMain form)
+        {
+            string clip = Path.Combine(folder, "clip.mp4");
+            Tool("ffmpeg", "-y -f lavfi -i testsrc=duration=1:size=320x240:rate=25 -f lavfi -i sine=duration=1 -shortest -c:v mpeg4 -c:a aac " + clip);
+            FormDriver.Call(form, "ApplyFileSelection", clip);
+            FormDriver.Call(form, "UpdateCapacityInfo");
         }
 
         /// <summary>
-        /// Runs one Blu-ray burn in image mode with the kind at the given image-mode combo index
-        /// and the given tab, then checks the image at dir/out.iso.
+        /// Clicks Burn and waits until the form is idle again; returns the messages shown.
         /// </summary>
-        private static void BurnToImage(int kindIndex, int tab, string step, Action<FormMain, string> setUp, Action<string> check)
+        private static List<string> Burn(FormMain form)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "bdtest-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string oldTemp = LicenseManager.Instance().GetTempDir();
-            LicenseManager.Instance().SetTempDir(dir);
-            FormMain form = FormDriver.Open();
-            try
+            FormDriver.DialogTexts.Clear();
+            FormDriver.WithDialogs(() =>
             {
-                FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = kindIndex;
-                FormDriver.Get<TabControl>(form, "mainTabs").SelectedIndex = tab;
-                setUp(form, dir);
-                string image = Path.Combine(dir, "out.iso");
-                FormDriver.Get<TextBox>(form, "outputPathBox").Text = image;
-                Assert.True(Run(form, step) == 0, FormDriver.Get<string>(form, "statusText"));
-                check(dir);
-            }
-            finally
-            {
-                FormDriver.Close(form);
-                LicenseManager.Instance().SetTempDir(oldTemp);
-                Directory.Delete(dir, true);
-            }
-        }
-
-        private static void AddClip(FormMain form, string dir)
-        {
-            string clip = Path.Combine(dir, "clip.mp4");
-            Tool("ffmpeg", "-y -f lavfi -i testsrc=duration=1:size=320x240:rate=25 -f lavfi -i sine=duration=1 -shortest -c:v mpeg4 -c:a aac " + clip);
-            FormDriver.Call(form, "ApplyFileSelection", clip);
+                FormDriver.Get<Button>(form, "burnButton").PerformClick();
+                Assert.True(FormDriver.Pump(() => FormDriver.Get<Button>(form, "burnButton").Enabled, 300));
+            });
+            return FormDriver.DialogTexts;
         }
 
         /// <summary>
         /// The streams of the image's first clip, BDMV/STREAM/00000.M2TS.
         /// </summary>
-        private static string StreamsOf(string dir)
+        private string StreamsOfImage()
         {
-            string clip = Path.Combine(dir, "clip.m2ts");
-            Assert.Contains("00000.M2TS", Tool("isoinfo", "-l -i " + Path.Combine(dir, "out.iso")));
-            Tool("sh", "-c \"isoinfo -i " + Path.Combine(dir, "out.iso") + " -x '/BDMV/STREAM/00000.M2TS;1' > " + clip + "\"");
+            string image = Path.Combine(folder, "out.iso");
+            string clip = Path.Combine(folder, "clip.m2ts");
+            Assert.Contains("00000.M2TS", Tool("isoinfo", "-l -i " + image));
+            Tool("sh", "-c \"isoinfo -i " + image + " -x '/BDMV/STREAM/00000.M2TS;1' > " + clip + "\"");
             return Tool("ffprobe", "-v error -show_entries stream=codec_type,codec_name -of csv " + clip);
         }
 
         [Fact]
         public void Bd1080pFromVideoWritesImageWithItsStreams()
         {
-            BurnToImage(1, 0, "RunPhase15Async", AddClip, dir =>
+            FormMain form = Open(1, 0);
+            try
             {
-                string streams = StreamsOf(dir);
+                AddClip(form);
+                Assert.Empty(Burn(form));
+                string streams = StreamsOfImage();
                 Assert.Contains("h264,video", streams);
                 Assert.Contains("audio", streams);
-            });
+            }
+            finally
+            {
+                FormDriver.Close(form);
+            }
         }
 
         [Fact]
         public void Bd4kFromVideoWritesImageWithItsOwnSplit()
         {
-            BurnToImage(2, 0, "FinalizeModeAsync", AddClip, dir => Assert.Contains("hevc,video", StreamsOf(dir)));
+            FormMain form = Open(2, 0);
+            try
+            {
+                AddClip(form);
+                Assert.Empty(Burn(form));
+                Assert.Contains("hevc,video", StreamsOfImage());
+            }
+            finally
+            {
+                FormDriver.Close(form);
+            }
         }
 
         [Fact]
         public void BdFromAuthoredFolderWritesImage()
         {
-            BurnToImage(1, 1, "RunPhase15Async", (form, dir) =>
+            FormMain form = Open(1, 1);
+            try
             {
-                string stream = Path.Combine(dir, "disc", "BDMV", "STREAM");
+                string stream = Path.Combine(folder, "disc", "BDMV", "STREAM");
                 Directory.CreateDirectory(stream);
                 Tool("ffmpeg", "-y -f lavfi -i testsrc=duration=1:size=320x240:rate=25 -c:v mpeg2video -f mpegts " + Path.Combine(stream, "00000.m2ts"));
-                FormDriver.Get<TextBox>(form, "optionsTextBox").Text = Path.Combine(dir, "disc", "BDMV");
-            }, dir => Assert.Contains("mpeg2video,video", StreamsOf(dir)));
+                FormDriver.Get<TextBox>(form, "optionsTextBox").Text = Path.Combine(folder, "disc", "BDMV");
+                Assert.Empty(Burn(form));
+                Assert.Contains("mpeg2video,video", StreamsOfImage());
+            }
+            finally
+            {
+                FormDriver.Close(form);
+            }
         }
 
         /// <summary>
@@ -111,15 +153,11 @@ namespace DVDBurner.Tests
         [Fact]
         public void BdWithNothingListedStopsAtTheAuthoringStep()
         {
-            string image = Path.Combine(Path.GetTempPath(), "bdtest-" + Guid.NewGuid().ToString("N") + ".iso");
-            FormMain form = FormDriver.Open();
+            FormMain form = Open(1, 0);
             try
             {
-                FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = 1;
-                FormDriver.Get<TextBox>(form, "outputPathBox").Text = image;
-                Assert.NotEqual(0, Run(form, "RunPhase15Async"));
-                Assert.StartsWith("MakeBD", FormDriver.Get<string>(form, "statusText"));
-                Assert.False(File.Exists(image));
+                Assert.Contains("MakeBD: no sources given", Burn(form)[0]);
+                Assert.False(File.Exists(Path.Combine(folder, "out.iso")));
             }
             finally
             {
@@ -130,33 +168,33 @@ namespace DVDBurner.Tests
         /// <summary>
         /// In drive mode the folder goes to a Blu-ray project of the stand-in drive. AddDirectory
         /// takes only the files matching its pattern, the hidden placeholder "S91", so the project
-        /// stays empty and the engine's reason is what the failure path gets.
+        /// stays empty and the burn ends with the engine's reason.
         /// </summary>
         [Fact]
         public void BdFolderToDriveEndsWithTheEnginesReason()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "bdtest-" + Guid.NewGuid().ToString("N"), "BDMV");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "index.bdmv"), "");
-            Environment.SetEnvironmentVariable("FOXSDK_DRIVES", "Recorder");
-            Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", "S89");
-            Environment.SetEnvironmentVariable("FOXSDK_MEDIUM_TYPE", "18");
-            FormMain form = FormDriver.Open();
+            string[] names = { "FOXSDK_DRIVES", "FOXSDK_DEVICE_SEPARATOR", "FOXSDK_MEDIUM_TYPE", "FOXSDK_MEDIUM_STATUS" };
+            string[] values = { "Bd" + Guid.NewGuid().ToString("N"), "S89", "18", "0" };
+            string bdmv = Path.Combine(folder, "disc", "BDMV");
+            Directory.CreateDirectory(bdmv);
+            File.WriteAllText(Path.Combine(bdmv, "index.bdmv"), "");
+            for (int i = 0; i < names.Length; i++)
+            {
+                values[i] = Swap(names[i], values[i]);
+            }
+            FormMain form = Open(3, 1);
             try
             {
-                FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = 3;
-                FormDriver.Get<TabControl>(form, "mainTabs").SelectedIndex = 1;
-                FormDriver.Get<TextBox>(form, "optionsTextBox").Text = dir;
-                Assert.NotEqual(0, Run(form, "RunPhase15Async"));
-                Assert.Equal("The project holds no files.", FormDriver.Get<string>(form, "statusText"));
+                FormDriver.Get<TextBox>(form, "optionsTextBox").Text = bdmv;
+                Assert.Contains("The project holds no files.", Burn(form)[0]);
             }
             finally
             {
                 FormDriver.Close(form);
-                Environment.SetEnvironmentVariable("FOXSDK_DRIVES", null);
-                Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", null);
-                Environment.SetEnvironmentVariable("FOXSDK_MEDIUM_TYPE", null);
-                Directory.Delete(Path.GetDirectoryName(dir), true);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    Swap(names[i], values[i]);
+                }
             }
         }
     }
