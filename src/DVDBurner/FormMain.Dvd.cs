@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using App;
@@ -8,29 +9,132 @@ namespace DVDBurner
 {
     public partial class FormMain : Form
     {
+        /// <summary>
+        /// Splits each listed file into DVD streams in its own folder of the temporary folder
+        /// (transform mode from the mode radios, as the CD kinds read them; NTSC at the handle's
+        /// 4:3, as VideoEditor's DVD sample passes), then multiplexes and authors them.
+        /// </summary>
         private async Task<int> RunPhase08Async()
         {
-            throw new NotImplementedException("[burn-dvd]");
+            VideoEditor editor = VideoEditor.GetInstance();
+            int result = 0;
+            totalFileCount = project.Entries.Count;
+            PostFileCount(totalFileCount);
+            for (currentFileIndex = 0; result == 0 && currentFileIndex < totalFileCount; currentFileIndex++)
+            {
+                BurnParameters entry = project.Entries[currentFileIndex];
+                string folder = Path.Combine(LicenseManager.Instance().GetTempDir(), currentFileIndex.ToString());
+                // Streams left by an earlier run would be multiplexed with the new ones.
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+                PostStatusMessage(Path.GetFileName(entry.VolumeName));
+                handleThree = editor.CreateSplitter();
+                editor.SetSplitterMode(handleThree, any);
+                editor.SetSplitterAspectRatio(handleThree, 4, 3);
+                result = await editor.SplitToDvdStreamAsync(handleThree, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 0, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, burnSession, discOptions);
+                editor.ReleaseSplitter(handleThree);
+                handleThree = IntPtr.Zero;
+                if (result != 0)
+                {
+                    statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
+                }
+            }
+            return result != 0 ? result : await ApplyPresetsAsync();
         }
 
         private async Task<int> RunPhase09Async()
         {
-            throw new NotImplementedException("[burn-dvd]");
+            return await WriteDvdFolderAsync(optionsTextBox.Text);
         }
 
         private async Task<int> RunPhase10Async()
         {
-            throw new NotImplementedException("[burn-dvd]");
+            return await RunTrackFromControlAsync();
         }
 
+        /// <summary>
+        /// Multiplexes each file's streams into one title, authors the titles into a DVD-Video
+        /// folder, and writes that folder.
+        /// </summary>
         private async Task<int> RunMuxAsync()
         {
-            throw new NotImplementedException("[burn-dvd]");
+            DvdHelper helper = DvdHelper.GetInstance();
+            string dir = LicenseManager.Instance().GetTempDir();
+            string[] titles = new string[project.Entries.Count];
+            int result = 0;
+            for (int i = 0; result == 0 && i < titles.Length; i++)
+            {
+                string[] streams = Directory.GetFiles(Path.Combine(dir, i.ToString()));
+                titles[i] = Path.Combine(dir, i + ".mpg");
+                result = await helper.StartMPlexAsync(streams.Length, titles[i], streams, 2);
+            }
+            if (result != 0)
+            {
+                statusText = helper.GetMPlexErrorMessage();
+                return result;
+            }
+            string folder = Path.Combine(dir, "DVD");
+            result = await helper.StartMakeDvdAsync(titles.Length, folder, titles, 2);
+            if (result != 0)
+            {
+                statusText = helper.GetMakeDvdErrorMessage();
+                return result;
+            }
+            return await WriteDvdFolderAsync(folder);
         }
 
         private async Task<int> RunTrackAsync(string path)
         {
-            throw new NotImplementedException("[burn-dvd]");
+            return await AwaitBurnAsync(discService.BurnIsoFile(path));
+        }
+
+        /// <summary>
+        /// An authored DVD folder becomes the image at the output path in image mode, or a DVD
+        /// project burned to the drive.
+        /// </summary>
+        private async Task<int> WriteDvdFolderAsync(string folder)
+        {
+            if (project.Store != ValidationResult.Image)
+            {
+                bool started;
+                try
+                {
+                    started = discService.CreateProject(LicenseType.de_From_Directory3) && discService.AddDirectoryContents(folder) && discService.BurnDisc();
+                }
+                catch (DirectoryNotFoundException e)
+                {
+                    // AddDirectoryContents throws when one of its two folders is missing.
+                    statusText = e.Message;
+                    return -1;
+                }
+                return await AwaitBurnAsync(started);
+            }
+            int result = await DvdHelper.GetInstance().StartMakeDvdIsoAsync(folder, outputPathBox.Text);
+            if (result != 0)
+            {
+                statusText = DvdHelper.GetInstance().GetMakeDvdIsoErrorMessage();
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// A started burn's step ends when the burn does (HandleBurnDone tells its outcome); a burn
+        /// that could not start leaves the engine's text in statusText.
+        /// </summary>
+        private async Task<int> AwaitBurnAsync(bool started)
+        {
+            if (!started)
+            {
+                statusText = discService.GetLastErrorText();
+                return -1;
+            }
+            while (burnPhase == ProductEdition.Burning)
+            {
+                await Task.Delay(100);
+            }
+            return 0;
         }
     }
 }
