@@ -1,6 +1,7 @@
 using App.Burning;
 using App.Sources;
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -33,6 +34,7 @@ namespace DVDBurner
                     break;
             }
 
+            CleanJobFolder(result);
             if (result != 0)
             {
                 HandleBurnFailure();
@@ -43,6 +45,10 @@ namespace DVDBurner
             // HandleBurnFailure and leaves the busy state untouched.
             ResetProgressDisplay(-999999);
             SetBusyState(false);
+            if (project.Store == ValidationResult.Image && LicenseManager.Instance().GetRunExplorerAfterBurn())
+            {
+                LicenseManager.Instance().OpenAddress(Path.GetDirectoryName(outputPathBox.Text));
+            }
         }
 
         private async void ConfirmClose()

@@ -55,7 +55,7 @@ namespace DVDBurner
 
         private string GetBdFolder()
         {
-            return Path.Combine(LicenseManager.Instance().GetTempDir(), "BD");
+            return Path.Combine(jobFolder, "BD");
         }
 
         /// <summary>
@@ -67,6 +67,8 @@ namespace DVDBurner
         {
             VideoEditor editor = VideoEditor.GetInstance();
             string streamFolder = GetBdFolder() + "STREAM";
+            jobFiles.Add(streamFolder);
+            jobFiles.Add(GetBdFolder());
             List<string> sources = new List<string>();
             bool useFfmpeg = LicenseManager.Instance().GetUseFfmpeg();
             bool direct = useFfmpeg ? AllTracksUseFfmpeg() : AllTracksUseTsMuxer();
@@ -139,16 +141,7 @@ namespace DVDBurner
                 }
                 return num;
             }
-            if (discService.CreateProject(GetBurnKind()) && discService.AddDirectory(folder, StringTable.GetString9()) && discService.BurnDisc())
-            {
-                while (burnPhase == ProductEdition.Burning)
-                {
-                    await Task.Delay(100);
-                }
-                return 0;
-            }
-            statusText = discService.GetLastErrorText();
-            return -1;
+            return await AwaitBurnAsync(discService.CreateProject(GetBurnKind()) && discService.AddDirectory(folder, StringTable.GetString9()) && discService.BurnDisc());
         }
     }
 }

@@ -11,6 +11,14 @@ namespace DVDBurner
     public partial class FormMain : Form
     {
         /// <summary>
+        /// The folder a job works in (the settings' temporary folder, or a new one in it for each
+        /// job), and what the job wrote there.
+        /// </summary>
+        private string jobFolder;
+
+        private readonly List<string> jobFiles = new List<string>();
+
+        /// <summary>
         /// The trial gate and the size and medium checks come first; a refusal is told and nothing
         /// runs. The log is opened for the job, whose messages it keeps until the form closes.
         /// </summary>
@@ -41,9 +49,41 @@ namespace DVDBurner
             }
             VideoEditor.GetInstance().SetMessageCallback(driveOptions);
             statusText = StringTable.GetString9();
+            LicenseManager settings = LicenseManager.Instance();
+            jobFolder = settings.GetCreateNewFolder() ? Path.Combine(settings.GetTempDir(), DateTime.Now.Ticks.ToString()) : settings.GetTempDir();
+            Directory.CreateDirectory(jobFolder);
+            jobFiles.Clear();
             SetBusyState(true);
             burnPhase = ProductEdition.Burning;
             StartBurnWorkflow();
+        }
+
+        /// <summary>
+        /// Deletes what the job wrote in its folder as the settings say: the converted files after
+        /// a burn, the partial ones after a failure; a folder made for the job goes with them.
+        /// </summary>
+        private void CleanJobFolder(int result)
+        {
+            LicenseManager settings = LicenseManager.Instance();
+            if (!(result == 0 ? settings.GetDeleteFilesAfterBurning() : settings.GetDeletePartialFiles()))
+            {
+                return;
+            }
+            foreach (string path in jobFiles)
+            {
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+                else if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
+            }
+            if (jobFolder != settings.GetTempDir())
+            {
+                Directory.Delete(jobFolder, true);
+            }
         }
 
         /// <summary>
@@ -76,10 +116,6 @@ namespace DVDBurner
         private async Task<int> RunPhase04Async()
         {
             bool vcd = GetBurnKind() == LicenseType.FileFormat;
-            LicenseManager settings = LicenseManager.Instance();
-            bool newFolder = settings.GetCreateNewFolder();
-            string folder = newFolder ? Path.Combine(settings.GetTempDir(), DateTime.Now.Ticks.ToString()) : settings.GetTempDir();
-            Directory.CreateDirectory(folder);
             VideoEditor editor = VideoEditor.GetInstance();
             List<string> tracks = new List<string>();
             int result = 0;
@@ -88,8 +124,9 @@ namespace DVDBurner
             for (currentFileIndex = 0; result == 0 && currentFileIndex < totalFileCount; currentFileIndex++)
             {
                 BurnParameters entry = project.Entries[currentFileIndex];
-                string track = Path.Combine(folder, (currentFileIndex + 1) + ".mpg");
+                string track = Path.Combine(jobFolder, (currentFileIndex + 1) + ".mpg");
                 tracks.Add(track);
+                jobFiles.Add(track);
                 PostStatusMessage(Path.GetFileName(entry.VolumeName));
                 IntPtr handle = editor.CreateConverter();
                 editor.SetConverterMode(handle, any);
@@ -109,32 +146,20 @@ namespace DVDBurner
                 editor.ReleaseConverter(handle);
                 if (result != 0)
                 {
-                    statusText = string.Format(settings.GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
+                    statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
                 }
             }
-            if (result == 0 && discService.CreateProject(vcd ? LicenseType.de_From_Directory1 : LicenseType.de_From_Directory2))
+            if (result != 0)
             {
-                tracks.ForEach(pendingPaths.Enqueue);
-                ProcessPendingTasks();
-                result = discService.BurnDisc() ? 0 : -1;
-                while (result == 0 && burnPhase == ProductEdition.Burning)
-                {
-                    await Task.Delay(100);
-                }
+                return result;
             }
-            else
+            if (!discService.CreateProject(vcd ? LicenseType.de_From_Directory1 : LicenseType.de_From_Directory2))
             {
-                result = -1;
+                return -1;
             }
-            if (result == 0 ? settings.GetDeleteFilesAfterBurning() : settings.GetDeletePartialFiles())
-            {
-                tracks.ForEach(File.Delete);
-                if (newFolder)
-                {
-                    Directory.Delete(folder, true);
-                }
-            }
-            return result;
+            tracks.ForEach(pendingPaths.Enqueue);
+            ProcessPendingTasks();
+            return await AwaitBurnAsync(discService.BurnDisc());
         }
 
         /// <summary>

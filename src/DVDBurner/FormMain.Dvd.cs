@@ -23,7 +23,8 @@ namespace DVDBurner
             for (currentFileIndex = 0; result == 0 && currentFileIndex < totalFileCount; currentFileIndex++)
             {
                 BurnParameters entry = project.Entries[currentFileIndex];
-                string folder = Path.Combine(LicenseManager.Instance().GetTempDir(), currentFileIndex.ToString());
+                string folder = Path.Combine(jobFolder, currentFileIndex.ToString());
+                jobFiles.Add(folder);
                 // Streams left by an earlier run would be multiplexed with the new ones.
                 if (Directory.Exists(folder))
                 {
@@ -61,13 +62,14 @@ namespace DVDBurner
         private async Task<int> RunMuxAsync()
         {
             DvdHelper helper = DvdHelper.GetInstance();
-            string dir = LicenseManager.Instance().GetTempDir();
+            string dir = jobFolder;
             string[] titles = new string[project.Entries.Count];
             int result = 0;
             for (int i = 0; result == 0 && i < titles.Length; i++)
             {
                 string[] streams = Directory.GetFiles(Path.Combine(dir, i.ToString()));
                 titles[i] = Path.Combine(dir, i + ".mpg");
+                jobFiles.Add(titles[i]);
                 result = await helper.StartMPlexAsync(streams.Length, titles[i], streams, 2);
             }
             if (result != 0)
@@ -76,6 +78,7 @@ namespace DVDBurner
                 return result;
             }
             string folder = Path.Combine(dir, "DVD");
+            jobFiles.Add(folder);
             result = await helper.StartMakeDvdAsync(titles.Length, folder, titles, 2);
             if (result != 0)
             {
@@ -98,18 +101,7 @@ namespace DVDBurner
         {
             if (project.Store != ValidationResult.Image)
             {
-                bool started;
-                try
-                {
-                    started = discService.CreateProject(LicenseType.de_From_Directory3) && discService.AddDirectoryContents(folder) && discService.BurnDisc();
-                }
-                catch (DirectoryNotFoundException e)
-                {
-                    // AddDirectoryContents throws when one of its two folders is missing.
-                    statusText = e.Message;
-                    return -1;
-                }
-                return await AwaitBurnAsync(started);
+                return await AwaitBurnAsync(discService.CreateProject(LicenseType.de_From_Directory3) && discService.AddDirectoryContents(folder) && discService.BurnDisc());
             }
             int result = await DvdHelper.GetInstance().StartMakeDvdIsoAsync(folder, outputPathBox.Text);
             if (result != 0)

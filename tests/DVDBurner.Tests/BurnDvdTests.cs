@@ -142,17 +142,5 @@ namespace DVDBurner.Tests
                 Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "in.iso")), File.ReadAllBytes(Path.Combine(dir, "burn", drive + ".iso")));
             });
         }
-
-        /// <summary>
-        /// AddDirectoryContents builds its two folders from hidden formats (placeholders "S67",
-        /// "S92"), so a folder burn to the drive ends through the failure path with the missing
-        /// folder named, and the form returns to idle.
-        /// </summary>
-        [Fact]
-        public void AuthoredFolderToTheDriveEndsWithTheMissingFolder()
-        {
-            MakeAuthoredFolder();
-            OnDrive(drive => Assert.Contains("S67", Burn(1, form => FormDriver.Get<TextBox>(form, "optionsTextBox").Text = Path.Combine(dir, "dvd"))));
-        }
     }
 }

@@ -44,7 +44,10 @@ namespace DVDBurner.Tests
 
         private void Set(string name, string value)
         {
-            saved[name] = Environment.GetEnvironmentVariable(name);
+            if (!saved.ContainsKey(name))
+            {
+                saved[name] = Environment.GetEnvironmentVariable(name);
+            }
             Environment.SetEnvironmentVariable(name, value);
         }
 

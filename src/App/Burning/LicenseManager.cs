@@ -343,7 +343,7 @@ namespace App.Burning
         /// <summary>
         /// Opens an address with the system's handler; where none takes it, nothing happens.
         /// </summary>
-        private void OpenAddress(string address)
+        public void OpenAddress(string address)
         {
             try
             {
