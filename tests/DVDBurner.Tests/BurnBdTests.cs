@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using App.Burning;
@@ -12,40 +10,10 @@ namespace DVDBurner.Tests
     /// Burns of the two Blu-ray kinds, driven through the Burn button: to an image (in the test's
     /// folder, which is also the settings' temporary folder) or to the stand-in drive.
     /// </summary>
-    public class BurnBdTests : IDisposable
+    public class BurnBdTests : FolderTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "burnbd-" + Guid.NewGuid().ToString("N"));
-        private readonly string tempDir = LicenseManager.Instance().GetTempDir();
-
-        public BurnBdTests()
+        public BurnBdTests() : base("burnbd")
         {
-            Directory.CreateDirectory(folder);
-            LicenseManager.Instance().SetTempDir(folder);
-        }
-
-        public void Dispose()
-        {
-            LicenseManager.Instance().SetTempDir(tempDir);
-            Directory.Delete(folder, true);
-        }
-
-        private static string Swap(string name, string value)
-        {
-            string old = Environment.GetEnvironmentVariable(name);
-            Environment.SetEnvironmentVariable(name, value);
-            return old;
-        }
-
-        private static string Tool(string name, string arguments)
-        {
-            var info = new ProcessStartInfo(name, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process process = Process.Start(info))
-            {
-                process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output;
-            }
         }
 
         /// <summary>
@@ -63,23 +31,9 @@ namespace DVDBurner.Tests
         private void AddClip(FormMain form)
         {
             string clip = Path.Combine(folder, "clip.mp4");
-            Tool("ffmpeg", "-y -f lavfi -i testsrc=duration=1:size=320x240:rate=25 -f lavfi -i sine=duration=1 -shortest -c:v mpeg4 -c:a aac " + clip);
+            Tools.MakeVideo(clip, 1);
             FormDriver.Call(form, "ApplyFileSelection", clip);
             FormDriver.Call(form, "UpdateCapacityInfo");
-        }
-
-        /// <summary>
-        /// Clicks Burn and waits until the form is idle again; returns the messages shown.
-        /// </summary>
-        private static List<string> Burn(FormMain form)
-        {
-            FormDriver.DialogTexts.Clear();
-            FormDriver.WithDialogs(() =>
-            {
-                FormDriver.Get<Button>(form, "burnButton").PerformClick();
-                Assert.True(FormDriver.Pump(() => FormDriver.Get<Button>(form, "burnButton").Enabled, 300));
-            });
-            return FormDriver.DialogTexts;
         }
 
         /// <summary>
@@ -89,9 +43,9 @@ namespace DVDBurner.Tests
         {
             string image = Path.Combine(folder, "out.iso");
             string clip = Path.Combine(folder, "clip.m2ts");
-            Assert.Contains("00000.M2TS", Tool("isoinfo", "-l -i " + image));
-            Tool("sh", "-c \"isoinfo -i " + image + " -x '/BDMV/STREAM/00000.M2TS;1' > " + clip + "\"");
-            return Tool("ffprobe", "-v error -show_entries stream=codec_type,codec_name -of csv " + clip);
+            Assert.Contains("00000.M2TS", Tools.Run("isoinfo", "-l -i " + image));
+            Tools.Run("sh", "-c \"isoinfo -i " + image + " -x '/BDMV/STREAM/00000.M2TS;1' > " + clip + "\"");
+            return Tools.Run("ffprobe", "-v error -show_entries stream=codec_type,codec_name -of csv " + clip);
         }
 
         [Fact]
@@ -101,7 +55,7 @@ namespace DVDBurner.Tests
             try
             {
                 AddClip(form);
-                Assert.Empty(Burn(form));
+                Assert.Empty(FormDriver.Burn(form));
                 string streams = StreamsOfImage();
                 Assert.Contains("h264,video", streams);
                 Assert.Contains("audio", streams);
@@ -119,7 +73,7 @@ namespace DVDBurner.Tests
             try
             {
                 AddClip(form);
-                Assert.Empty(Burn(form));
+                Assert.Empty(FormDriver.Burn(form));
                 Assert.Contains("hevc,video", StreamsOfImage());
             }
             finally
@@ -136,9 +90,9 @@ namespace DVDBurner.Tests
             {
                 string stream = Path.Combine(folder, "disc", "BDMV", "STREAM");
                 Directory.CreateDirectory(stream);
-                Tool("ffmpeg", "-y -f lavfi -i testsrc=duration=1:size=320x240:rate=25 -c:v mpeg2video -f mpegts " + Path.Combine(stream, "00000.m2ts"));
+                Tools.Run("ffmpeg", "-y -f lavfi -i testsrc=duration=1:size=320x240:rate=25 -c:v mpeg2video -f mpegts " + Path.Combine(stream, "00000.m2ts"));
                 FormDriver.Get<TextBox>(form, "optionsTextBox").Text = Path.Combine(folder, "disc", "BDMV");
-                Assert.Empty(Burn(form));
+                Assert.Empty(FormDriver.Burn(form));
                 Assert.Contains("mpeg2video,video", StreamsOfImage());
             }
             finally
@@ -156,7 +110,7 @@ namespace DVDBurner.Tests
             FormMain form = Open(1, 0);
             try
             {
-                Assert.Contains("MakeBD: no sources given", Burn(form)[0]);
+                Assert.Contains("MakeBD: no sources given", FormDriver.Burn(form)[0]);
                 Assert.False(File.Exists(Path.Combine(folder, "out.iso")));
             }
             finally
@@ -173,28 +127,22 @@ namespace DVDBurner.Tests
         [Fact]
         public void BdFolderToDriveEndsWithTheEnginesReason()
         {
-            string[] names = { "FOXSDK_DRIVES", "FOXSDK_DEVICE_SEPARATOR", "FOXSDK_MEDIUM_TYPE", "FOXSDK_MEDIUM_STATUS" };
-            string[] values = { "Bd" + Guid.NewGuid().ToString("N"), "S89", "18", "0" };
             string bdmv = Path.Combine(folder, "disc", "BDMV");
             Directory.CreateDirectory(bdmv);
             File.WriteAllText(Path.Combine(bdmv, "index.bdmv"), "");
-            for (int i = 0; i < names.Length; i++)
-            {
-                values[i] = Swap(names[i], values[i]);
-            }
+            environment.Set("FOXSDK_DRIVES", "Bd" + Guid.NewGuid().ToString("N"));
+            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            environment.Set("FOXSDK_MEDIUM_TYPE", "18");
+            environment.Set("FOXSDK_MEDIUM_STATUS", "0");
             FormMain form = Open(3, 1);
             try
             {
                 FormDriver.Get<TextBox>(form, "optionsTextBox").Text = bdmv;
-                Assert.Contains("The project holds no files.", Burn(form)[0]);
+                Assert.Contains("The project holds no files.", FormDriver.Burn(form)[0]);
             }
             finally
             {
                 FormDriver.Close(form);
-                for (int i = 0; i < names.Length; i++)
-                {
-                    Swap(names[i], values[i]);
-                }
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using App;
@@ -12,39 +11,15 @@ namespace DVDBurner.Tests
     /// The DVD-Video kind's three source modes, driven through the Burn button; the test's folder
     /// is the settings' temporary folder.
     /// </summary>
-    public class BurnDvdTests : IDisposable
+    public class BurnDvdTests : FolderTests
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "burndvd-" + Guid.NewGuid().ToString("N"));
-        private readonly string tempDir = LicenseManager.Instance().GetTempDir();
-
-        public BurnDvdTests()
+        public BurnDvdTests() : base("burndvd")
         {
-            Directory.CreateDirectory(dir);
-            LicenseManager.Instance().SetTempDir(dir);
-        }
-
-        public void Dispose()
-        {
-            LicenseManager.Instance().SetTempDir(tempDir);
-            Directory.Delete(dir, true);
-        }
-
-        private string Run(string tool, string args)
-        {
-            var info = new ProcessStartInfo(tool, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            info.EnvironmentVariables["VIDEO_FORMAT"] = "PAL";
-            using (Process p = Process.Start(info))
-            {
-                p.StandardError.ReadToEndAsync();
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(60000) && p.ExitCode == 0, tool + " " + args);
-                return output;
-            }
         }
 
         /// <summary>
-        /// Opens the window on a tab, the image at dir/out.iso, clicks Burn and waits until the form
-        /// is idle again; returns the messages shown.
+        /// Opens the window on a tab, the image at folder/out.iso, clicks Burn and waits until the
+        /// form is idle again; returns the messages shown.
         /// </summary>
         private string Burn(int tab, Action<FormMain> prepare)
         {
@@ -52,15 +27,9 @@ namespace DVDBurner.Tests
             try
             {
                 FormDriver.Get<TabControl>(form, "mainTabs").SelectedIndex = tab;
-                FormDriver.Get<TextBox>(form, "outputPathBox").Text = Path.Combine(dir, "out.iso");
+                FormDriver.Get<TextBox>(form, "outputPathBox").Text = Path.Combine(folder, "out.iso");
                 prepare(form);
-                FormDriver.DialogTexts.Clear();
-                FormDriver.WithDialogs(() =>
-                {
-                    FormDriver.Get<Button>(form, "burnButton").PerformClick();
-                    Assert.True(FormDriver.Pump(() => FormDriver.Get<Button>(form, "burnButton").Enabled, 300));
-                });
-                return string.Join("\n", FormDriver.DialogTexts);
+                return string.Join("\n", FormDriver.Burn(form));
             }
             finally
             {
@@ -75,14 +44,14 @@ namespace DVDBurner.Tests
             {
                 foreach (string name in new[] { "a.mp4", "b.mp4" })
                 {
-                    Run("ffmpeg", "-y -v error -f lavfi -i testsrc=duration=2:size=320x240:rate=25 -f lavfi -i sine=duration=2 -shortest -c:v mpeg4 -c:a aac " + name);
-                    FormDriver.Call(form, "ApplyFileSelection", Path.Combine(dir, name));
+                    Tools.MakeVideo(Path.Combine(folder, name), 2);
+                    FormDriver.Call(form, "ApplyFileSelection", Path.Combine(folder, name));
                 }
                 FormDriver.Call(form, "UpdateCapacityInfo");
             }));
-            Assert.Contains("VTS_01_1.VOB", Run("isoinfo", "-l -i out.iso"));
-            Run("sh", "-c \"isoinfo -i out.iso -x '/VIDEO_TS/VTS_01_1.VOB;1' > t.vob\"");
-            string probe = Run("ffprobe", "-v error -select_streams v -count_packets -show_entries stream=codec_name,nb_read_packets -of csv=p=0 t.vob");
+            Assert.Contains("VTS_01_1.VOB", Tools.Run("isoinfo", "-l -i out.iso", folder));
+            Tools.Run("sh", "-c \"isoinfo -i out.iso -x '/VIDEO_TS/VTS_01_1.VOB;1' > t.vob\"", folder);
+            string probe = Tools.Run("ffprobe", "-v error -select_streams v -count_packets -show_entries stream=codec_name,nb_read_packets -of csv=p=0 t.vob", folder);
             Assert.StartsWith("mpeg2video,", probe);
             // Both 2 s titles (about 50 frames each) are in the titleset.
             Assert.True(int.Parse(probe.Split(',')[1]) > 75, probe);
@@ -90,44 +59,31 @@ namespace DVDBurner.Tests
 
         private void MakeAuthoredFolder()
         {
-            Run("ffmpeg", "-y -v error -f lavfi -i testsrc=duration=1:size=720x576:rate=25 -f lavfi -i sine=duration=1 -target pal-dvd t.mpg");
-            Run("dvdauthor", "-o dvd -t t.mpg");
-            Run("dvdauthor", "-o dvd -T");
+            Tools.Run("ffmpeg", "-y -v error -f lavfi -i testsrc=duration=1:size=720x576:rate=25 -f lavfi -i sine=duration=1 -target pal-dvd t.mpg", folder);
+            Tools.Run("dvdauthor", "-o dvd -t t.mpg", folder);
+            Tools.Run("dvdauthor", "-o dvd -T", folder);
         }
 
         /// <summary>
-        /// Runs a test with one stand-in drive (a blank rewritable DVD) burning into dir/burn.
+        /// Runs a test with one stand-in drive (a blank rewritable DVD) burning into folder/burn.
         /// </summary>
         private void OnDrive(Action<string> test)
         {
             string drive = "Dvd" + Guid.NewGuid().ToString("N");
-            string[] names = { "FOXSDK_DRIVES", "FOXSDK_DEVICE_SEPARATOR", "FOXSDK_BURN_DIR", "FOXSDK_MEDIUM_TYPE", "FOXSDK_MEDIUM_STATUS" };
-            string[] values = { drive, "S89", Path.Combine(dir, "burn"), "3", "0" };
-            for (int i = 0; i < names.Length; i++)
-            {
-                string old = Environment.GetEnvironmentVariable(names[i]);
-                Environment.SetEnvironmentVariable(names[i], values[i]);
-                values[i] = old;
-            }
-            try
-            {
-                test(drive);
-            }
-            finally
-            {
-                for (int i = 0; i < names.Length; i++)
-                {
-                    Environment.SetEnvironmentVariable(names[i], values[i]);
-                }
-            }
+            environment.Set("FOXSDK_DRIVES", drive);
+            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            environment.Set("FOXSDK_BURN_DIR", Path.Combine(folder, "burn"));
+            environment.Set("FOXSDK_MEDIUM_TYPE", "3");
+            environment.Set("FOXSDK_MEDIUM_STATUS", "0");
+            test(drive);
         }
 
         [Fact]
         public void AuthoredFolderBecomesADvdImage()
         {
             MakeAuthoredFolder();
-            Assert.Empty(Burn(1, form => FormDriver.Get<TextBox>(form, "optionsTextBox").Text = Path.Combine(dir, "dvd")));
-            Assert.Contains("VTS_01_1.VOB", Run("isoinfo", "-l -i out.iso"));
+            Assert.Empty(Burn(1, form => FormDriver.Get<TextBox>(form, "optionsTextBox").Text = Path.Combine(folder, "dvd")));
+            Assert.Contains("VTS_01_1.VOB", Tools.Run("isoinfo", "-l -i out.iso", folder));
         }
 
         [Fact]
@@ -135,11 +91,11 @@ namespace DVDBurner.Tests
         {
             OnDrive(drive =>
             {
-                File.WriteAllText(Path.Combine(dir, "f.txt"), "disc");
-                Run("genisoimage", "-quiet -o in.iso f.txt");
-                string shown = Burn(2, form => FormDriver.Get<TextBox>(form, "outputTextBox").Text = Path.Combine(dir, "in.iso"));
+                File.WriteAllText(Path.Combine(folder, "f.txt"), "disc");
+                Tools.Run("genisoimage", "-quiet -o in.iso f.txt", folder);
+                string shown = Burn(2, form => FormDriver.Get<TextBox>(form, "outputTextBox").Text = Path.Combine(folder, "in.iso"));
                 Assert.Contains(LicenseManager.Instance().GetResourceString(StringTable.GetString133()), shown);
-                Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "in.iso")), File.ReadAllBytes(Path.Combine(dir, "burn", drive + ".iso")));
+                Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "in.iso")), File.ReadAllBytes(Path.Combine(folder, "burn", drive + ".iso")));
             });
         }
     }

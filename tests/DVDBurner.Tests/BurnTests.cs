@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,53 +12,18 @@ namespace DVDBurner.Tests
     /// Burns of the CD kinds on the stand-in drive (a blank CD-RW), their refusals, progress and
     /// Stop, driven through the Burn and Stop controls.
     /// </summary>
-    public class BurnTests : IDisposable
+    public class BurnTests : FolderTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "burncd-" + Guid.NewGuid().ToString("N"));
-        private readonly Dictionary<string, string> saved = new Dictionary<string, string>();
-        private readonly string tempDir = LicenseManager.Instance().GetTempDir();
         // The stand-in keeps each drive's medium for the whole run: every test has its own drive.
         private readonly string drive = "Cd" + Guid.NewGuid().ToString("N");
 
-        public BurnTests()
+        public BurnTests() : base("burncd")
         {
-            Directory.CreateDirectory(folder);
-            Set("FOXSDK_DRIVES", drive);
-            Set("FOXSDK_DEVICE_SEPARATOR", "S89");
-            Set("FOXSDK_MEDIUM_TYPE", "7");
-            Set("FOXSDK_MEDIUM_STATUS", "0");
-            Set("FOXSDK_BURN_DIR", Path.Combine(folder, "discs"));
-            LicenseManager.Instance().SetTempDir(folder);
-        }
-
-        public void Dispose()
-        {
-            foreach (var pair in saved)
-            {
-                Environment.SetEnvironmentVariable(pair.Key, pair.Value);
-            }
-            LicenseManager.Instance().SetTempDir(tempDir);
-            Directory.Delete(folder, true);
-        }
-
-        private void Set(string name, string value)
-        {
-            if (!saved.ContainsKey(name))
-            {
-                saved[name] = Environment.GetEnvironmentVariable(name);
-            }
-            Environment.SetEnvironmentVariable(name, value);
-        }
-
-        private static string Run(string tool, string arguments)
-        {
-            var info = new ProcessStartInfo(tool, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process process = Process.Start(info))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit(60000);
-                return output;
-            }
+            environment.Set("FOXSDK_DRIVES", drive);
+            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            environment.Set("FOXSDK_MEDIUM_TYPE", "7");
+            environment.Set("FOXSDK_MEDIUM_STATUS", "0");
+            environment.Set("FOXSDK_BURN_DIR", Path.Combine(folder, "discs"));
         }
 
         /// <summary>
@@ -74,8 +38,7 @@ namespace DVDBurner.Tests
             {
                 string path = Path.Combine(folder, (char)('a' + i) + ".mp4");
                 // A long one is made as a still picture at one frame a second, without sound.
-                Run("ffmpeg", seconds[i] > 2 ? "-y -f lavfi -i testsrc=duration=" + seconds[i] + ":size=64x48:rate=1 -c:v mpeg4 " + path
-                    : "-y -f lavfi -i testsrc=duration=2:size=320x240:rate=25 -f lavfi -i sine=duration=2 -shortest -c:v mpeg4 -c:a aac " + path);
+                Tools.MakeVideo(path, seconds[i], seconds[i] <= 2);
                 FormDriver.Call(form, "ApplyFileSelection", path);
             }
             FormDriver.Call(form, "UpdateCapacityInfo");
@@ -120,12 +83,12 @@ namespace DVDBurner.Tests
                 string disc = Path.Combine(folder, "discs", drive + ".iso");
                 Burn(form, () => File.Exists(disc) && Done(form));
                 Assert.Contains("The disc was written successfully.", FormDriver.DialogTexts.Single());
-                string listing = Run("isoinfo", "-J -f -i " + disc);
+                string listing = Tools.Run("isoinfo", "-J -f -i " + disc);
                 Assert.Contains("/S90/1.mpg", listing);
                 Assert.Contains("/S90/2.mpg", listing);
                 string track = Path.Combine(folder, "track.mpg");
-                Run("sh", "-c \"isoinfo -J -i " + disc + " -x /S90/2.mpg > " + track + "\"");
-                Assert.Contains("mpeg1video", Run("ffprobe", "-v error -show_entries stream=codec_name -of csv=p=0 " + track));
+                Tools.Run("sh", "-c \"isoinfo -J -i " + disc + " -x /S90/2.mpg > " + track + "\"");
+                Assert.Contains("mpeg1video", Tools.Run("ffprobe", "-v error -show_entries stream=codec_name -of csv=p=0 " + track));
             }
             finally
             {
@@ -177,7 +140,7 @@ namespace DVDBurner.Tests
         [Fact]
         public void BurnOfAVcdOnADvdIsRefused()
         {
-            Set("FOXSDK_MEDIUM_TYPE", "3");
+            environment.Set("FOXSDK_MEDIUM_TYPE", "3");
             FormMain form = OpenWithVideos(0, 2, 2);
             try
             {

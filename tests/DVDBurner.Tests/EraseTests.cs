@@ -1,14 +1,20 @@
 using System;
-using System.Linq;
 using System.Windows.Forms;
 using App.Burning;
 using Xunit;
 
 namespace DVDBurner.Tests
 {
-    public class EraseTests
+    public class EraseTests : IDisposable
     {
+        private readonly EnvironmentScope environment = new EnvironmentScope();
+
         private bool busy;
+
+        public void Dispose()
+        {
+            environment.Dispose();
+        }
 
         /// <summary>
         /// Opens the erase dialog from the Tools menu with one stand-in drive holding the given
@@ -16,13 +22,9 @@ namespace DVDBurner.Tests
         /// </summary>
         private string Erase(string drive, string mediumType)
         {
-            string[] names = { "FOXSDK_DRIVES", "FOXSDK_DEVICE_SEPARATOR", "FOXSDK_MEDIUM_TYPE" };
-            string[] old = names.Select(Environment.GetEnvironmentVariable).ToArray();
-            string[] values = { drive, "S89", mediumType };
-            for (int i = 0; i < names.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(names[i], values[i]);
-            }
+            environment.Set("FOXSDK_DRIVES", drive);
+            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            environment.Set("FOXSDK_MEDIUM_TYPE", mediumType);
             FormMain form = FormDriver.Open();
             try
             {
@@ -47,10 +49,6 @@ namespace DVDBurner.Tests
             finally
             {
                 FormDriver.Close(form);
-                for (int i = 0; i < names.Length; i++)
-                {
-                    Environment.SetEnvironmentVariable(names[i], old[i]);
-                }
             }
         }
 

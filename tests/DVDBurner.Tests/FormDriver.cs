@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using App.Burning;
 using DVDBurner;
+using Xunit;
 
 namespace DVDBurner.Tests
 {
@@ -59,6 +60,20 @@ namespace DVDBurner.Tests
                 form.Close();
                 Pump(() => form.IsDisposed, 5);
             }, DialogResult.No);
+        }
+
+        /// <summary>
+        /// Clicks Burn and waits until the form is idle again; returns the messages shown.
+        /// </summary>
+        public static List<string> Burn(FormMain form)
+        {
+            DialogTexts.Clear();
+            WithDialogs(() =>
+            {
+                Get<Button>(form, "burnButton").PerformClick();
+                Assert.True(Pump(() => Get<Button>(form, "burnButton").Enabled, 300));
+            });
+            return DialogTexts;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,8 +7,15 @@ using Xunit;
 
 namespace DVDBurner.Tests
 {
-    public class MainWindowTests
+    public class MainWindowTests : IDisposable
     {
+        private readonly EnvironmentScope environment = new EnvironmentScope();
+
+        public void Dispose()
+        {
+            environment.Dispose();
+        }
+
         private static T Get<T>(FormMain form, string name)
         {
             return FormDriver.Get<T>(form, name);
@@ -37,8 +43,7 @@ namespace DVDBurner.Tests
             for (int i = 0; i < seconds.Length; i++)
             {
                 string file = Path.Combine(dir, "v" + i + ".mp4");
-                Process.Start(new ProcessStartInfo("ffmpeg", "-v quiet -y -f lavfi -i testsrc=duration=" + seconds[i]
-                    + ":size=64x48:rate=1 -c:v mpeg4 " + file) { UseShellExecute = false }).WaitForExit(30000);
+                Tools.MakeVideo(file, seconds[i], false);
                 FormDriver.Call(form, "ApplyFileSelection", file);
             }
             FormDriver.Call(form, "UpdateCapacityInfo");
@@ -61,8 +66,8 @@ namespace DVDBurner.Tests
             {
                 FormDriver.Close(form);
             }
-            Environment.SetEnvironmentVariable("FOXSDK_DRIVES", "Recorder");
-            Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", "S89");
+            environment.Set("FOXSDK_DRIVES", "Recorder");
+            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
             try
             {
                 form = FormDriver.Open();
@@ -78,8 +83,6 @@ namespace DVDBurner.Tests
             finally
             {
                 FormDriver.Close(form);
-                Environment.SetEnvironmentVariable("FOXSDK_DRIVES", null);
-                Environment.SetEnvironmentVariable("FOXSDK_DEVICE_SEPARATOR", null);
             }
         }
 

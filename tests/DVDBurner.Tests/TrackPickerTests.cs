@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,7 +17,7 @@ namespace DVDBurner.Tests
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "picker-" + Guid.NewGuid().ToString("N"))).FullName;
             string path = Path.Combine(dir, "a.mp4");
-            Process.Start(new ProcessStartInfo("ffmpeg", "-v error -y -f lavfi -i testsrc=duration=1:size=160x120:rate=25 -f lavfi -i sine=duration=1 -f lavfi -i sine=frequency=880:duration=1 -map 0 -map 1 -map 2 -c:v mpeg4 -c:a aac -shortest " + path) { UseShellExecute = false }).WaitForExit(30000);
+            Tools.Run("ffmpeg", "-v error -y -f lavfi -i testsrc=duration=1:size=160x120:rate=25 -f lavfi -i sine=duration=1 -f lavfi -i sine=frequency=880:duration=1 -map 0 -map 1 -map 2 -c:v mpeg4 -c:a aac -shortest " + path);
             FormMain form = FormDriver.Open();
             FormDriver.Call(form, "ApplyFileSelection", path);
             FormDriver.Get<ListView>(form, "fileListView").Items[0].Selected = true;
