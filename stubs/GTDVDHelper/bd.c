@@ -64,27 +64,6 @@ static int is_clip_name(const char *n)
     return !strcmp(n + 5, ".m2ts") || !strcmp(n + 5, ".MTS");
 }
 
-static void clear_stream_dir(gt_job *j, const char *dir)
-{
-    DIR *d = opendir(dir);
-    struct dirent *e;
-    int n = 0;
-    if (!d)
-        return;
-    while ((e = readdir(d)) != NULL) {
-        char *p;
-        if (!is_clip_name(e->d_name))
-            continue;
-        p = gt_join(dir, e->d_name);
-        if (p && unlink(p) == 0)
-            n++;
-        free(p);
-    }
-    closedir(d);
-    if (n)
-        gt_message(j, "MakeBD: removed %d clip(s) of an earlier run in %s", n, dir);
-}
-
 static int has_type(const gt_probe *p, const char *type)
 {
     int i;
@@ -268,7 +247,7 @@ static int bd_body(gt_job *j, void *arg)
         rc = GT_ERR_IO;
         goto out;
     }
-    clear_stream_dir(j, stream);
+    gt_clear_dir(j, stream, is_clip_name, "clip(s) of an earlier run");
     gt_message(j, "MakeBD: %d source(s) into %s (plain stand-in: streams muxed into BDMV/STREAM, "
                   "no BD navigation files)", a->n, bdmv);
     gt_progress(j, 0);

@@ -141,6 +141,28 @@ int gt_is_dir(const char *p)
     return p && stat(p, &st) == 0 && S_ISDIR(st.st_mode);
 }
 
+/* Deletes the files in dir whose names match, telling how many went. */
+void gt_clear_dir(gt_job *j, const char *dir, int (*match)(const char *name), const char *what)
+{
+    DIR *d = opendir(dir);
+    struct dirent *e;
+    int n = 0;
+    if (!d)
+        return;
+    while ((e = readdir(d)) != NULL) {
+        char *p;
+        if (!match(e->d_name))
+            continue;
+        p = gt_join(dir, e->d_name);
+        if (p && unlink(p) == 0)
+            n++;
+        free(p);
+    }
+    closedir(d);
+    if (n)
+        gt_message(j, "%s: removed %d %s in %s", j->name, n, what, dir);
+}
+
 int64_t gt_file_size(const char *p)
 {
     struct stat st;

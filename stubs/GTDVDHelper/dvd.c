@@ -288,27 +288,6 @@ static int authored_name(const char *n)
     return !strncmp(n, "VIDEO_TS.", 9) || !strncmp(n, "VTS_", 4);
 }
 
-static void clear_video_ts(gt_job *j, const char *vts)
-{
-    DIR *d = opendir(vts);
-    struct dirent *e;
-    int n = 0;
-    if (!d)
-        return;
-    while ((e = readdir(d)) != NULL) {
-        char *p;
-        if (!authored_name(e->d_name))
-            continue;
-        p = gt_join(vts, e->d_name);
-        if (p && unlink(p) == 0)
-            n++;
-        free(p);
-    }
-    closedir(d);
-    if (n)
-        gt_message(j, "MakeDVD: removed %d file(s) of an earlier authoring in %s", n, vts);
-}
-
 static void xml_escaped(FILE *f, const char *s)
 {
     for (; *s; s++) {
@@ -371,7 +350,7 @@ static int dvd_body(gt_job *j, void *arg)
         free(vts);
         return GT_ERR_IO;
     }
-    clear_video_ts(j, vts);
+    gt_clear_dir(j, vts, authored_name, "file(s) of an earlier authoring");
     std = video_standard(j, a);
     gt_message(j, "MakeDVD: %d title(s), %s, into %s", a->n, std, a->out);
     gt_progress(j, 0);

@@ -68,6 +68,7 @@ int gt_is_dir(const char *p);
 int64_t gt_file_size(const char *p);
 int64_t gt_tree_size(const char *p);
 int gt_mkdirs(const char *p);
+void gt_clear_dir(gt_job *j, const char *dir, int (*match)(const char *name), const char *what);
 char *gt_dirname(const char *p);
 const char *gt_basename(const char *p);
 char *gt_join(const char *a, const char *b);
