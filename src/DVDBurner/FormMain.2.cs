@@ -226,7 +226,7 @@ namespace DVDBurner
                 burnDriveCombo.Items.Add(isoInfo);
 
                 // Index 2 is the third entry added above. It must match the ISO_UDF kind passed to
-                // project.Select, and GetBurnKind maps index 2 back to ISO_UDF in drive mode.
+                // project.SetKindAndRebuild, and GetBurnKind maps index 2 back to ISO_UDF in drive mode.
                 burnDriveCombo.SelectedIndex = 2;
                 project.SetKindAndRebuild(LicenseType.ISO_UDF);
                 return;

@@ -42,7 +42,7 @@ namespace DVDBurner
             }
 
             // Reached only when the chosen workflow returned 0; any other result goes through
-            // HandleBurnFailure and leaves the busy state untouched.
+            // HandleBurnFailure, which returns the window to idle.
             ResetProgressDisplay(-999999);
             SetBusyState(false);
             if (project.Store == ValidationResult.Image && LicenseManager.Instance().GetRunExplorerAfterBurn())

@@ -26,7 +26,7 @@ namespace DVDBurner
         {
             if (burnDriveCombo.Enabled)
             {
-                burnDriveCombo.SelectedIndex = 2;
+                burnDriveCombo.SelectedIndex = project.Store == ValidationResult.Drive ? 2 : 0;
                 mainTabs.SelectedIndex = 0;
                 uiTimer.Start();
             }

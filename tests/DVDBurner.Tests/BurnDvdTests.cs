@@ -57,6 +57,30 @@ namespace DVDBurner.Tests
             Assert.True(int.Parse(probe.Split(',')[1]) > 75, probe);
         }
 
+        [Fact]
+        public void AssistantInImageModeWritesADvdImageOfTheChosenVideo()
+        {
+            Tools.MakeVideo(Path.Combine(folder, "a.mp4"), 2);
+            FormMain form = FormDriver.Open();
+            try
+            {
+                FormDriver.Get<TextBox>(form, "outputPathBox").Text = Path.Combine(folder, "out.iso");
+                FormDriver.DialogTexts.Clear();
+                // The add-files dialog is given the video's path and its Open button is clicked.
+                FormDriver.WithDialogs(() =>
+                {
+                    FormDriver.Get<Button>(form, "moveDownButton").PerformClick();
+                    Assert.True(FormDriver.Pump(() => !FormDriver.Get<Timer>(form, "uiTimer").Enabled && FormDriver.Get<Button>(form, "burnButton").Enabled, 300));
+                }, DialogResult.OK, dialog => FormDriver.ChooseFile(dialog, Path.Combine(folder, "a.mp4")));
+                Assert.Empty(FormDriver.DialogTexts);
+            }
+            finally
+            {
+                FormDriver.Close(form);
+            }
+            Assert.Contains("VTS_01_1.VOB", Tools.Run("isoinfo", "-l -i out.iso", folder));
+        }
+
         private void MakeAuthoredFolder()
         {
             Tools.Run("ffmpeg", "-y -v error -f lavfi -i testsrc=duration=1:size=720x576:rate=25 -f lavfi -i sine=duration=1 -target pal-dvd t.mpg", folder);

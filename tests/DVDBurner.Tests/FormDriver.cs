@@ -140,6 +140,27 @@ namespace DVDBurner.Tests
             return text;
         }
 
+        /// <summary>
+        /// For Mono's file dialog: types the path as the file name and clicks Open; returns false
+        /// (close as usual) for any other window.
+        /// </summary>
+        public static bool ChooseFile(Form dialog, string path)
+        {
+            Control[] controls = dialog.Controls.Cast<Control>().ToArray();
+            ComboBox name = controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            Button open = controls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+            if (name == null || open == null)
+            {
+                return false;
+            }
+            if (dialog.Visible && name.Text != path)
+            {
+                name.Text = path;
+                open.PerformClick();
+            }
+            return true;
+        }
+
         public static object Call(object target, string name, params object[] args)
         {
             MethodInfo method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);

@@ -276,7 +276,7 @@ namespace App.Burning
                 string key = Instance().GetPassword();
                 string code = Instance().GetReleaseTo();
                 int mode = mw;
-                // If n.jl rejects the key and code pair, the result falls back to mw (0) rather
+                // If KeyVerifier.Verify rejects the key and code pair, the result falls back to mw (0) rather
                 // than the mode it may have written.
                 if (!KeyVerifier.Verify(key, code, out mode))
                 {
