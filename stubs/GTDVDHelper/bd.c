@@ -34,7 +34,6 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <strings.h>
 #include <unistd.h>
 
 static char err_bd[GT_ERRLEN];
@@ -47,13 +46,6 @@ int32_t GTSetCallbackOnCompleteMakeBD(gt_done_cb cb) { job_bd.on_done = cb; retu
 const char *GTGetErrorMessageMakeBD(void) { return err_bd; }
 int32_t GTStopMakeBD(void) { return gt_stop(&job_bd); }
 int32_t GTStopBDMakeISOFromFolder(void) { return gt_stop(&job_bdiso); }
-
-typedef struct bd_args {
-    int n;
-    char **src;
-    char *name;
-    int avchd;
-} bd_args;
 
 static int is_clip_name(const char *n)
 {
@@ -87,7 +79,7 @@ static int needs_setts(const gt_probe *p)
 }
 
 /* Muxes sources first..last-1 into one clip file. */
-static int mux_clip(gt_job *j, bd_args *a, gt_probe *pr, int first, int last, const char *out)
+static int mux_clip(gt_job *j, gt_list *a, gt_probe *pr, int first, int last, const char *out)
 {
     int cnt = last - first, i, s, k = 0, o = 0, oi = 0, rc;
     char **argv = calloc((size_t)cnt * 8 + (size_t)cnt * GT_MAXSTREAMS * 4 + 24, sizeof *argv);
@@ -120,12 +112,7 @@ static int mux_clip(gt_job *j, bd_args *a, gt_probe *pr, int first, int last, co
             }
         }
         argv[k++] = "-i";
-        owned[o] = malloc(strlen(a->src[i]) + 6);
-        if (owned[o]) {
-            strcpy(owned[o], "file:");
-            strcat(owned[o], a->src[i]);
-        }
-        argv[k++] = owned[o++];
+        argv[k++] = owned[o++] = gt_file_arg(a->src[i]);
     }
     for (i = first; i < last; i++) {
         for (s = 0; s < pr[i].n; s++) {
@@ -156,12 +143,7 @@ static int mux_clip(gt_job *j, bd_args *a, gt_probe *pr, int first, int last, co
         argv[k++] = "mpegts";
         argv[k++] = "-mpegts_m2ts_mode";
         argv[k++] = "1";
-        owned[o] = malloc(strlen(out) + 6);
-        if (owned[o]) {
-            strcpy(owned[o], "file:");
-            strcat(owned[o], out);
-        }
-        argv[k++] = owned[o++];
+        argv[k++] = owned[o++] = gt_file_arg(out);
         argv[k] = NULL;
         rc = GT_OK;
         for (i = 0; i < k; i++)
@@ -180,27 +162,15 @@ static int mux_clip(gt_job *j, bd_args *a, gt_probe *pr, int first, int last, co
 
 static int bd_body(gt_job *j, void *arg)
 {
-    bd_args *a = arg;
-    char *root = NULL, *bdmv = NULL, *stream = NULL;
+    gt_list *a = arg;
+    char *bdmv = NULL, *stream = NULL;
     gt_probe *pr = NULL;
     int i, rc = GT_OK, clip = 0;
     static const char *sub[] = { "PLAYLIST", "CLIPINF", "STREAM", "BACKUP" };
 
-    if (!a->name || !a->name[0]) {
-        gt_fail(j, "MakeBD: no output folder named");
-        return GT_ERR_ARGS;
-    }
-    if (a->n <= 0) {
-        gt_fail(j, "MakeBD: no sources given");
-        return GT_ERR_ARGS;
-    }
-    for (i = 0; i < a->n; i++) {
-        if (!gt_is_file(a->src[i])) {
-            gt_fail(j, "MakeBD: source not found: %s", a->src[i] ? a->src[i] : "(null)");
-            return GT_ERR_ARGS;
-        }
-        j->total += gt_file_size(a->src[i]);
-    }
+    rc = gt_check_sources(j, a);
+    if (rc != GT_OK)
+        return rc;
     pr = calloc((size_t)a->n, sizeof *pr);
     if (!pr)
         return GT_ERR_IO;
@@ -212,15 +182,9 @@ static int bd_body(gt_job *j, void *arg)
         }
     }
 
-    gt_strip_slashes(a->name);
-    if (!strcasecmp(gt_basename(a->name), "BDMV")) {
-        root = gt_dirname(a->name);
-        bdmv = strdup(a->name);
-    } else {
-        root = strdup(a->name);
-        bdmv = gt_join(a->name, "BDMV");
-    }
-    if (!root || !bdmv) {
+    gt_parent_if_named(&a->out, "BDMV");
+    bdmv = gt_join(a->out, "BDMV");
+    if (!bdmv) {
         rc = GT_ERR_IO;
         goto out;
     }
@@ -233,9 +197,9 @@ static int bd_body(gt_job *j, void *arg)
         free(d);
     }
     if (rc == GT_OK) {
-        char *d = gt_join(root, "CERTIFICATE/BACKUP");
+        char *d = gt_join(a->out, "CERTIFICATE/BACKUP");
         if (!d || gt_mkdirs(d) != 0) {
-            gt_fail(j, "MakeBD: cannot make the folder %s/CERTIFICATE", root);
+            gt_fail(j, "MakeBD: cannot make the folder %s/CERTIFICATE", a->out);
             rc = GT_ERR_IO;
         }
         free(d);
@@ -261,7 +225,7 @@ static int bd_body(gt_job *j, void *arg)
             bytes += gt_file_size(a->src[last]);
             last++;
         }
-        snprintf(name, sizeof name, "%05d.%s", clip, a->avchd ? "MTS" : "m2ts");
+        snprintf(name, sizeof name, "%05d.%s", clip, a->flag ? "MTS" : "m2ts");
         out = gt_join(stream, name);
         if (!out) {
             rc = GT_ERR_IO;
@@ -278,7 +242,6 @@ static int bd_body(gt_job *j, void *arg)
     }
 out:
     free(pr);
-    free(root);
     free(bdmv);
     free(stream);
     return rc;
@@ -287,87 +250,21 @@ out:
 int32_t GTStartMakeBD(const uint16_t **szSources, int32_t nSrcCount, const uint16_t *szBDMFName,
                       int32_t bIsVideoCD, int32_t bMovFirstSec)
 {
-    bd_args a;
-    int i, rc;
+    gt_list a;
+    int rc;
     (void)bMovFirstSec;
-    memset(&a, 0, sizeof a);
-    a.name = gt_path(szBDMFName);
-    a.avchd = bIsVideoCD != 0;
-    if (nSrcCount > 0 && szSources) {
-        a.src = calloc((size_t)nSrcCount, sizeof *a.src);
-        if (a.src) {
-            a.n = nSrcCount;
-            for (i = 0; i < nSrcCount; i++)
-                a.src[i] = gt_path(szSources[i]);
-        }
-    }
+    gt_read_list(&a, nSrcCount, szBDMFName, szSources, bIsVideoCD != 0);
     rc = gt_start(&job_bd, bd_body, &a, 0, NULL, NULL);
-    for (i = 0; i < a.n; i++)
-        free(a.src[i]);
-    free(a.src);
-    free(a.name);
+    gt_free_list(&a);
     return rc;
 }
 
 /* ---------- BD image from folder ---------- */
 
-typedef struct bdiso_args {
-    char *folder;
-    char *out;
-} bdiso_args;
-
-static int bdiso_body(gt_job *j, void *arg)
-{
-    bdiso_args *a = arg;
-    char *bdmv, *label, *dir;
-    int rc;
-    if (!a->folder || !a->folder[0] || !a->out || !a->out[0]) {
-        gt_fail(j, "BDMakeISO: folder and image file must both be named");
-        return GT_ERR_ARGS;
-    }
-    gt_strip_slashes(a->folder);
-    if (!strcasecmp(gt_basename(a->folder), "BDMV")) {
-        char *parent = gt_dirname(a->folder);
-        free(a->folder);
-        a->folder = parent;
-    }
-    bdmv = gt_join(a->folder, "BDMV");
-    if (!bdmv || !gt_is_dir(bdmv)) {
-        gt_fail(j, "BDMakeISO: no BDMV folder in %s", a->folder);
-        free(bdmv);
-        return GT_ERR_ARGS;
-    }
-    free(bdmv);
-    dir = gt_dirname(a->out);
-    if (!dir || gt_mkdirs(dir) != 0) {
-        gt_fail(j, "BDMakeISO: cannot make the folder %s", dir ? dir : a->out);
-        free(dir);
-        return GT_ERR_IO;
-    }
-    free(dir);
-    j->total = gt_tree_size(a->folder);
-    label = gt_volume_label(a->folder, "BLURAY");
-    gt_progress(j, 0);
-    {
-        char *argv[] = { "genisoimage", "-udf", "-iso-level", "3", "-allow-limited-size", "-V",
-                         label ? label : "BLURAY", "-o", a->out, a->folder, NULL };
-        rc = gt_run(j, argv, NULL, a->out);
-    }
-    free(label);
-    if (rc != GT_OK)
-        unlink(a->out);
-    return rc;
-}
-
 int32_t GTStartBDMakeISOFromFolder(const uint16_t *szInputFolder, const uint16_t *szOutPutFile,
                                    gt_prog_cb pCallBackProgress, gt_done_cb pCallBackEnd)
 {
-    bdiso_args a;
-    int rc;
-    a.folder = gt_path(szInputFolder);
-    a.out = gt_path(szOutPutFile);
-    rc = gt_start(&job_bdiso, bdiso_body, &a, 1, pCallBackProgress, pCallBackEnd);
-    free(a.folder);
-    free(a.out);
-    return rc;
+    static const char *const opts[] = { "-udf", "-iso-level", "3", "-allow-limited-size", NULL };
+    return gt_start_image(&job_bdiso, szInputFolder, szOutPutFile, "BDMV", "BLURAY", opts, 1,
+                          pCallBackProgress, pCallBackEnd);
 }

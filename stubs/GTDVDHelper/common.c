@@ -21,6 +21,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <sys/stat.h>
 #include <sys/wait.h>
 #include <time.h>
@@ -660,4 +661,149 @@ int gt_stop(gt_job *j)
     }
     pthread_mutex_unlock(&j->lock);
     return 0;
+}
+
+/* ---------- parts the DVD and BD jobs share ---------- */
+
+char *gt_file_arg(const char *p)
+{
+    char *s = malloc(strlen(p) + 6);
+    if (s) {
+        strcpy(s, "file:");
+        strcat(s, p);
+    }
+    return s;
+}
+
+int gt_make_parent(gt_job *j, const char *file)
+{
+    char *d = gt_dirname(file);
+    int rc = (d && gt_mkdirs(d) == 0) ? GT_OK : GT_ERR_IO;
+    if (rc != GT_OK)
+        gt_fail(j, "%s: cannot make the folder %s", j->name, d ? d : file);
+    free(d);
+    return rc;
+}
+
+void gt_parent_if_named(char **p, const char *name)
+{
+    if (!strcasecmp(gt_basename(*p), name)) {
+        char *parent = gt_dirname(*p);
+        free(*p);
+        *p = parent;
+    }
+}
+
+void gt_read_list(gt_list *a, int32_t n, const uint16_t *out, const uint16_t **src, int32_t flag)
+{
+    int i;
+    memset(a, 0, sizeof *a);
+    a->out = gt_path(out);
+    a->flag = flag;
+    if (n > 0 && src) {
+        a->src = calloc((size_t)n, sizeof *a->src);
+        if (a->src) {
+            a->n = n;
+            for (i = 0; i < n; i++)
+                a->src[i] = gt_path(src[i]);
+        }
+    }
+    if (a->out)
+        gt_strip_slashes(a->out);
+}
+
+void gt_free_list(gt_list *a)
+{
+    int i;
+    for (i = 0; i < a->n; i++)
+        free(a->src[i]);
+    free(a->src);
+    free(a->out);
+}
+
+int gt_check_sources(gt_job *j, gt_list *a)
+{
+    int i;
+    if (!a->out || !a->out[0]) {
+        gt_fail(j, "%s: no output named", j->name);
+        return GT_ERR_ARGS;
+    }
+    if (a->n <= 0) {
+        gt_fail(j, "%s: no sources given", j->name);
+        return GT_ERR_ARGS;
+    }
+    for (i = 0; i < a->n; i++) {
+        if (!gt_is_file(a->src[i])) {
+            gt_fail(j, "%s: source not found: %s", j->name, a->src[i] ? a->src[i] : "(null)");
+            return GT_ERR_ARGS;
+        }
+        j->total += gt_file_size(a->src[i]);
+    }
+    return GT_OK;
+}
+
+typedef struct image_args {
+    char *folder;
+    char *out;
+    const char *sub;
+    const char *label;
+    const char *const *opts;
+} image_args;
+
+static int image_body(gt_job *j, void *arg)
+{
+    image_args *a = arg;
+    char *argv[16], *inner, *label;
+    int rc, i, k = 0;
+    if (!a->folder || !a->folder[0] || !a->out || !a->out[0]) {
+        gt_fail(j, "%s: folder and image file must both be named", j->name);
+        return GT_ERR_ARGS;
+    }
+    gt_strip_slashes(a->folder);
+    gt_parent_if_named(&a->folder, a->sub);
+    inner = gt_join(a->folder, a->sub);
+    if (!inner || !gt_is_dir(inner)) {
+        gt_fail(j, "%s: no %s folder in %s", j->name, a->sub, a->folder);
+        free(inner);
+        return GT_ERR_ARGS;
+    }
+    free(inner);
+    rc = gt_make_parent(j, a->out);
+    if (rc != GT_OK)
+        return rc;
+    j->total = gt_tree_size(a->folder);
+    label = gt_volume_label(a->folder, a->label);
+    gt_message(j, "%s: %s into %s", j->name, a->folder, a->out);
+    gt_progress(j, 0);
+    argv[k++] = "genisoimage";
+    for (i = 0; a->opts[i] && k < 10; i++)
+        argv[k++] = (char *)a->opts[i];
+    argv[k++] = "-V";
+    argv[k++] = label ? label : (char *)a->label;
+    argv[k++] = "-o";
+    argv[k++] = a->out;
+    argv[k++] = a->folder;
+    argv[k] = NULL;
+    rc = gt_run(j, argv, NULL, a->out);
+    free(label);
+    if (rc != GT_OK)
+        unlink(a->out);
+    return rc;
+}
+
+int gt_start_image(gt_job *j, const uint16_t *folder, const uint16_t *out, const char *sub,
+                   const char *label, const char *const opts[], int per_call, gt_prog_cb prog,
+                   gt_done_cb done_cb)
+{
+    image_args a;
+    int rc;
+    a.folder = gt_path(folder);
+    a.out = gt_path(out);
+    a.sub = sub;
+    a.label = label;
+    a.opts = opts;
+    rc = gt_start(j, image_body, &a, per_call, prog, done_cb);
+    free(a.folder);
+    free(a.out);
+    return rc;
 }

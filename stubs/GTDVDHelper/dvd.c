@@ -31,7 +31,6 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <strings.h>
 #include <unistd.h>
 
 static char err_mplex[GT_ERRLEN], err_dvd[GT_ERRLEN], err_dvdiso[GT_ERRLEN];
@@ -90,95 +89,17 @@ int32_t GTStopMPlex(void) { return gt_stop(&job_mplex); }
 int32_t GTStopMakeDVD(void) { return gt_stop(&job_dvd); }
 int32_t GTStopMakeDVDISO(void) { return gt_stop(&job_dvdiso); }
 
-/* ---------- arguments ---------- */
-
-typedef struct list_args {
-    int n;
-    char **src;
-    char *out;
-    int flag;
-} list_args;
-
-static void free_list(list_args *a)
-{
-    int i;
-    for (i = 0; i < a->n; i++)
-        free(a->src[i]);
-    free(a->src);
-    free(a->out);
-}
-
-static void read_list(list_args *a, int32_t n, const uint16_t *out, const uint16_t **src, int32_t flag)
-{
-    int i;
-    memset(a, 0, sizeof *a);
-    a->out = gt_path(out);
-    a->flag = flag;
-    if (n > 0 && src) {
-        a->src = calloc((size_t)n, sizeof *a->src);
-        if (a->src) {
-            a->n = n;
-            for (i = 0; i < n; i++)
-                a->src[i] = gt_path(src[i]);
-        }
-    }
-    if (a->out)
-        gt_strip_slashes(a->out);
-}
-
-/* Checks the sources exist; sets j->total to their size. */
-static int check_sources(gt_job *j, list_args *a)
-{
-    int i;
-    if (!a->out || !a->out[0]) {
-        gt_fail(j, "%s: no output named", j->name);
-        return GT_ERR_ARGS;
-    }
-    if (a->n <= 0) {
-        gt_fail(j, "%s: no sources given", j->name);
-        return GT_ERR_ARGS;
-    }
-    for (i = 0; i < a->n; i++) {
-        if (!gt_is_file(a->src[i])) {
-            gt_fail(j, "%s: source not found: %s", j->name, a->src[i] ? a->src[i] : "(null)");
-            return GT_ERR_ARGS;
-        }
-        j->total += gt_file_size(a->src[i]);
-    }
-    return GT_OK;
-}
-
-static int make_parent(gt_job *j, const char *file)
-{
-    char *d = gt_dirname(file);
-    int rc = (d && gt_mkdirs(d) == 0) ? GT_OK : GT_ERR_IO;
-    if (rc != GT_OK)
-        gt_fail(j, "%s: cannot make the folder %s", j->name, d ? d : file);
-    free(d);
-    return rc;
-}
-
-static char *file_arg(const char *p)
-{
-    char *s = malloc(strlen(p) + 6);
-    if (s) {
-        strcpy(s, "file:");
-        strcat(s, p);
-    }
-    return s;
-}
-
 /* ---------- MPlex ---------- */
 
 static int mplex_body(gt_job *j, void *arg)
 {
-    list_args *a = arg;
+    gt_list *a = arg;
     char **argv;
     int rc, i, k = 0;
-    rc = check_sources(j, a);
+    rc = gt_check_sources(j, a);
     if (rc != GT_OK)
         return rc;
-    rc = make_parent(j, a->out);
+    rc = gt_make_parent(j, a->out);
     if (rc != GT_OK)
         return rc;
     argv = calloc((size_t)a->n * 5 + 20, sizeof *argv);
@@ -213,7 +134,7 @@ static int mplex_body(gt_job *j, void *arg)
             argv[k++] = "-fflags";
             argv[k++] = "+genpts";
             argv[k++] = "-i";
-            argv[k++] = owned[o++] = file_arg(a->src[i]);
+            argv[k++] = owned[o++] = gt_file_arg(a->src[i]);
         }
         for (i = 0; owned && i < a->n; i++) {
             char m[16];
@@ -225,7 +146,7 @@ static int mplex_body(gt_job *j, void *arg)
         argv[k++] = "copy";
         argv[k++] = "-f";
         argv[k++] = "dvd";
-        argv[k++] = owned ? (owned[o++] = file_arg(a->out)) : NULL;
+        argv[k++] = owned ? (owned[o++] = gt_file_arg(a->out)) : NULL;
         rc = owned ? gt_run(j, argv, NULL, a->out) : GT_ERR_IO;
         for (i = 0; owned && i < o; i++)
             free(owned[i]);
@@ -239,18 +160,18 @@ static int mplex_body(gt_job *j, void *arg)
 
 int32_t GTStartMPlex(int32_t nCount, const uint16_t *szOutPutFile, const uint16_t **szSources, int32_t nFLGSrc)
 {
-    list_args a;
+    gt_list a;
     int rc;
-    read_list(&a, nCount, szOutPutFile, szSources, nFLGSrc);
+    gt_read_list(&a, nCount, szOutPutFile, szSources, nFLGSrc);
     rc = gt_start(&job_mplex, mplex_body, &a, 0, NULL, NULL);
-    free_list(&a);
+    gt_free_list(&a);
     return rc;
 }
 
 /* ---------- MakeDVD ---------- */
 
 /* "PAL" or "NTSC" from nFLGSrc (1 / 2) or from the first source's video stream. */
-static const char *video_standard(gt_job *j, list_args *a)
+static const char *video_standard(gt_job *j, gt_list *a)
 {
     gt_probe *p;
     const char *std = NULL;
@@ -302,7 +223,7 @@ static void xml_escaped(FILE *f, const char *s)
     }
 }
 
-static int write_dvdauthor_xml(list_args *a, const char *std, char *path)
+static int write_dvdauthor_xml(gt_list *a, const char *std, char *path)
 {
     FILE *f;
     int i, fd = mkstemps(path, 4);
@@ -331,19 +252,15 @@ static int write_dvdauthor_xml(list_args *a, const char *std, char *path)
 
 static int dvd_body(gt_job *j, void *arg)
 {
-    list_args *a = arg;
+    gt_list *a = arg;
     const char *std, *tmp = getenv("TMPDIR");
     char xml[4096], env[32], *vts;
     char *envv[2];
     int rc;
-    rc = check_sources(j, a);
+    rc = gt_check_sources(j, a);
     if (rc != GT_OK)
         return rc;
-    if (!strcasecmp(gt_basename(a->out), "VIDEO_TS")) {
-        char *parent = gt_dirname(a->out);
-        free(a->out);
-        a->out = parent;
-    }
+    gt_parent_if_named(&a->out, "VIDEO_TS");
     vts = gt_join(a->out, "VIDEO_TS");
     if (!vts || gt_mkdirs(a->out) != 0) {
         gt_fail(j, "MakeDVD: cannot make the folder %s", a->out);
@@ -375,69 +292,19 @@ static int dvd_body(gt_job *j, void *arg)
 
 int32_t GTStartMakeDVD(int32_t nCount, const uint16_t *szOutPutDir, const uint16_t **szSources, int32_t nFLGSrc)
 {
-    list_args a;
+    gt_list a;
     int rc;
-    read_list(&a, nCount, szOutPutDir, szSources, nFLGSrc);
+    gt_read_list(&a, nCount, szOutPutDir, szSources, nFLGSrc);
     rc = gt_start(&job_dvd, dvd_body, &a, 0, NULL, NULL);
-    free_list(&a);
+    gt_free_list(&a);
     return rc;
 }
 
 /* ---------- MakeDVDISO ---------- */
 
-typedef struct iso_args {
-    char *folder;
-    char *out;
-} iso_args;
-
-static int dvdiso_body(gt_job *j, void *arg)
-{
-    iso_args *a = arg;
-    char *vts, *label;
-    int rc;
-    if (!a->folder || !a->folder[0] || !a->out || !a->out[0]) {
-        gt_fail(j, "MakeDVDISO: folder and image file must both be named");
-        return GT_ERR_ARGS;
-    }
-    gt_strip_slashes(a->folder);
-    if (!strcasecmp(gt_basename(a->folder), "VIDEO_TS")) {
-        char *parent = gt_dirname(a->folder);
-        free(a->folder);
-        a->folder = parent;
-    }
-    vts = gt_join(a->folder, "VIDEO_TS");
-    if (!vts || !gt_is_dir(vts)) {
-        gt_fail(j, "MakeDVDISO: no VIDEO_TS folder in %s", a->folder);
-        free(vts);
-        return GT_ERR_ARGS;
-    }
-    free(vts);
-    rc = make_parent(j, a->out);
-    if (rc != GT_OK)
-        return rc;
-    j->total = gt_tree_size(a->folder);
-    label = gt_volume_label(a->folder, "DVD_VIDEO");
-    gt_message(j, "MakeDVDISO: %s into %s", a->folder, a->out);
-    gt_progress(j, 0);
-    {
-        char *argv[] = { "genisoimage", "-dvd-video", "-V", label ? label : "DVD_VIDEO", "-o", a->out,
-                         a->folder, NULL };
-        rc = gt_run(j, argv, NULL, a->out);
-    }
-    free(label);
-    if (rc != GT_OK)
-        unlink(a->out);
-    return rc;
-}
-
 int32_t GTStartMakeDVDISO(const uint16_t *szRetainedFilesFolder, const uint16_t *szDstFile)
 {
-    iso_args a;
-    int rc;
-    a.folder = gt_path(szRetainedFilesFolder);
-    a.out = gt_path(szDstFile);
-    rc = gt_start(&job_dvdiso, dvdiso_body, &a, 0, NULL, NULL);
-    free(a.folder);
-    free(a.out);
-    return rc;
+    static const char *const opts[] = { "-dvd-video", NULL };
+    return gt_start_image(&job_dvdiso, szRetainedFilesFolder, szDstFile, "VIDEO_TS", "DVD_VIDEO",
+                          opts, 0, NULL, NULL);
 }

@@ -80,6 +80,29 @@ int gt_start(gt_job *j, int (*body)(gt_job *, void *), void *arg, int per_call, 
              gt_done_cb done_cb);
 int gt_stop(gt_job *j);
 
+/* common.c: parts the DVD and BD jobs share */
+char *gt_file_arg(const char *p);             /* "file:" + p, so that ffmpeg takes p as a path */
+int gt_make_parent(gt_job *j, const char *file);
+void gt_parent_if_named(char **p, const char *name); /* a path ending in name means its parent */
+
+/* A Start call's list of sources, its output and its flag, as UTF-8 paths. */
+typedef struct gt_list {
+    int n;
+    char **src;
+    char *out;
+    int flag;
+} gt_list;
+
+void gt_read_list(gt_list *a, int32_t n, const uint16_t *out, const uint16_t **src, int32_t flag);
+void gt_free_list(gt_list *a);
+int gt_check_sources(gt_job *j, gt_list *a);  /* sources exist; j->total becomes their size */
+
+/* Image of an authored folder (the one holding sub, or sub itself) with genisoimage and opts
+ * (NULL-terminated); label names the disc when the folder's name gives none. */
+int gt_start_image(gt_job *j, const uint16_t *folder, const uint16_t *out, const char *sub,
+                   const char *label, const char *const opts[], int per_call, gt_prog_cb prog,
+                   gt_done_cb done_cb);
+
 /* probe.c: what ffprobe says about a media file */
 typedef struct gt_stream {
     int index;
