@@ -130,10 +130,7 @@ namespace DVDBurner.Tests
             string bdmv = Path.Combine(folder, "disc", "BDMV");
             Directory.CreateDirectory(bdmv);
             File.WriteAllText(Path.Combine(bdmv, "index.bdmv"), "");
-            environment.Set("FOXSDK_DRIVES", "Bd" + Guid.NewGuid().ToString("N"));
-            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
-            environment.Set("FOXSDK_MEDIUM_TYPE", "18");
-            environment.Set("FOXSDK_MEDIUM_STATUS", "0");
+            environment.UseDrive("Bd" + Guid.NewGuid().ToString("N"), "18");
             FormMain form = Open(3, 1);
             try
             {

@@ -88,20 +88,6 @@ namespace DVDBurner.Tests
             Tools.Run("dvdauthor", "-o dvd -T", folder);
         }
 
-        /// <summary>
-        /// Runs a test with one stand-in drive (a blank rewritable DVD) burning into folder/burn.
-        /// </summary>
-        private void OnDrive(Action<string> test)
-        {
-            string drive = "Dvd" + Guid.NewGuid().ToString("N");
-            environment.Set("FOXSDK_DRIVES", drive);
-            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
-            environment.Set("FOXSDK_BURN_DIR", Path.Combine(folder, "burn"));
-            environment.Set("FOXSDK_MEDIUM_TYPE", "3");
-            environment.Set("FOXSDK_MEDIUM_STATUS", "0");
-            test(drive);
-        }
-
         [Fact]
         public void AuthoredFolderBecomesADvdImage()
         {
@@ -113,14 +99,15 @@ namespace DVDBurner.Tests
         [Fact]
         public void ImageFileIsBurnedToTheDrive()
         {
-            OnDrive(drive =>
-            {
-                File.WriteAllText(Path.Combine(folder, "f.txt"), "disc");
-                Tools.Run("genisoimage", "-quiet -o in.iso f.txt", folder);
-                string shown = Burn(2, form => FormDriver.Get<TextBox>(form, "outputTextBox").Text = Path.Combine(folder, "in.iso"));
-                Assert.Contains(LicenseManager.Instance().GetResourceString(StringTable.GetString133()), shown);
-                Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "in.iso")), File.ReadAllBytes(Path.Combine(folder, "burn", drive + ".iso")));
-            });
+            // One stand-in drive (a blank rewritable DVD) burning into folder/burn.
+            string drive = "Dvd" + Guid.NewGuid().ToString("N");
+            environment.UseDrive(drive, "3");
+            environment.Set("FOXSDK_BURN_DIR", Path.Combine(folder, "burn"));
+            File.WriteAllText(Path.Combine(folder, "f.txt"), "disc");
+            Tools.Run("genisoimage", "-quiet -o in.iso f.txt", folder);
+            string shown = Burn(2, form => FormDriver.Get<TextBox>(form, "outputTextBox").Text = Path.Combine(folder, "in.iso"));
+            Assert.Contains(LicenseManager.Instance().GetResourceString(StringTable.GetString133()), shown);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "in.iso")), File.ReadAllBytes(Path.Combine(folder, "burn", drive + ".iso")));
         }
     }
 }

@@ -19,10 +19,7 @@ namespace DVDBurner.Tests
 
         public BurnTests() : base("burncd")
         {
-            environment.Set("FOXSDK_DRIVES", drive);
-            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
-            environment.Set("FOXSDK_MEDIUM_TYPE", "7");
-            environment.Set("FOXSDK_MEDIUM_STATUS", "0");
+            environment.UseDrive(drive, "7");
             environment.Set("FOXSDK_BURN_DIR", Path.Combine(folder, "discs"));
         }
 
@@ -43,15 +40,6 @@ namespace DVDBurner.Tests
             }
             FormDriver.Call(form, "UpdateCapacityInfo");
             return form;
-        }
-
-        private static void Burn(FormMain form, Func<bool> until)
-        {
-            FormDriver.WithDialogs(() =>
-            {
-                FormDriver.Get<Button>(form, "burnButton").PerformClick();
-                Assert.True(FormDriver.Pump(until, 120));
-            });
         }
 
         private static bool Idle(FormMain form)
@@ -79,9 +67,8 @@ namespace DVDBurner.Tests
             FormMain form = OpenWithVideos(0, 2, 2);
             try
             {
-                FormDriver.DialogTexts.Clear();
                 string disc = Path.Combine(folder, "discs", drive + ".iso");
-                Burn(form, () => File.Exists(disc) && Done(form));
+                FormDriver.Burn(form, () => File.Exists(disc) && Done(form), 120);
                 Assert.Contains("The disc was written successfully.", FormDriver.DialogTexts.Single());
                 string listing = Tools.Run("isoinfo", "-J -f -i " + disc);
                 Assert.Contains("/S90/1.mpg", listing);
@@ -103,8 +90,7 @@ namespace DVDBurner.Tests
             try
             {
                 FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = 1;
-                FormDriver.DialogTexts.Clear();
-                Burn(form, () => FormDriver.DialogTexts.Count > 0 && Idle(form));
+                FormDriver.Burn(form, () => FormDriver.DialogTexts.Count > 0 && Idle(form), 120);
                 Assert.Contains("The project holds no files.", FormDriver.DialogTexts.Single());
                 Assert.False(File.Exists(Path.Combine(folder, "discs", drive + ".iso")));
             }
@@ -116,8 +102,7 @@ namespace DVDBurner.Tests
 
         private void Refused(FormMain form, string reason)
         {
-            FormDriver.DialogTexts.Clear();
-            Burn(form, () => FormDriver.DialogTexts.Count > 0);
+            FormDriver.Burn(form, () => FormDriver.DialogTexts.Count > 0, 120);
             Assert.Contains(reason, FormDriver.DialogTexts.Single());
             Assert.True(Idle(form));
             Assert.Empty(Directory.GetDirectories(folder));
@@ -171,7 +156,7 @@ namespace DVDBurner.Tests
                     fileBar = Math.Max(fileBar, FormDriver.Get<ProgressBar>(form, "scanProgressBar").Value);
                     totalBar = Math.Max(totalBar, FormDriver.Get<ProgressBar>(form, "burnProgressBar").Value);
                 };
-                Burn(form, () => Done(form));
+                FormDriver.Burn(form, () => Done(form), 120);
                 Assert.Contains("2 files", seen);
                 Assert.Contains("File 1 of 2: a.mp4", seen);
                 Assert.Contains("File 2 of 2: b.mp4", seen);
@@ -191,8 +176,7 @@ namespace DVDBurner.Tests
             FormMain form = OpenWithVideos(0, 2, 2);
             try
             {
-                FormDriver.DialogTexts.Clear();
-                Burn(form, () => FormDriver.Get<ToolStripStatusLabel>(form, "progressStatusLabel").Text.Contains("/"));
+                FormDriver.Burn(form, () => FormDriver.Get<ToolStripStatusLabel>(form, "progressStatusLabel").Text.Contains("/"), 120);
                 FormDriver.WithDialogs(() =>
                 {
                     FormDriver.Get<Button>(form, "addFilesButton").PerformClick();

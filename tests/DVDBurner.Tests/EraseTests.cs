@@ -22,9 +22,7 @@ namespace DVDBurner.Tests
         /// </summary>
         private string Erase(string drive, string mediumType)
         {
-            environment.Set("FOXSDK_DRIVES", drive);
-            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
-            environment.Set("FOXSDK_MEDIUM_TYPE", mediumType);
+            environment.UseDrive(drive, mediumType);
             FormMain form = FormDriver.Open();
             try
             {

@@ -63,15 +63,16 @@ namespace DVDBurner.Tests
         }
 
         /// <summary>
-        /// Clicks Burn and waits until the form is idle again; returns the messages shown.
+        /// Clicks Burn and waits until the condition holds (by default: the form is idle again);
+        /// returns the messages shown.
         /// </summary>
-        public static List<string> Burn(FormMain form)
+        public static List<string> Burn(FormMain form, Func<bool> until = null, int seconds = 300)
         {
             DialogTexts.Clear();
             WithDialogs(() =>
             {
                 Get<Button>(form, "burnButton").PerformClick();
-                Assert.True(Pump(() => Get<Button>(form, "burnButton").Enabled, 300));
+                Assert.True(Pump(until ?? (() => Get<Button>(form, "burnButton").Enabled), seconds));
             });
             return DialogTexts;
         }

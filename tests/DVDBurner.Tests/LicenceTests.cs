@@ -9,11 +9,6 @@ namespace DVDBurner.Tests
 {
     public class LicenceTests
     {
-        private static string SettingsFile()
-        {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DVDBurner", "settings.txt");
-        }
-
         [Fact]
         public void RegisterDialogShowsTheTrialDaysLeft()
         {

@@ -7,13 +7,10 @@ using Xunit;
 
 namespace DVDBurner.Tests
 {
-    public class MainWindowTests : IDisposable
+    public class MainWindowTests : FolderTests
     {
-        private readonly EnvironmentScope environment = new EnvironmentScope();
-
-        public void Dispose()
+        public MainWindowTests() : base("mainwindow")
         {
-            environment.Dispose();
         }
 
         private static T Get<T>(FormMain form, string name)
@@ -35,14 +32,12 @@ namespace DVDBurner.Tests
         /// Opens the window and lists videos of the given lengths (seconds) through the code the
         /// add-files dialog runs.
         /// </summary>
-        private static FormMain OpenWithVideos(params int[] seconds)
+        private FormMain OpenWithVideos(params int[] seconds)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mainwindow-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
             FormMain form = FormDriver.Open();
             for (int i = 0; i < seconds.Length; i++)
             {
-                string file = Path.Combine(dir, "v" + i + ".mp4");
+                string file = Path.Combine(folder, "v" + i + ".mp4");
                 Tools.MakeVideo(file, seconds[i], false);
                 FormDriver.Call(form, "ApplyFileSelection", file);
             }
@@ -66,8 +61,7 @@ namespace DVDBurner.Tests
             {
                 FormDriver.Close(form);
             }
-            environment.Set("FOXSDK_DRIVES", "Recorder");
-            environment.Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            environment.UseDrive("Recorder");
             try
             {
                 form = FormDriver.Open();

@@ -7,8 +7,12 @@ using Xunit;
 
 namespace DVDBurner.Tests
 {
-    public class SettingsTests
+    public class SettingsTests : FolderTests
     {
+        public SettingsTests() : base("settings")
+        {
+        }
+
         private static readonly string[] Boxes = { "checkBoxRunExplorerAfterBurn", "checkBoxDeleteFilesAfterBuring", "checkBoxDeletePartialFilesWhenBurningFinished", "checkBoxCreateNewFolderEachTimeWhenBurningFinished", "checkBoxUseFfmpeg" };
 
         /// <summary>
@@ -24,9 +28,9 @@ namespace DVDBurner.Tests
         /// Opens the settings from the Tools menu, changes every field (the folder through the
         /// browse button) and leaves with the given button; returns the values the dialog showed.
         /// </summary>
-        private static string[] ChangeAll(string button)
+        private string[] ChangeAll(string button)
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"))).FullName;
+            string dir = Directory.CreateDirectory(Path.Combine(folder, "chosen")).FullName;
             string[] shown = null;
             FormMain form = FormDriver.Open();
             try
@@ -70,9 +74,24 @@ namespace DVDBurner.Tests
         public void OkSavesEveryFieldForTheNextRun()
         {
             string[] before = Stored();
-            string[] shown = ChangeAll("btnOk");
-            Assert.Equal(shown, Stored());
-            Assert.All(Enumerable.Range(0, 8), i => Assert.NotEqual(before[i], shown[i]));
+            try
+            {
+                string[] shown = ChangeAll("btnOk");
+                Assert.Equal(shown, Stored());
+                Assert.All(Enumerable.Range(0, 8), i => Assert.NotEqual(before[i], shown[i]));
+            }
+            finally
+            {
+                // The other tests run with the settings as they were (Dispose gives the folder back).
+                LicenseManager settings = LicenseManager.Instance();
+                settings.SetRunExplorerAfterBurn(bool.Parse(before[0]));
+                settings.SetDeleteFilesAfterBurning(bool.Parse(before[1]));
+                settings.SetDeletePartialFiles(bool.Parse(before[2]));
+                settings.SetCreateNewFolder(bool.Parse(before[3]));
+                settings.SetUseFfmpeg(bool.Parse(before[4]));
+                settings.SetDiscTypeIndex(int.Parse(before[5]));
+                settings.SetDiscTitleIndex(int.Parse(before[6]));
+            }
         }
 
         [Fact]

@@ -24,6 +24,20 @@ namespace DVDBurner.Tests
             Environment.SetEnvironmentVariable(name, value);
         }
 
+        /// <summary>
+        /// One stand-in drive of that name (its entry cut at the placeholder separator "S89"),
+        /// holding a blank medium of the given MediumType code when one is given.
+        /// </summary>
+        public void UseDrive(string drive, string mediumType = null)
+        {
+            Set("FOXSDK_DRIVES", drive);
+            Set("FOXSDK_DEVICE_SEPARATOR", "S89");
+            if (mediumType != null)
+            {
+                Set("FOXSDK_MEDIUM_TYPE", mediumType);
+            }
+        }
+
         public void Dispose()
         {
             foreach (var pair in saved)

@@ -8,15 +8,18 @@ using Xunit;
 
 namespace DVDBurner.Tests
 {
-    public class TrackPickerTests
+    public class TrackPickerTests : FolderTests
     {
+        public TrackPickerTests() : base("picker")
+        {
+        }
+
         /// <summary>
         /// Lists a 1 s video with one video and two audio streams in a fresh main window.
         /// </summary>
-        private static FormMain OpenWithVideo()
+        private FormMain OpenWithVideo()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "picker-" + Guid.NewGuid().ToString("N"))).FullName;
-            string path = Path.Combine(dir, "a.mp4");
+            string path = Path.Combine(folder, "a.mp4");
             Tools.Run("ffmpeg", "-v error -y -f lavfi -i testsrc=duration=1:size=160x120:rate=25 -f lavfi -i sine=duration=1 -f lavfi -i sine=frequency=880:duration=1 -map 0 -map 1 -map 2 -c:v mpeg4 -c:a aac -shortest " + path);
             FormMain form = FormDriver.Open();
             FormDriver.Call(form, "ApplyFileSelection", path);
