@@ -127,8 +127,8 @@ namespace DVDBurner
 
         /// <summary>
         /// Writes a BDMV folder as the image at outputPathBox in image mode, or burns it as a
-        /// Blu-ray project in drive mode (the step ends when the burn does). A failure leaves the
-        /// helper's or engine's text in statusText.
+        /// Blu-ray project in drive mode (the step ends when the burn does). A failure of the helper
+        /// leaves its text in statusText.
         /// </summary>
         private async Task<int> WriteBdFolderAsync(string folder)
         {

@@ -50,9 +50,15 @@ namespace DVDBurner
             VideoEditor.GetInstance().SetMessageCallback(driveOptions);
             statusText = StringTable.GetString9();
             LicenseManager settings = LicenseManager.Instance();
-            jobFolder = settings.GetCreateNewFolder() ? Path.Combine(settings.GetTempDir(), DateTime.Now.Ticks.ToString()) : settings.GetTempDir();
+            bool newFolder = settings.GetCreateNewFolder();
+            jobFolder = newFolder ? Path.Combine(settings.GetTempDir(), DateTime.Now.Ticks.ToString()) : settings.GetTempDir();
             Directory.CreateDirectory(jobFolder);
             jobFiles.Clear();
+            if (newFolder)
+            {
+                // A folder made for the job goes whole, with all the job wrote in it.
+                jobFiles.Add(jobFolder);
+            }
             SetBusyState(true);
             burnPhase = ProductEdition.Burning;
             StartBurnWorkflow();
@@ -79,10 +85,6 @@ namespace DVDBurner
                 {
                     File.Delete(path);
                 }
-            }
-            if (jobFolder != settings.GetTempDir())
-            {
-                Directory.Delete(jobFolder, true);
             }
         }
 

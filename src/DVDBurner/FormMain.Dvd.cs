@@ -113,13 +113,12 @@ namespace DVDBurner
 
         /// <summary>
         /// A started burn's step ends when the burn does (HandleBurnDone tells its outcome); a burn
-        /// that could not start leaves the engine's text in statusText.
+        /// that could not start fails with the engine's text (HandleBurnFailure shows it).
         /// </summary>
         private async Task<int> AwaitBurnAsync(bool started)
         {
             if (!started)
             {
-                statusText = discService.GetLastErrorText();
                 return -1;
             }
             while (burnPhase == ProductEdition.Burning)

@@ -105,10 +105,7 @@ namespace DVDBurner
         private void ShowUnregisteredNotice()
         {
             LicenseManager manager = LicenseManager.Instance();
-            long days = (manager.GetRemainingTrialDays() + 86399) / 86400;
-            string text = manager.IsTrialExpired() ? manager.GetResourceString("TrialExpired")
-                : string.Format(manager.GetResourceString("TrialDaysLeft"), days);
-            if (MessageBox.Show(text + Environment.NewLine + Environment.NewLine + manager.GetResourceString("DlgAskIsBuyPro"),
+            if (MessageBox.Show(manager.GetTrialText() + Environment.NewLine + Environment.NewLine + manager.GetResourceString("DlgAskIsBuyPro"),
                 manager.GetProductName(), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
             {
                 manager.OpenPurchase();

@@ -20,14 +20,7 @@ namespace DVDBurner
         /// </summary>
         private void UpdateUsageInfo()
         {
-            LicenseManager manager = LicenseManager.Instance();
-            if (manager.IsTrialExpired())
-            {
-                UsesInfo.Text = manager.GetResourceString("TrialExpired");
-                return;
-            }
-            long days = (manager.GetRemainingTrialDays() + 86399) / 86400;
-            UsesInfo.Text = string.Format(manager.GetResourceString("TrialDaysLeft"), days);
+            UsesInfo.Text = LicenseManager.Instance().GetTrialText();
         }
     }
 }

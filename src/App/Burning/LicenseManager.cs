@@ -124,6 +124,18 @@ namespace App.Burning
         }
 
         /// <summary>
+        /// The days of the trial that are left (rounded up), or that it has ended.
+        /// </summary>
+        public string GetTrialText()
+        {
+            if (IsTrialExpired())
+            {
+                return GetResourceString("TrialExpired");
+            }
+            return string.Format(GetResourceString("TrialDaysLeft"), (GetRemainingTrialDays() + 86399) / 86400);
+        }
+
+        /// <summary>
         /// A stored key counts only when it verifies.
         /// </summary>
         private bool of()
