@@ -24,7 +24,8 @@ namespace FoxSDK
         /// Burns the project onto the medium in the burn device. Returns at once: false (with
         /// GetLastError) when it cannot start, true when the worker thread has started; that
         /// thread raises ProcessEvent, BurnFileEvent, FinalizeEvent, BurnDoneEvent and
-        /// JobDoneEvent. The image comes from genisoimage, as Prepare lays it out.
+        /// JobDoneEvent. The image comes from genisoimage, as Prepare lays it out (the last Prepare's
+        /// layout serves when the project has not changed since).
         /// </summary>
         public bool Burn()
         {
@@ -32,7 +33,7 @@ namespace FoxSDK
             {
                 return false;
             }
-            if (!Prepare())
+            if (imageSize == 0 && !Prepare())
             {
                 return false;
             }
@@ -98,16 +99,12 @@ namespace FoxSDK
         /// </summary>
         public bool Erase(bool quick, bool reinit)
         {
-            if (!CheckIdle() || !CheckDevice())
+            Medium medium;
+            if (!CheckIdle() || !CheckMedium(out medium))
             {
                 return false;
             }
             string device = BurnDevice;
-            Medium medium = MediumOf(device);
-            if (!HasMedium(medium))
-            {
-                return Fail(ErrorNoMedium, "There is no medium in " + device + ".");
-            }
             if (!IsRewritable(medium.Type))
             {
                 return Fail(ErrorMediumNotRewritable, "The medium in " + device + " is not rewritable, so it cannot be erased.");
@@ -127,18 +124,28 @@ namespace FoxSDK
         }
 
         /// <summary>
-        /// A known burn device holding a medium that is blank, or rewritable (then overwritten).
+        /// A known burn device holding a medium.
         /// </summary>
-        private bool CheckWritableMedium()
+        private bool CheckMedium(out Medium medium)
         {
+            medium = null;
             if (!CheckDevice())
             {
                 return false;
             }
-            Medium medium = MediumOf(BurnDevice);
-            if (!HasMedium(medium))
+            medium = MediumOf(BurnDevice);
+            return HasMedium(medium) || Fail(ErrorNoMedium, "There is no medium in " + BurnDevice + ".");
+        }
+
+        /// <summary>
+        /// A known burn device holding a medium that is blank, or rewritable (then overwritten).
+        /// </summary>
+        private bool CheckWritableMedium()
+        {
+            Medium medium;
+            if (!CheckMedium(out medium))
             {
-                return Fail(ErrorNoMedium, "There is no medium in " + BurnDevice + ".");
+                return false;
             }
             if (medium.Status != MediumStatus.Empty && !IsRewritable(medium.Type))
             {

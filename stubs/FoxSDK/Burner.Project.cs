@@ -64,9 +64,9 @@ namespace FoxSDK
         /// </summary>
         public bool AddFile(string sourcePath, string discFolder, string discName, bool isTrack, int flags)
         {
-            if (projectType == null)
+            if (!CheckProject())
             {
-                return Fail(ErrorNoProject, "No project is open.");
+                return false;
             }
             if (!File.Exists(sourcePath))
             {
@@ -90,9 +90,9 @@ namespace FoxSDK
         /// </summary>
         public bool AddDir(string sourceFolder, string discFolder, string pattern, FileAttributes attributes, bool recursive, SavePathOption savePath)
         {
-            if (projectType == null)
+            if (!CheckProject())
             {
-                return Fail(ErrorNoProject, "No project is open.");
+                return false;
             }
             if (!Directory.Exists(sourceFolder))
             {
@@ -122,9 +122,9 @@ namespace FoxSDK
         /// </summary>
         public bool EraseMpegByIndex(int index)
         {
-            if (projectType == null)
+            if (!CheckProject())
             {
-                return Fail(ErrorNoProject, "No project is open.");
+                return false;
             }
             if (index < 0 || index >= entries.Count || !entries[index].IsTrack)
             {
@@ -137,9 +137,9 @@ namespace FoxSDK
 
         public bool ClearAll()
         {
-            if (projectType == null)
+            if (!CheckProject())
             {
-                return Fail(ErrorNoProject, "No project is open.");
+                return false;
             }
             entries.Clear();
             imageSize = 0;
@@ -153,9 +153,9 @@ namespace FoxSDK
         public bool Prepare()
         {
             imageSize = 0;
-            if (projectType == null)
+            if (!CheckProject())
             {
-                return Fail(ErrorNoProject, "No project is open.");
+                return false;
             }
             if (entries.Count == 0)
             {
@@ -200,6 +200,11 @@ namespace FoxSDK
         public long GetImageSize()
         {
             return imageSize;
+        }
+
+        private bool CheckProject()
+        {
+            return projectType != null || Fail(ErrorNoProject, "No project is open.");
         }
 
         private void Add(string source, string destination, bool isTrack)

@@ -236,7 +236,6 @@ typedef enum { K_VCD, K_SVCD, K_DVD, K_SPLIT_DVD, K_SPLIT_BD1080, K_SPLIT_BD4K }
 
 typedef struct {
     job_kind kind;
-    uint32_t magic;
     const uint16_t *in, *out, *dir, *name;
     int input_index, standard, aspect;
     const int *ids;
@@ -465,8 +464,28 @@ static const char *muxer_for_ext(const char *ext)
     return strcmp(ext, "thd") == 0 ? "truehd" : ext;
 }
 
+/* The subtitle drawn into the picture: a (S)VCD draws the first chosen one, a DVD the first text
+ * one when no picture subtitle is chosen (those go along as subtitle streams, counted in
+ * *dvd_subs). */
+static const gt_stream *burn_sub(const job *j, const picks *k, int *dvd_subs)
+{
+    int i;
+    *dvd_subs = 0;
+    if (j->kind == K_VCD || j->kind == K_SVCD)
+        return k->nsubs > 0 ? k->subs[0] : NULL;
+    if (j->kind != K_DVD)
+        return NULL;
+    for (i = 0; i < k->nsubs; i++)
+        if (is_picture_sub(k->subs[i]->codec))
+            (*dvd_subs)++;
+    for (i = 0; i < k->nsubs && *dvd_subs == 0; i++)
+        if (is_text_sub(k->subs[i]->codec))
+            return k->subs[i];
+    return NULL;
+}
+
 /* Adds everything after the global options; returns GT_OK or an error code. */
-static int build(arglist *a, const job *j, const gt_probe *p, const picks *k, int mode,
+static int build(arglist *a, const job *j, const picks *k, int mode,
                  int aspect_w, int aspect_h, const char *out_file, const char *out_dir,
                  const char *out_name, const char *sub_link)
 {
@@ -475,10 +494,9 @@ static int build(arglist *a, const job *j, const gt_probe *p, const picks *k, in
     int pal, crop = (mode == 2), i, n;
     double src_dar = v->height > 0 ? v->width * (v->sar > 0 ? v->sar : 1.0) / v->height : 4.0 / 3.0;
     char chain[512], graph[1024];
-    const gt_stream *burn = NULL;
-    int dvd_subs = 0;
+    int dvd_subs;
+    const gt_stream *burn = burn_sub(j, k, &dvd_subs);
 
-    (void)p;
     memset(&t, 0, sizeof t);
     pal = j->standard == 1 ? 1 : j->standard == 2 ? 0 : !ntsc_rate(v->fps);
     if (j->aspect == 1)
@@ -515,19 +533,6 @@ static int build(arglist *a, const job *j, const gt_probe *p, const picks *k, in
         break;
     }
 
-    /* subtitles: which one is burnt into the picture */
-    if (j->kind == K_VCD || j->kind == K_SVCD) {
-        if (k->nsubs > 0)
-            burn = k->subs[0];
-    } else if (j->kind == K_DVD) {
-        for (i = 0; i < k->nsubs; i++)
-            if (is_picture_sub(k->subs[i]->codec))
-                dvd_subs++;
-        if (dvd_subs == 0)
-            for (i = 0; i < k->nsubs && !burn; i++)
-                if (is_text_sub(k->subs[i]->codec))
-                    burn = k->subs[i];
-    }
     if (burn && !is_text_sub(burn->codec) && !is_picture_sub(burn->codec)) {
         gt_message("subtitle stream %d (%s) cannot be drawn; left out", burn->index, burn->codec);
         burn = NULL;
@@ -688,7 +693,7 @@ static int run_job(void *handle, const job *j)
     int need_link = 0;
 
     pthread_mutex_lock(&g_lock);
-    h = find_handle(handle, j->magic);
+    h = find_handle(handle, j->kind <= K_DVD ? MAGIC_CONVERTER : MAGIC_SPLITTER);
     if (!h)
         rc = GT_ERR_HANDLE;
     else if (h->running)
@@ -710,7 +715,7 @@ static int run_job(void *handle, const job *j)
     }
 
     in = gt_path(j->in);
-    if (j->out) {
+    if (j->kind <= K_DVD) {
         out_file = gt_path(j->out);
         if (!out_file || !*out_file)
             rc = GT_ERR_ARGUMENT;
@@ -743,10 +748,11 @@ static int run_job(void *handle, const job *j)
 
     /* a text subtitle drawn into the picture is read through a link with a plain name, so the
      * input's own name needs no escaping inside the filter graph */
-    if (rc == GT_OK && (j->kind == K_VCD || j->kind == K_SVCD || j->kind == K_DVD))
-        for (i = 0; i < k.nsubs; i++)
-            if (is_text_sub(k.subs[i]->codec))
-                need_link = 1;
+    if (rc == GT_OK) {
+        int dvd_subs;
+        const gt_stream *burn = burn_sub(j, &k, &dvd_subs);
+        need_link = burn && is_text_sub(burn->codec);
+    }
     if (need_link) {
         const char *tmp = getenv("TMPDIR");
         snprintf(tmpdir, sizeof tmpdir, "%s/gtve.XXXXXX", tmp && *tmp && strlen(tmp) < 40 ? tmp : "/tmp");
@@ -770,7 +776,7 @@ static int run_job(void *handle, const job *j)
         add(&a, "pipe:1");
         add(&a, "-i");
         add(&a, "file:%s", in);
-        rc = build(&a, j, &p, &k, mode, aw, ah, out_file, out_dir, out_name,
+        rc = build(&a, j, &k, mode, aw, ah, out_file, out_dir, out_name,
                    link_path[0] ? link_path : NULL);
     }
 
@@ -853,17 +859,19 @@ GTAPI int SetVideoConverterAspectRadio(void *handle, int width, int height)
     return set_aspect(handle, MAGIC_CONVERTER, width, height);
 }
 
-static int start_convert(job_kind kind, void *handle, const uint16_t *inputPath, int inputIndex,
-                         const uint16_t *outputPath, int videoStandard, int aspectMode,
-                         const int *streamIndices, int streamCount, gt_progress_cb progress,
-                         gt_status_cb status)
+static int start_job(job_kind kind, void *handle, const uint16_t *inputPath, int inputIndex,
+                     const uint16_t *outputPath, const uint16_t *outputDirectory,
+                     const uint16_t *outputName, int videoStandard, int aspectMode,
+                     const int *streamIndices, int streamCount, gt_progress_cb progress,
+                     gt_status_cb status)
 {
     job j;
     memset(&j, 0, sizeof j);
     j.kind = kind;
-    j.magic = MAGIC_CONVERTER;
     j.in = inputPath;
     j.out = outputPath;
+    j.dir = outputDirectory;
+    j.name = outputName;
     j.input_index = inputIndex;
     j.standard = videoStandard;
     j.aspect = aspectMode;
@@ -871,11 +879,6 @@ static int start_convert(job_kind kind, void *handle, const uint16_t *inputPath,
     j.nids = streamCount;
     j.progress = progress;
     j.status = status;
-    if (!outputPath) {
-        if (status)
-            status(GT_ERR_ARGUMENT);
-        return GT_ERR_ARGUMENT;
-    }
     return run_job(handle, &j);
 }
 
@@ -883,8 +886,8 @@ GTAPI int StartConvertToVCDMpeg(void *handle, const uint16_t *inputPath, int inp
                                 const uint16_t *outputPath, const int *streamIndices,
                                 int streamCount, gt_progress_cb progress, gt_status_cb status)
 {
-    return start_convert(K_VCD, handle, inputPath, inputIndex, outputPath, 0, 0, streamIndices,
-                         streamCount, progress, status);
+    return start_job(K_VCD, handle, inputPath, inputIndex, outputPath, NULL, NULL, 0, 0,
+                     streamIndices, streamCount, progress, status);
 }
 
 GTAPI int StopConvertToVCDMpeg(void *handle)
@@ -896,8 +899,8 @@ GTAPI int StartConvertToSVCDMpeg(void *handle, const uint16_t *inputPath, int in
                                  const uint16_t *outputPath, const int *streamIndices,
                                  int streamCount, gt_progress_cb progress, gt_status_cb status)
 {
-    return start_convert(K_SVCD, handle, inputPath, inputIndex, outputPath, 0, 0, streamIndices,
-                         streamCount, progress, status);
+    return start_job(K_SVCD, handle, inputPath, inputIndex, outputPath, NULL, NULL, 0, 0,
+                     streamIndices, streamCount, progress, status);
 }
 
 GTAPI int StopConvertToSVCDMpeg(void *handle)
@@ -910,8 +913,8 @@ GTAPI int StartConvertToDVDMpeg(void *handle, const uint16_t *inputPath, int inp
                                 const int *streamIndices, int streamCount, gt_progress_cb progress,
                                 gt_status_cb status)
 {
-    return start_convert(K_DVD, handle, inputPath, inputIndex, outputPath, videoStandard,
-                         aspectMode, streamIndices, streamCount, progress, status);
+    return start_job(K_DVD, handle, inputPath, inputIndex, outputPath, NULL, NULL, videoStandard,
+                     aspectMode, streamIndices, streamCount, progress, status);
 }
 
 GTAPI int StopConvertToDVDMpeg(void *handle)
@@ -941,35 +944,13 @@ GTAPI int SetVideoSpliterAspectRadio(void *handle, int width, int height)
     return set_aspect(handle, MAGIC_SPLITTER, width, height);
 }
 
-static int start_split(job_kind kind, void *handle, const uint16_t *inputPath, int inputIndex,
-                       const uint16_t *outputDirectory, const uint16_t *outputName,
-                       int videoStandard, int aspectMode, const int *streamIndices,
-                       int streamCount, gt_progress_cb progress, gt_status_cb status)
-{
-    job j;
-    memset(&j, 0, sizeof j);
-    j.kind = kind;
-    j.magic = MAGIC_SPLITTER;
-    j.in = inputPath;
-    j.dir = outputDirectory;
-    j.name = outputName;
-    j.input_index = inputIndex;
-    j.standard = videoStandard;
-    j.aspect = aspectMode;
-    j.ids = streamIndices;
-    j.nids = streamCount;
-    j.progress = progress;
-    j.status = status;
-    return run_job(handle, &j);
-}
-
 GTAPI int StartSplitToDVDStream(void *handle, const uint16_t *inputPath, int inputIndex,
                                 const uint16_t *outputDirectory, const uint16_t *outputName,
                                 int videoStandard, int aspectMode, const int *streamIndices,
                                 int streamCount, gt_progress_cb progress, gt_status_cb status)
 {
-    return start_split(K_SPLIT_DVD, handle, inputPath, inputIndex, outputDirectory, outputName,
-                       videoStandard, aspectMode, streamIndices, streamCount, progress, status);
+    return start_job(K_SPLIT_DVD, handle, inputPath, inputIndex, NULL, outputDirectory, outputName,
+                     videoStandard, aspectMode, streamIndices, streamCount, progress, status);
 }
 
 GTAPI int StopSplitToDVDStream(void *handle)
@@ -983,8 +964,8 @@ GTAPI int StartSplitToBD1080PStream(void *handle, const uint16_t *inputPath,
                                     int videoStandard, int aspectMode, const int *streamIndices,
                                     int streamCount, gt_progress_cb progress, gt_status_cb status)
 {
-    return start_split(K_SPLIT_BD1080, handle, inputPath, -1, outputDirectory, outputName,
-                       videoStandard, aspectMode, streamIndices, streamCount, progress, status);
+    return start_job(K_SPLIT_BD1080, handle, inputPath, -1, NULL, outputDirectory, outputName,
+                     videoStandard, aspectMode, streamIndices, streamCount, progress, status);
 }
 
 GTAPI int StopSplitToBD1080PStream(void *handle)
@@ -997,8 +978,8 @@ GTAPI int StartSplitToBD4KStream(void *handle, const uint16_t *inputPath,
                                  int videoStandard, int aspectMode, const int *streamIndices,
                                  int streamCount, gt_progress_cb progress, gt_status_cb status)
 {
-    return start_split(K_SPLIT_BD4K, handle, inputPath, -1, outputDirectory, outputName,
-                       videoStandard, aspectMode, streamIndices, streamCount, progress, status);
+    return start_job(K_SPLIT_BD4K, handle, inputPath, -1, NULL, outputDirectory, outputName,
+                     videoStandard, aspectMode, streamIndices, streamCount, progress, status);
 }
 
 GTAPI int StopSplitToBD4KStream(void *handle)
