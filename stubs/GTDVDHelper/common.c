@@ -3,9 +3,10 @@
  * program's DllImport declarations (src/App/Burning/DvdHelper.cs). It does the work by
  * handing on to Debian's tools: mplex (mjpegtools) or ffmpeg, dvdauthor, genisoimage, ffprobe.
  *
- * This file: the shared plumbing. UTF-16 to UTF-8, paths, running one tool as a child process
- * in its own process group (so Stop can end it), forwarding its output lines to the message
- * callback, progress from the growing output, and the blocking Start on a worker pthread.
+ * This file: the shared plumbing. Paths (their UTF-8 from ../gt_utf8.c), running one tool as
+ * a child process in its own process group (so Stop can end it), forwarding its output lines to
+ * the message callback, progress from the growing output, and the blocking Start on a worker
+ * pthread.
  */
 #define _GNU_SOURCE
 #include "gtdvdhelper.h"
@@ -30,45 +31,6 @@
 extern char **environ;
 
 /* ---------- text and paths ---------- */
-
-char *gt_utf8(const uint16_t *w)
-{
-    size_t n = 0, i, o = 0;
-    char *s;
-    if (!w)
-        return NULL;
-    while (w[n])
-        n++;
-    s = malloc(n * 3 + 1);
-    if (!s)
-        return NULL;
-    for (i = 0; i < n; i++) {
-        uint32_t c = w[i];
-        if (c >= 0xD800 && c <= 0xDBFF && i + 1 < n && w[i + 1] >= 0xDC00 && w[i + 1] <= 0xDFFF) {
-            c = 0x10000 + ((c - 0xD800) << 10) + (w[i + 1] - 0xDC00);
-            i++;
-        } else if (c >= 0xD800 && c <= 0xDFFF) {
-            c = 0xFFFD;
-        }
-        if (c < 0x80) {
-            s[o++] = (char)c;
-        } else if (c < 0x800) {
-            s[o++] = (char)(0xC0 | (c >> 6));
-            s[o++] = (char)(0x80 | (c & 0x3F));
-        } else if (c < 0x10000) {
-            s[o++] = (char)(0xE0 | (c >> 12));
-            s[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
-            s[o++] = (char)(0x80 | (c & 0x3F));
-        } else {
-            s[o++] = (char)(0xF0 | (c >> 18));
-            s[o++] = (char)(0x80 | ((c >> 12) & 0x3F));
-            s[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
-            s[o++] = (char)(0x80 | (c & 0x3F));
-        }
-    }
-    s[o] = 0;
-    return s;
-}
 
 /* A path from the program: UTF-8, Windows separators turned into '/', and a leading '-'
  * guarded so no tool reads it as an option. */

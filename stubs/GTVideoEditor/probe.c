@@ -26,45 +26,6 @@ extern char **environ;
 
 /* ---- strings ---------------------------------------------------------------------------- */
 
-char *gt_utf8(const uint16_t *s)
-{
-    size_t n = 0, i, o = 0;
-    char *r;
-    if (!s)
-        return NULL;
-    while (s[n])
-        n++;
-    r = malloc(n * 3 + 1);
-    if (!r)
-        return NULL;
-    for (i = 0; i < n; i++) {
-        uint32_t c = s[i];
-        if (c >= 0xD800 && c <= 0xDBFF && i + 1 < n && s[i + 1] >= 0xDC00 && s[i + 1] <= 0xDFFF) {
-            c = 0x10000 + ((c - 0xD800) << 10) + (s[i + 1] - 0xDC00);
-            i++;
-        } else if (c >= 0xD800 && c <= 0xDFFF) {
-            c = 0xFFFD;
-        }
-        if (c < 0x80) {
-            r[o++] = (char)c;
-        } else if (c < 0x800) {
-            r[o++] = (char)(0xC0 | (c >> 6));
-            r[o++] = (char)(0x80 | (c & 0x3F));
-        } else if (c < 0x10000) {
-            r[o++] = (char)(0xE0 | (c >> 12));
-            r[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
-            r[o++] = (char)(0x80 | (c & 0x3F));
-        } else {
-            r[o++] = (char)(0xF0 | (c >> 18));
-            r[o++] = (char)(0x80 | ((c >> 12) & 0x3F));
-            r[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
-            r[o++] = (char)(0x80 | (c & 0x3F));
-        }
-    }
-    r[o] = 0;
-    return r;
-}
-
 /* Paths the program builds Windows-style ("dir\name") name the same place with '/' here. */
 char *gt_path(const uint16_t *s)
 {
