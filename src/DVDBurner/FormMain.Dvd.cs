@@ -34,7 +34,7 @@ namespace DVDBurner
                 handleThree = editor.CreateSplitter();
                 editor.SetSplitterMode(handleThree, any);
                 editor.SetSplitterAspectRatio(handleThree, 4, 3);
-                result = await editor.SplitToDvdStreamAsync(handleThree, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 0, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, burnSession, discOptions);
+                result = await editor.SplitToDvdStreamAsync(handleThree, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, burnSession, discOptions);
                 editor.ReleaseSplitter(handleThree);
                 handleThree = IntPtr.Zero;
                 if (result != 0)

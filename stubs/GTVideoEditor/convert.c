@@ -32,8 +32,8 @@
  * write them as files (above).
  * Picture: videoStandard 1 PAL (25 fps), 2 NTSC (29.97 fps), else from the source frame rate;
  * aspectMode 1 4:3, 2 16:9, else the handle's aspect ratio (SetVideo...AspectRadio), else from
- * the source. Transform mode 0 (default) and 1 fit the whole picture with black bars, 2 crops it
- * to fill.
+ * the source. Transform mode 0 (letterbox, the default) fits the whole picture with black bars, 1
+ * crops it to fill.
  */
 #define _GNU_SOURCE
 #include "gtve.h"
@@ -56,7 +56,7 @@
 
 typedef struct gt_handle {
     uint32_t magic;
-    int mode;                   /* 0 default, 1 letterbox, 2 crop */
+    int mode;                   /* 0 letterbox (default), 1 crop */
     int aspect_w, aspect_h;     /* 0 = not set */
     int running, stop_requested, free_pending;
     pid_t pid;
@@ -125,7 +125,7 @@ static int free_handle(void *p, uint32_t magic)
 static int set_mode(void *p, uint32_t magic, int mode)
 {
     gt_handle *h;
-    if (mode < 0 || mode > 2)
+    if (mode < 0 || mode > 1)
         return GT_ERR_ARGUMENT;
     pthread_mutex_lock(&g_lock);
     h = find_handle(p, magic);
@@ -491,7 +491,7 @@ static int build(arglist *a, const job *j, const picks *k, int mode,
 {
     const gt_stream *v = k->video;
     vtarget t;
-    int pal, crop = (mode == 2), i, n;
+    int pal, crop = (mode == 1), i, n;
     double src_dar = v->height > 0 ? v->width * (v->sar > 0 ? v->sar : 1.0) / v->height : 4.0 / 3.0;
     char chain[512], graph[1024];
     int dvd_subs;

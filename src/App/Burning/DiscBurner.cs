@@ -22,14 +22,14 @@ namespace App.Burning
         }
 
         /// <summary>
-        /// The flag is never reset here, so a later CreateProject will call DeleteProject again on
-        /// the same engine.
+        /// Deletes the engine's project, if any, and clears the flag so it is not deleted again.
         /// </summary>
         public void CloseProject()
         {
             if (projectCreated)
             {
                 BurnerEngine.DeleteProject();
+                projectCreated = false;
             }
         }
 
@@ -41,6 +41,7 @@ namespace App.Burning
             if (projectCreated)
             {
                 BurnerEngine.DeleteProject();
+                projectCreated = false;
             }
             bool flag = true;
             if (deType == LicenseType.de_From_Directory1)
@@ -66,7 +67,7 @@ namespace App.Burning
             }
             else
             {
-                // An unknown kind creates nothing and leaves the flag as it was.
+                // An unknown kind creates nothing.
                 flag = false;
             }
             if (flag)

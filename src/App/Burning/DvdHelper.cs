@@ -340,98 +340,62 @@ namespace App.Burning
         {
             // The user callback may still be null if no Set method has been called, so the native
             // event is dropped in that case; the same holds for every Raise method below.
-            if (m_callbackOnMessageMPlex != null)
-            {
-                m_callbackOnMessageMPlex(msg);
-            }
+            m_callbackOnMessageMPlex?.Invoke(msg);
         }
 
         public static void RaiseMPlexProgress(int GTFileDst, long lCur, long lAll)
         {
-            if (m_callbackOnProgressMPlex != null)
-            {
-                m_callbackOnProgressMPlex(GTFileDst, lCur, lAll);
-            }
+            m_callbackOnProgressMPlex?.Invoke(GTFileDst, lCur, lAll);
         }
 
         public static void RaiseMPlexComplete(int error)
         {
-            if (m_callbackOnCompleteMPlex != null)
-            {
-                m_callbackOnCompleteMPlex(error);
-            }
+            m_callbackOnCompleteMPlex?.Invoke(error);
         }
 
         public static void RaiseMakeDvdIsoMessage(string msg)
         {
-            if (m_callbackOnMessageMakeDVDISO != null)
-            {
-                m_callbackOnMessageMakeDVDISO(msg);
-            }
+            m_callbackOnMessageMakeDVDISO?.Invoke(msg);
         }
 
         public static void RaiseMakeDvdIsoProgress(int GTFileDst, long lCur, long lAll)
         {
-            if (m_callbackOnProgressMakeDVDISO != null)
-            {
-                m_callbackOnProgressMakeDVDISO(GTFileDst, lCur, lAll);
-            }
+            m_callbackOnProgressMakeDVDISO?.Invoke(GTFileDst, lCur, lAll);
         }
 
         public static void RaiseMakeDvdIsoComplete(int error)
         {
-            if (m_callbackOnCompleteMakeDVDISO != null)
-            {
-                m_callbackOnCompleteMakeDVDISO(error);
-            }
+            m_callbackOnCompleteMakeDVDISO?.Invoke(error);
         }
 
         public static void RaiseMakeDvdMessage(string msg)
         {
-            if (m_callbackOnMessageMakeDVD != null)
-            {
-                m_callbackOnMessageMakeDVD(msg);
-            }
+            m_callbackOnMessageMakeDVD?.Invoke(msg);
         }
 
         public static void RaiseMakeDvdProgress(int GTFileDst, long lCur, long lAll)
         {
-            if (m_callbackOnProgressMakeDVD != null)
-            {
-                m_callbackOnProgressMakeDVD(GTFileDst, lCur, lAll);
-            }
+            m_callbackOnProgressMakeDVD?.Invoke(GTFileDst, lCur, lAll);
         }
 
         public static void RaiseMakeDvdComplete(int error)
         {
-            if (m_callbackOnCompleteMakeDVD != null)
-            {
-                m_callbackOnCompleteMakeDVD(error);
-            }
+            m_callbackOnCompleteMakeDVD?.Invoke(error);
         }
 
         public static void RaiseMakeBdMessage(string msg)
         {
-            if (m_callbackOnMessageMakeBD != null)
-            {
-                m_callbackOnMessageMakeBD(msg);
-            }
+            m_callbackOnMessageMakeBD?.Invoke(msg);
         }
 
         public static void RaiseMakeBdProgress(int GTFileDst, long lCur, long lAll)
         {
-            if (m_callbackOnProgressMakeBD != null)
-            {
-                m_callbackOnProgressMakeBD(GTFileDst, lCur, lAll);
-            }
+            m_callbackOnProgressMakeBD?.Invoke(GTFileDst, lCur, lAll);
         }
 
         public static void RaiseMakeBdComplete(int error)
         {
-            if (m_callbackOnCompleteMakeBD != null)
-            {
-                m_callbackOnCompleteMakeBD(error);
-            }
+            m_callbackOnCompleteMakeBD?.Invoke(error);
         }
         /// <summary>
         /// init

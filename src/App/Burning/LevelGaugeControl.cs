@@ -177,6 +177,7 @@ namespace App.Burning {
             Brush background;
             background = new SolidBrush(Color.LightGray);
             graphics.FillRectangle(background, bounds);
+            background.Dispose();
             {
                 Rectangle frame;
                 frame = new Rectangle(left, top, width, height);
@@ -188,6 +189,7 @@ namespace App.Burning {
                 graphics.DrawLine(pen, new Point(left + lowX, top), new Point(left + lowX, top + height));
                 pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
                 graphics.DrawLine(pen, new Point(left + midX, top), new Point(left + midX, top + height));
+                pen.Dispose();
             }
         }
 
@@ -215,6 +217,7 @@ namespace App.Burning {
                 Rectangle fill;
                 fill = new Rectangle(left + borderWidth, top + borderWidth, fillWidth, height - borderWidth * 2);
                 graphics.FillRectangle(brush, fill);
+                brush.Dispose();
             }
         }
 
@@ -247,6 +250,7 @@ namespace App.Burning {
                 Rectangle fill;
                 fill = new Rectangle(left + lowX + borderWidth, top + borderWidth, fillWidth, height - borderWidth * 2);
                 graphics.FillRectangle(brush, fill);
+                brush.Dispose();
             }
         }
 
@@ -277,6 +281,7 @@ namespace App.Burning {
                 Rectangle fill;
                 fill = new Rectangle(left + midX + borderWidth, top + borderWidth, fillWidth, height - borderWidth * 2);
                 graphics.FillRectangle(brush, fill);
+                brush.Dispose();
             }
         }
 

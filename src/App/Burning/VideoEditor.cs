@@ -110,8 +110,8 @@ namespace App.Burning
 
         // ***** 静态变量和静态函数定义 ***** //
         public static int ModeDefault = 0;
-        public static int ModeLetterbox = 1;
-        public static int ModeCrop = 2;
+        public static int ModeLetterbox = 0;
+        public static int ModeCrop = 1;
 
         // ***** 静态变量和静态函数定义 ***** //
         static private VideoEditor instance = null;
@@ -131,8 +131,7 @@ namespace App.Burning
         /// </summary>
         public static void RaiseMessage(string message)
         {
-            if (messageCallback != null)
-                messageCallback(message);
+            messageCallback?.Invoke(message);
         }
 
 		private VideoEditor()
@@ -600,18 +599,18 @@ namespace App.Burning
             // 用户想要进行的转换/分流格式
             int mode = ModeDefault;
 
-            IntPtr handle = GetInstance().CreateConverter();
-            GetInstance().SetConverterMode(handle, mode);
-            GetInstance().SetConverterAspectRatio(handle, 4, 3);
+            IntPtr handle = GetInstance().CreateSplitter();
+            GetInstance().SetSplitterMode(handle, mode);
+            GetInstance().SetSplitterAspectRatio(handle, 4, 3);
 
             int videoCount = 0;
             int audioCount = 0;
             int subtitleCount = 0;
             ReadStreamCounts(inputPath, ref videoCount, ref audioCount, ref subtitleCount);
 
-            // Positional call: audioCount and subtitleCount land in the videoStandard and
-            // aspectMode parameters, and no stream list is passed (null with a count of 0).
-            var result = await GetInstance().ConvertToDvdAsync(handle, inputPath, AppDefaults.kb, outputPath, audioCount, subtitleCount, null, 0, progress, status);
+            // No stream list is passed (null with a count of 0), so the library takes the largest
+            // video and audio streams.
+            var result = await GetInstance().SplitToBd1080pStreamAsync(handle, inputPath, System.IO.Path.GetDirectoryName(outputPath), System.IO.Path.GetFileNameWithoutExtension(outputPath), 2, 1, null, 0, progress, status);
 
             if (result == 0)
             {
@@ -620,7 +619,7 @@ namespace App.Burning
             else
                 Console.WriteLine(StringTable.GetString607());
 
-            GetInstance().ReleaseConverter(handle);
+            GetInstance().ReleaseSplitter(handle);
         }
 
         // 异步执行的示例
@@ -643,9 +642,9 @@ namespace App.Burning
             GetInstance().SetSplitterMode(handle, mode);
             GetInstance().SetSplitterAspectRatio(handle, 4, 3);
 
-            // Passes video standard 2 with aspect mode 0, and sends all three stream indices in
-            // the list.
-            int result = await GetInstance().SplitToDvdStreamAsync(handle, inputPath, AppDefaults.kb, outputDirectory, outputName, 2, 0, streams, size, progress, status);
+            // Passes video standard 2 (NTSC) with aspect mode 1 (4:3), and sends all three stream
+            // indices in the list.
+            int result = await GetInstance().SplitToDvdStreamAsync(handle, inputPath, AppDefaults.kb, outputDirectory, outputName, 2, 1, streams, size, progress, status);
 
             if (result == 0)
             {
@@ -678,8 +677,7 @@ namespace App.Burning
             GetInstance().SetSplitterMode(handle, mode);
             GetInstance().SetSplitterAspectRatio(handle, 16, 9);
 
-            // The stream list holds three entries, but the count passed is 0.
-            var result = await GetInstance().SplitToBd4kStreamAsync(handle, inputPath, outputDirectory, outputName, 2, 2, streams, 0, progress, status);
+            var result = await GetInstance().SplitToBd4kStreamAsync(handle, inputPath, outputDirectory, outputName, 2, 2, streams, streams.Length, progress, status);
 
             if (result == 0)
             {
