@@ -296,9 +296,9 @@ namespace DVDBurner
         {
             int selectIndex = comboDrive.SelectedIndex;
             string[] devices = discService.ListDevices();
-            // When no device is found, the combo index is at least the array length, and the
-            // project is marked NoDevice.
-            if (selectIndex < devices.Length)
+            // When no device is found, or nothing is selected (-1), the combo index is outside the
+            // array, and the project is marked NoDevice.
+            if (selectIndex >= 0 && selectIndex < devices.Length)
             {
                 // The device list is read again on every change, so the combo index must still
                 // match the current order of ListDevices.

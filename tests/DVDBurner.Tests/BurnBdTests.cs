@@ -102,12 +102,15 @@ namespace DVDBurner.Tests
         }
 
         /// <summary>
-        /// A failed authoring step ends the burn with the helper's text; no image is written.
+        /// A failed authoring step ends the burn of either kind (1080p, 4K) with the helper's
+        /// text; no image is written.
         /// </summary>
-        [Fact]
-        public void BdWithNothingListedStopsAtTheAuthoringStep()
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void BdWithNothingListedStopsAtTheAuthoringStep(int kindIndex)
         {
-            FormMain form = Open(1, 0);
+            FormMain form = Open(kindIndex, 0);
             try
             {
                 Assert.Contains("MakeBD: no sources given", FormDriver.Burn(form)[0]);

@@ -70,6 +70,9 @@ namespace DVDBurner.Tests
                 Assert.False(Get<TextBox>(form, "outputPathBox").Visible);
                 Assert.Equal(5, Get<ComboBox>(form, "burnDriveCombo").Items.Count);
                 Assert.Equal(LicenseType.ISO_UDF, Get<EntryList>(form, "project").EntryKind);
+                // With no selection the project has no drive.
+                Get<ComboBox>(form, "comboDrive").SelectedIndex = -1;
+                Assert.Equal(ValidationResult.Image, Get<EntryList>(form, "project").Store);
                 Get<ComboBox>(form, "comboDrive").SelectedIndex = 1;
                 Assert.Equal(ValidationResult.Image, Get<EntryList>(form, "project").Store);
                 Assert.True(Get<TextBox>(form, "outputPathBox").Visible);
