@@ -11,45 +11,45 @@ namespace DVDBurner
 {
     public partial class FormMain : Form
     {
-        private async Task<int> RunPhase01Async()
+        private async Task<int> MakeBd1080pFolderAsync()
         {
             return await MakeBdFolderAsync(false);
         }
 
-        private async Task<int> RunPhase02Async()
+        private async Task<int> MakeBd4kFolderAsync()
         {
             return await MakeBdFolderAsync(true);
         }
 
-        private async Task<int> RunPhase16Async()
+        private async Task<int> BurnBdFromVideosAsync()
         {
-            int num = await InitialiseDevicesAsync();
+            int num = await MakeBd1080pFolderWithProgressAsync();
             return num != 0 ? num : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
         }
 
-        private async Task<int> RunPhase17Async()
+        private async Task<int> BurnBdFromFolderAsync()
         {
             return await WriteBdFolderAsync(optionsTextBox.Text);
         }
 
-        private async Task<int> RunPhase18Async()
+        private async Task<int> BurnBdFromImageAsync()
         {
-            return await RunTrackFromControlAsync();
+            return await BurnImageFileAsync();
         }
 
-        private async Task<int> RunPhase21Async()
+        private async Task<int> MakeBd4kFromFolderAsync()
         {
-            return await RunPhase17Async();
+            return await BurnBdFromFolderAsync();
         }
 
-        private async Task<int> RunPhase22Async()
+        private async Task<int> MakeBd4kFromImageAsync()
         {
-            return await RunPhase18Async();
+            return await BurnBdFromImageAsync();
         }
 
-        private async Task<int> RunPhase24Async()
+        private async Task<int> BurnBd4kFromVideosAsync()
         {
-            int num = await RunMediaTypeAsync();
+            int num = await MakeBd4kByModeAsync();
             return num != 0 ? num : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
         }
 
@@ -99,13 +99,13 @@ namespace DVDBurner
                 int num;
                 if (uhd)
                 {
-                    handleFive = handle;
-                    num = await editor.SplitToBd4kStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, burnSession, discOptions);
+                    bd4kSplitter = handle;
+                    num = await editor.SplitToBd4kStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
                 }
                 else
                 {
-                    handleFour = handle;
-                    num = await editor.SplitToBd1080pStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, burnSession, discOptions);
+                    bd1080pSplitter = handle;
+                    num = await editor.SplitToBd1080pStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
                 }
                 editor.ReleaseSplitter(handle);
                 if (num != 0)
@@ -134,7 +134,7 @@ namespace DVDBurner
         {
             if (project.Store == ValidationResult.Image)
             {
-                int num = await DvdHelper.GetInstance().StartBdIsoFromFolderAsync(folder, outputPathBox.Text, formatChecker, quinaryToolItem);
+                int num = await DvdHelper.GetInstance().StartBdIsoFromFolderAsync(folder, outputPathBox.Text, bdIsoProgressCallback, bdIsoCompleteCallback);
                 if (num != 0)
                 {
                     statusText = DvdHelper.GetInstance().GetMakeBdErrorMessage();

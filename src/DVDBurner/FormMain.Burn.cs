@@ -22,7 +22,7 @@ namespace DVDBurner
         /// The trial gate and the size and medium checks come first; a refusal is told and nothing
         /// runs. The log is opened for the job, whose messages it keeps until the form closes.
         /// </summary>
-        private void ProcessQueueAsync()
+        private void StartBurnJob()
         {
             if (ConfirmBlockingIssue())
             {
@@ -47,7 +47,7 @@ namespace DVDBurner
                 logWriter = File.AppendText(Path.Combine(LicenseManager.Instance().GetTempDir(), "DVDBurner.log"));
                 logWriter.AutoFlush = true;
             }
-            VideoEditor.GetInstance().SetMessageCallback(driveOptions);
+            VideoEditor.GetInstance().SetMessageCallback(editorMessageCallback);
             statusText = StringTable.GetString9();
             LicenseManager settings = LicenseManager.Instance();
             bool newFolder = settings.GetCreateNewFolder();
@@ -99,14 +99,14 @@ namespace DVDBurner
             LicenseManager.Instance().ShowMessage(statusText != StringTable.GetString9() ? statusText : discService.GetLastErrorText());
         }
 
-        private async Task<int> RunProbeAsync()
+        private async Task<int> BurnVcdAsync()
         {
-            return await DispatchByModeAsync();
+            return await DispatchVcdByModeAsync();
         }
 
-        private async Task<int> RunEncodeAsync()
+        private async Task<int> BurnSvcdAsync()
         {
-            return await GetDriveStatusAsync();
+            return await DispatchSvcdByModeAsync();
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace DVDBurner
         /// kind, and the disc is burned; the step ends when the burn does. The converted files are
         /// then deleted as the settings say (after burning, or partial ones after a failure).
         /// </summary>
-        private async Task<int> RunPhase04Async()
+        private async Task<int> BurnCdFromVideosAsync()
         {
             bool vcd = GetBurnKind() == LicenseType.FileFormat;
             VideoEditor editor = VideoEditor.GetInstance();
@@ -136,15 +136,15 @@ namespace DVDBurner
                 int count = entry.TrackSizes == null ? 0 : entry.TrackSizes.Length;
                 if (vcd)
                 {
-                    handleOne = handle;
-                    result = await editor.ConvertToVcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, burnSession, discOptions);
+                    vcdConverter = handle;
+                    result = await editor.ConvertToVcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
                 }
                 else
                 {
-                    handleTwo = handle;
-                    result = await editor.ConvertToSvcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, burnSession, discOptions);
+                    svcdConverter = handle;
+                    result = await editor.ConvertToSvcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
                 }
-                handleOne = handleTwo = IntPtr.Zero;
+                vcdConverter = svcdConverter = IntPtr.Zero;
                 editor.ReleaseConverter(handle);
                 if (result != 0)
                 {
@@ -167,37 +167,37 @@ namespace DVDBurner
         /// <summary>
         /// The CD kinds hide the folder and image tabs; their modes 1 and 2 are the DVD steps'.
         /// </summary>
-        private async Task<int> RunPhase05Async()
+        private async Task<int> BurnVcdFromFolderAsync()
         {
-            return await RunPhase13ResultAsync();
+            return await BurnSvcdFromFolderResultAsync();
         }
 
-        private async Task<int> RunPhase12Async()
+        private async Task<int> BurnSvcdFromVideosAsync()
         {
-            return await RunPhase04Async();
+            return await BurnCdFromVideosAsync();
         }
 
-        private async Task<int> RunPhase13Async()
+        private async Task<int> BurnSvcdFromFolderAsync()
         {
-            return await RunPhase09Async();
+            return await BurnDvdFromFolderAsync();
         }
 
-        private async Task<int> RunPhase14Async()
+        private async Task<int> BurnSvcdFromImageAsync()
         {
-            return await RunTrackFromControlAsync();
+            return await BurnImageFileAsync();
         }
 
         /// <summary>
         /// Stop: ends the burn and any conversion or helper job that runs; the step then fails (or
         /// the burn ends with its error) and the form returns to idle.
         /// </summary>
-        private async void ProcessOutputAsync()
+        private async void StopBurnJob()
         {
             VideoEditor editor = VideoEditor.GetInstance();
             DvdHelper helper = DvdHelper.GetInstance();
             discService.AbortBurn();
-            await Task.WhenAll(editor.StopVcdConvertAsync(handleOne), editor.StopSvcdConvertAsync(handleTwo), editor.StopDvdConvertAsync(handleThree), editor.StopSplitToDvdStreamAsync(handleThree),
-                editor.StopSplitToBd1080pStreamAsync(handleFour), editor.StopSplitToBd4kStreamAsync(handleFive), helper.StopMPlexAsync(), helper.StopMakeDvdAsync(), helper.StopMakeDvdIsoAsync(),
+            await Task.WhenAll(editor.StopVcdConvertAsync(vcdConverter), editor.StopSvcdConvertAsync(svcdConverter), editor.StopDvdConvertAsync(dvdSplitter), editor.StopSplitToDvdStreamAsync(dvdSplitter),
+                editor.StopSplitToBd1080pStreamAsync(bd1080pSplitter), editor.StopSplitToBd4kStreamAsync(bd4kSplitter), helper.StopMPlexAsync(), helper.StopMakeDvdAsync(), helper.StopMakeDvdIsoAsync(),
                 helper.StopMakeBdAsync(), helper.StopBdIsoFromFolderAsync());
         }
 

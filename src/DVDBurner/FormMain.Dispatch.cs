@@ -7,43 +7,43 @@ namespace DVDBurner
 {
     public partial class FormMain : Form
     {
-        private async Task<int> RunPhase20Async()
+        private async Task<int> MakeBd4kFolderWithProgressAsync()
         {
             // DvdHelper is a shared instance, so these handlers stay attached only while
-            // RunPhase02Async runs and are detached afterwards so no later Blu-ray job reports to
+            // MakeBd4kFolderAsync runs and are detached afterwards so no later Blu-ray job reports to
             // this form.
-            DvdHelper.GetInstance().SetMakeBdMessageCallback(menuStateFour);
-            DvdHelper.GetInstance().SetMakeBdProgressCallback(scanChecker);
-            DvdHelper.GetInstance().SetMakeBdCompleteCallback(quaternaryToolItem);
-            int num = await RunPhase02Async();
+            DvdHelper.GetInstance().SetMakeBdMessageCallback(makeBdMessageCallback);
+            DvdHelper.GetInstance().SetMakeBdProgressCallback(makeBdProgressCallback);
+            DvdHelper.GetInstance().SetMakeBdCompleteCallback(makeBdCompleteCallback);
+            int num = await MakeBd4kFolderAsync();
             DvdHelper.GetInstance().SetMakeBdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(null);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
             return num;
         }
 
-        private async Task<int> DispatchByModeAsync()
+        private async Task<int> DispatchVcdByModeAsync()
         {
             // Modes 0, 1 and 2 each map to one step; any other value yields -1, which callers see
             // as a nonzero failure code.
             switch (modeIndex)
             {
                 case 0:
-                    return await RunPhase04Async();
+                    return await BurnCdFromVideosAsync();
                 case 1:
-                    return await RunPhase05Async();
+                    return await BurnVcdFromFolderAsync();
                 case 2:
-                    return await RunPhase06Async();
+                    return await BurnVcdFromImageAsync();
                 default:
                     return -1;
             }
         }
 
-        private async Task<int> RunPhase06Async()
+        private async Task<int> BurnVcdFromImageAsync()
         {
             string text = outputTextBox.Text;
-            int num = await RunTrackAsync(text);
-            // Any nonzero code from RunTrackAsync passes through unchanged; 0 means success.
+            int num = await BurnIsoFileAsync(text);
+            // Any nonzero code from BurnIsoFileAsync passes through unchanged; 0 means success.
             if (num != 0)
             {
                 return num;
@@ -51,17 +51,17 @@ namespace DVDBurner
             return 0;
         }
 
-        private async Task<int> ApplyPresetsAsync()
+        private async Task<int> MuxWithProgressAsync()
         {
-            DvdHelper.GetInstance().SetMPlexMessageCallback(menuStateOne);
-            DvdHelper.GetInstance().SetMakeDvdMessageCallback(menuStateTwo);
-            DvdHelper.GetInstance().SetMakeDvdIsoMessageCallback(menuStateThree);
-            DvdHelper.GetInstance().SetMPlexProgressCallback(drivePoller);
-            DvdHelper.GetInstance().SetMakeDvdProgressCallback(mediaChecker);
-            DvdHelper.GetInstance().SetMakeDvdIsoProgressCallback(verifyChecker);
-            DvdHelper.GetInstance().SetMPlexCompleteCallback(primaryToolItem);
-            DvdHelper.GetInstance().SetMakeDvdCompleteCallback(secondaryToolItem);
-            DvdHelper.GetInstance().SetMakeDvdIsoCompleteCallback(tertiaryToolItem);
+            DvdHelper.GetInstance().SetMPlexMessageCallback(mplexMessageCallback);
+            DvdHelper.GetInstance().SetMakeDvdMessageCallback(makeDvdMessageCallback);
+            DvdHelper.GetInstance().SetMakeDvdIsoMessageCallback(makeDvdIsoMessageCallback);
+            DvdHelper.GetInstance().SetMPlexProgressCallback(mplexProgressCallback);
+            DvdHelper.GetInstance().SetMakeDvdProgressCallback(makeDvdProgressCallback);
+            DvdHelper.GetInstance().SetMakeDvdIsoProgressCallback(makeDvdIsoProgressCallback);
+            DvdHelper.GetInstance().SetMPlexCompleteCallback(mplexCompleteCallback);
+            DvdHelper.GetInstance().SetMakeDvdCompleteCallback(makeDvdCompleteCallback);
+            DvdHelper.GetInstance().SetMakeDvdIsoCompleteCallback(makeDvdIsoCompleteCallback);
             // The DVD message, progress and completion handlers are set before the mux run and all
             // nine are cleared after it; the mux status is kept in num so it survives the
             // clearing.
@@ -78,19 +78,19 @@ namespace DVDBurner
             return num;
         }
 
-        private async Task<int> RunPhase15Async()
+        private async Task<int> BurnBdAsync()
         {
             int num;
             switch (modeIndex)
             {
                 case 0:
-                    num = await RunPhase16Async();
+                    num = await BurnBdFromVideosAsync();
                     break;
                 case 1:
-                    num = await RunPhase17Async();
+                    num = await BurnBdFromFolderAsync();
                     break;
                 case 2:
-                    num = await RunPhase18Async();
+                    num = await BurnBdFromImageAsync();
                     break;
                 default:
                     // An unknown mode returns -1 without touching burnPhase.
@@ -105,19 +105,19 @@ namespace DVDBurner
             return num;
         }
 
-        private async Task<int> FinalizeModeAsync()
+        private async Task<int> BurnBd4kAsync()
         {
             int num;
             switch (modeIndex)
             {
                 case 0:
-                    num = await RunPhase24Async();
+                    num = await BurnBd4kFromVideosAsync();
                     break;
                 case 1:
-                    num = await RunPhase25Async();
+                    num = await BurnBd4kFromFolderAsync();
                     break;
                 case 2:
-                    num = await RunPhase26Async();
+                    num = await BurnBd4kFromImageAsync();
                     break;
                 default:
                     return -1;
@@ -129,28 +129,28 @@ namespace DVDBurner
             return num;
         }
 
-        private async Task<int> RunPhase26Async()
+        private async Task<int> BurnBd4kFromImageAsync()
         {
-            // Mode 2 finalizes by running the same step used by RunPhase15Async for that mode.
-            return await RunPhase18Async();
+            // Mode 2 of the 4K kind runs the same step as BurnBdAsync does for that mode.
+            return await BurnBdFromImageAsync();
         }
 
-        private async Task<int> RunPhase25Async()
+        private async Task<int> BurnBd4kFromFolderAsync()
         {
-            // Mode 1 finalizes by running the same step used by RunPhase15Async for that mode.
-            return await RunPhase17Async();
+            // Mode 1 of the 4K kind runs the same step as BurnBdAsync does for that mode.
+            return await BurnBdFromFolderAsync();
         }
 
-        private async Task<int> RunPhase07Async()
+        private async Task<int> BurnDvdAsync()
         {
             switch (modeIndex)
             {
                 case 0:
-                    return await RunPhase08Async();
+                    return await BurnDvdFromVideosAsync();
                 case 1:
-                    return await RunPhase09Async();
+                    return await BurnDvdFromFolderAsync();
                 case 2:
-                    return await RunPhase10Async();
+                    return await BurnDvdFromImageAsync();
                 default:
                     return -1;
             }

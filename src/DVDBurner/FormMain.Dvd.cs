@@ -14,7 +14,7 @@ namespace DVDBurner
         /// (transform mode from the mode radios, as the CD kinds read them; NTSC at the handle's
         /// 4:3, as VideoEditor's DVD sample passes), then multiplexes and authors them.
         /// </summary>
-        private async Task<int> RunPhase08Async()
+        private async Task<int> BurnDvdFromVideosAsync()
         {
             VideoEditor editor = VideoEditor.GetInstance();
             int result = 0;
@@ -31,28 +31,28 @@ namespace DVDBurner
                     Directory.Delete(folder, true);
                 }
                 PostStatusMessage(Path.GetFileName(entry.VolumeName));
-                handleThree = editor.CreateSplitter();
-                editor.SetSplitterMode(handleThree, any);
-                editor.SetSplitterAspectRatio(handleThree, 4, 3);
-                result = await editor.SplitToDvdStreamAsync(handleThree, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, burnSession, discOptions);
-                editor.ReleaseSplitter(handleThree);
-                handleThree = IntPtr.Zero;
+                dvdSplitter = editor.CreateSplitter();
+                editor.SetSplitterMode(dvdSplitter, any);
+                editor.SetSplitterAspectRatio(dvdSplitter, 4, 3);
+                result = await editor.SplitToDvdStreamAsync(dvdSplitter, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, convertProgressCallback, convertStatusCallback);
+                editor.ReleaseSplitter(dvdSplitter);
+                dvdSplitter = IntPtr.Zero;
                 if (result != 0)
                 {
                     statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
                 }
             }
-            return result != 0 ? result : await ApplyPresetsAsync();
+            return result != 0 ? result : await MuxWithProgressAsync();
         }
 
-        private async Task<int> RunPhase09Async()
+        private async Task<int> BurnDvdFromFolderAsync()
         {
             return await WriteDvdFolderAsync(optionsTextBox.Text);
         }
 
-        private async Task<int> RunPhase10Async()
+        private async Task<int> BurnDvdFromImageAsync()
         {
-            return await RunTrackFromControlAsync();
+            return await BurnImageFileAsync();
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace DVDBurner
             return await WriteDvdFolderAsync(folder);
         }
 
-        private async Task<int> RunTrackAsync(string path)
+        private async Task<int> BurnIsoFileAsync(string path)
         {
             return await AwaitBurnAsync(discService.BurnIsoFile(path));
         }

@@ -18,11 +18,11 @@ namespace DVDBurner
         #region
         private string defaultText = StringTable.GetString9();
 
-        private IntPtr handleOne = IntPtr.Zero;
-        private IntPtr handleTwo = IntPtr.Zero;
-        private IntPtr handleThree = IntPtr.Zero;
-        private IntPtr handleFour = IntPtr.Zero;
-        private IntPtr handleFive = IntPtr.Zero;
+        private IntPtr vcdConverter = IntPtr.Zero;
+        private IntPtr svcdConverter = IntPtr.Zero;
+        private IntPtr dvdSplitter = IntPtr.Zero;
+        private IntPtr bd1080pSplitter = IntPtr.Zero;
+        private IntPtr bd4kSplitter = IntPtr.Zero;
 
         private int defaultSetting = AppDefaults.DefaultSetting;
 
@@ -38,24 +38,24 @@ namespace DVDBurner
         public FormMain()
         {
             InitializeComponent();
-            burnSession = PostBurnProgress;
-            drivePoller = PostVerifyProgress;
-            mediaChecker = PostScanProgress;
-            verifyChecker = PostEraseProgress;
-            scanChecker = PostFinalizeProgress;
-            formatChecker = PostImageProgress;
-            discOptions = PostCopyReset;
-            primaryToolItem = PostVerifyReset;
-            secondaryToolItem = PostScanReset;
-            tertiaryToolItem = PostEraseReset;
-            quaternaryToolItem = PostFinalizeReset;
-            quinaryToolItem = PostImageReset;
-            driveOptions = PostErrorText;
-            menuStateOne = PostWarningText;
-            menuStateTwo = PostInfoText;
-            menuStateThree = PostDetailText;
-            menuStateFour = PostNoticeText;
-            menuStateFive = PostHintText;
+            convertProgressCallback = PostBurnProgress;
+            mplexProgressCallback = PostVerifyProgress;
+            makeDvdProgressCallback = PostScanProgress;
+            makeDvdIsoProgressCallback = PostEraseProgress;
+            makeBdProgressCallback = PostFinalizeProgress;
+            bdIsoProgressCallback = PostImageProgress;
+            convertStatusCallback = PostCopyReset;
+            mplexCompleteCallback = PostVerifyReset;
+            makeDvdCompleteCallback = PostScanReset;
+            makeDvdIsoCompleteCallback = PostEraseReset;
+            makeBdCompleteCallback = PostFinalizeReset;
+            bdIsoCompleteCallback = PostImageReset;
+            editorMessageCallback = PostErrorText;
+            mplexMessageCallback = PostWarningText;
+            makeDvdMessageCallback = PostInfoText;
+            makeDvdIsoMessageCallback = PostDetailText;
+            makeBdMessageCallback = PostNoticeText;
+            bdIsoMessageCallback = PostHintText;
         }
         #endregion
 
@@ -324,22 +324,22 @@ namespace DVDBurner
         #region MenuStrip Item
         private void OnBurnRequested(object sender, EventArgs e)
         {
-            ProcessQueueAsync();
+            StartBurnJob();
         }
 
         private void OnPreviewRequested(object sender, EventArgs e)
         {
-            ProcessOutputAsync();
+            StopBurnJob();
         }
 
         private void OnBurnClicked(object sender, EventArgs e)
         {
-            ProcessQueueAsync();
+            StartBurnJob();
         }
 
         private void OnPreviewClicked(object sender, EventArgs e)
         {
-            ProcessOutputAsync();
+            StopBurnJob();
         }
 
         private void OnExitClicked(object sender, EventArgs e)

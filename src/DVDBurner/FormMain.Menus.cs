@@ -54,7 +54,7 @@ namespace DVDBurner
             uiTimer.Stop();
             if (project.Entries.Count > 0)
             {
-                ProcessQueueAsync();
+                StartBurnJob();
             }
         }
 

@@ -18,19 +18,19 @@ namespace DVDBurner
             switch (kind)
             {
                 case LicenseType.Trial:
-                    result = await RunProbeAsync();
+                    result = await BurnVcdAsync();
                     break;
                 case LicenseType.Basic:
-                    result = await RunEncodeAsync();
+                    result = await BurnSvcdAsync();
                     break;
                 case LicenseType.Standard:
-                    result = await RunPhase07Async();
+                    result = await BurnDvdAsync();
                     break;
                 case LicenseType.Professional:
-                    result = await RunPhase15Async();
+                    result = await BurnBdAsync();
                     break;
                 case LicenseType.Ultimate:
-                    result = await FinalizeModeAsync();
+                    result = await BurnBd4kAsync();
                     break;
             }
 
@@ -79,40 +79,40 @@ namespace DVDBurner
             await ActivationClient.Instance().ValidateKeyAsync(defaultText);
         }
 
-        private async Task<int> GetDriveStatusAsync()
+        private async Task<int> DispatchSvcdByModeAsync()
         {
             switch (modeIndex)
             {
                 case 0:
-                    return await RunPhase12Async();
+                    return await BurnSvcdFromVideosAsync();
                 case 1:
-                    return await RunPhase13Async();
+                    return await BurnSvcdFromFolderAsync();
                 case 2:
-                    return await RunPhase14Async();
+                    return await BurnSvcdFromImageAsync();
                 default:
                     return -1;
             }
         }
 
-        private async Task<int> RunTrackFromControlAsync()
+        private async Task<int> BurnImageFileAsync()
         {
             string text = outputTextBox.Text;
-            int result = await RunTrackAsync(text);
+            int result = await BurnIsoFileAsync(text);
             if (result != 0)
                 return result;
             return 0;
         }
 
-        private async Task<int> InitialiseDevicesAsync()
+        private async Task<int> MakeBd1080pFolderWithProgressAsync()
         {
             // The three completion callbacks are registered only for the duration of
-            // RunPhase01Async and cleared afterwards, so the library holds no reference to them
-            // once device setup ends.
-            DvdHelper.GetInstance().SetMakeBdMessageCallback(menuStateFour);
-            DvdHelper.GetInstance().SetMakeBdProgressCallback(scanChecker);
-            DvdHelper.GetInstance().SetMakeBdCompleteCallback(quaternaryToolItem);
+            // MakeBd1080pFolderAsync and cleared afterwards, so the library holds no reference to them
+            // once the folder is made.
+            DvdHelper.GetInstance().SetMakeBdMessageCallback(makeBdMessageCallback);
+            DvdHelper.GetInstance().SetMakeBdProgressCallback(makeBdProgressCallback);
+            DvdHelper.GetInstance().SetMakeBdCompleteCallback(makeBdCompleteCallback);
 
-            int num = await RunPhase01Async();
+            int num = await MakeBd1080pFolderAsync();
 
             DvdHelper.GetInstance().SetMakeBdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(null);
@@ -120,19 +120,19 @@ namespace DVDBurner
             return num;
         }
 
-        private async Task<int> RunMediaTypeAsync()
+        private async Task<int> MakeBd4kByModeAsync()
         {
             int result;
             switch (modeIndex)
             {
                 case 0:
-                    result = await RunPhase20Async();
+                    result = await MakeBd4kFolderWithProgressAsync();
                     break;
                 case 1:
-                    result = await RunPhase21Async();
+                    result = await MakeBd4kFromFolderAsync();
                     break;
                 case 2:
-                    result = await RunPhase22Async();
+                    result = await MakeBd4kFromImageAsync();
                     break;
                 default:
                     return -1;
@@ -145,14 +145,14 @@ namespace DVDBurner
             return result;
         }
 
-        private async Task<int> RunPhase14ResultAsync()
+        private async Task<int> BurnSvcdFromImageResultAsync()
         {
-            return await RunPhase14Async();
+            return await BurnSvcdFromImageAsync();
         }
 
-        private async Task<int> RunPhase13ResultAsync()
+        private async Task<int> BurnSvcdFromFolderResultAsync()
         {
-            return await RunPhase13Async();
+            return await BurnSvcdFromFolderAsync();
         }
     }
 }

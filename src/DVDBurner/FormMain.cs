@@ -61,41 +61,41 @@ namespace DVDBurner
 
 		private long burnStartTicks;
 
-		private VideoEditor.ProgressCallback burnSession;
+		private VideoEditor.ProgressCallback convertProgressCallback;
 
-		private DvdHelper.ProgressCallback drivePoller;
+		private DvdHelper.ProgressCallback mplexProgressCallback;
 
-		private DvdHelper.ProgressCallback mediaChecker;
+		private DvdHelper.ProgressCallback makeDvdProgressCallback;
 
-		private DvdHelper.ProgressCallback verifyChecker;
+		private DvdHelper.ProgressCallback makeDvdIsoProgressCallback;
 
-		private DvdHelper.ProgressCallback scanChecker;
+		private DvdHelper.ProgressCallback makeBdProgressCallback;
 
-		private DvdHelper.ProgressCallback formatChecker;
+		private DvdHelper.ProgressCallback bdIsoProgressCallback;
 
-		private VideoEditor.StatusCallback discOptions;
+		private VideoEditor.StatusCallback convertStatusCallback;
 
-		private DvdHelper.CompleteCallback primaryToolItem;
+		private DvdHelper.CompleteCallback mplexCompleteCallback;
 
-		private DvdHelper.CompleteCallback secondaryToolItem;
+		private DvdHelper.CompleteCallback makeDvdCompleteCallback;
 
-		private DvdHelper.CompleteCallback tertiaryToolItem;
+		private DvdHelper.CompleteCallback makeDvdIsoCompleteCallback;
 
-		private DvdHelper.CompleteCallback quaternaryToolItem;
+		private DvdHelper.CompleteCallback makeBdCompleteCallback;
 
-		private DvdHelper.CompleteCallback quinaryToolItem;
+		private DvdHelper.CompleteCallback bdIsoCompleteCallback;
 
-		private VideoEditor.MessageCallback driveOptions;
+		private VideoEditor.MessageCallback editorMessageCallback;
 
-		private DvdHelper.MessageCallback menuStateOne;
+		private DvdHelper.MessageCallback mplexMessageCallback;
 
-		private DvdHelper.MessageCallback menuStateTwo;
+		private DvdHelper.MessageCallback makeDvdMessageCallback;
 
-		private DvdHelper.MessageCallback menuStateThree;
+		private DvdHelper.MessageCallback makeDvdIsoMessageCallback;
 
-		private DvdHelper.MessageCallback menuStateFour;
+		private DvdHelper.MessageCallback makeBdMessageCallback;
 
-		private DvdHelper.MessageCallback menuStateFive;
+		private DvdHelper.MessageCallback bdIsoMessageCallback;
 
 		private int currentFileIndex;
 
