@@ -5,22 +5,22 @@ using System.Windows.Forms;
 using App.Burning;
 
 partial class FormMain {
-  private void OnFirstActionClicked(object? sender, EventArgs e)
+  private void OnAddFilesButtonClicked(object? sender, EventArgs e)
   {
       ShowAddFilesDialog();
   }
 
-  private void OnSecondActionClicked(object? sender, EventArgs e)
+  private void OnRemoveButtonClicked(object? sender, EventArgs e)
   {
       RemoveSelectedTrack();
   }
 
-  private void OnThirdActionClicked(object? sender, EventArgs e)
+  private void OnClearButtonClicked(object? sender, EventArgs e)
   {
       ClearAllTracks();
   }
 
-  private void OnFourthActionClicked(object? sender, EventArgs e)
+  private void OnAssistantButtonClicked(object? sender, EventArgs e)
   {
       MakeDVDAssistant();
   }
@@ -30,12 +30,12 @@ partial class FormMain {
   /// </summary>
   private void SetFirstMode(object? sender, EventArgs e)
   {
-      any = AppDefaults.FirstModeValue;
+      transformMode = AppDefaults.FirstModeValue;
   }
 
   private void SetSecondMode(object? sender, EventArgs e)
   {
-      any = AppDefaults.SecondModeValue;
+      transformMode = AppDefaults.SecondModeValue;
   }
 
   /// <summary>
@@ -66,7 +66,7 @@ partial class FormMain {
       ApplyMediaProfile(mediaProfile);
   }
 
-  private void OnRefreshClicked2(object? sender, EventArgs e)
+  private void OnUiTimerTick(object? sender, EventArgs e)
   {
       AuthorDVD();
   }
@@ -81,11 +81,11 @@ partial class FormMain {
   }
 
   /// <summary>
-  /// Refreshes the services info after a DPI change so it matches the new scale.
+  /// Sets the icon sizes again after a DPI change so they match the new scale.
   /// </summary>
   private void OnDpiChanged(object? sender, DpiChangedEventArgs e)
   {
-      UpdateServicesInfo();
+      ApplyIconSizesForDpi();
   }
 
   private void OnMenuItem1Clicked(object? sender, EventArgs e)

@@ -131,7 +131,7 @@ namespace DVDBurner
                 jobFiles.Add(track);
                 PostStatusMessage(Path.GetFileName(entry.VolumeName));
                 IntPtr handle = editor.CreateConverter();
-                editor.SetConverterMode(handle, any);
+                editor.SetConverterMode(handle, transformMode);
                 editor.SetConverterAspectRatio(handle, 4, 3);
                 int count = entry.TrackSizes == null ? 0 : entry.TrackSizes.Length;
                 if (vcd)

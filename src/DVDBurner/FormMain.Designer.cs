@@ -219,7 +219,7 @@ namespace DVDBurner
             resources.ApplyResources(this.radioOptionD, StringTable.GetString249());
             this.radioOptionD.Name = StringTable.GetString249();
             this.radioOptionD.UseVisualStyleBackColor = true;
-            this.radioOptionD.Click += new EventHandler(this.OnOptionEChecked);
+            this.radioOptionD.Click += new EventHandler(this.OnOptionDChecked);
             // burnSpeedLabel
             resources.ApplyResources(this.burnSpeedLabel, StringTable.GetString250());
             this.burnSpeedLabel.Name = StringTable.GetString250();
@@ -239,13 +239,13 @@ namespace DVDBurner
             });
             resources.ApplyResources(this.burnDriveCombo, StringTable.GetString257());
             this.burnDriveCombo.Name = StringTable.GetString257();
-            this.burnDriveCombo.SelectedIndexChanged += new EventHandler(this.OnToolChanged);
+            this.burnDriveCombo.SelectedIndexChanged += new EventHandler(this.OnDiscKindChanged);
             // radioOptionE
             this.radioOptionE.AutoCheck = false;
             resources.ApplyResources(this.radioOptionE, StringTable.GetString258());
             this.radioOptionE.Name = StringTable.GetString258();
             this.radioOptionE.UseVisualStyleBackColor = true;
-            this.radioOptionE.Click += new EventHandler(this.OnOptionDChecked);
+            this.radioOptionE.Click += new EventHandler(this.OnOptionEChecked);
             // radioOptionC
             this.radioOptionC.AutoCheck = false;
             resources.ApplyResources(this.radioOptionC, StringTable.GetString259());
@@ -256,7 +256,7 @@ namespace DVDBurner
             resources.ApplyResources(this.browseButton, StringTable.GetString260());
             this.browseButton.Name = StringTable.GetString260();
             this.browseButton.UseVisualStyleBackColor = true;
-            this.browseButton.Click += new EventHandler(this.OnTrackListChanged);
+            this.browseButton.Click += new EventHandler(this.OnRefreshDrivesClicked);
             // pathLabel
             resources.ApplyResources(this.pathLabel, StringTable.GetString261());
             this.pathLabel.Name = StringTable.GetString261();
@@ -313,7 +313,7 @@ namespace DVDBurner
             // openImageItem
             this.openImageItem.Name = StringTable.GetString274();
             resources.ApplyResources(this.openImageItem, StringTable.GetString274());
-            this.openImageItem.Click += new EventHandler(this.OnPreviewClicked);
+            this.openImageItem.Click += new EventHandler(this.OnStopClicked);
             // fileMenuSeparatorA
             this.fileMenuSeparatorA.Name = StringTable.GetString275();
             resources.ApplyResources(this.fileMenuSeparatorA, StringTable.GetString275());
@@ -475,7 +475,7 @@ namespace DVDBurner
             // languageItemFour
             resources.ApplyResources(this.languageItemFour, StringTable.GetString315());
             this.languageItemFour.Name = StringTable.GetString315();
-            this.languageItemFour.Click += new EventHandler(this.OnSkipClicked);
+            this.languageItemFour.Click += new EventHandler(this.OnAssistantClicked);
             // languageItemFive
             resources.ApplyResources(this.languageItemFive, StringTable.GetString316());
             this.languageItemFive.Name = StringTable.GetString316();
@@ -511,7 +511,7 @@ namespace DVDBurner
             resources.ApplyResources(this.addFilesButton, StringTable.GetString325());
             this.addFilesButton.Name = StringTable.GetString325();
             this.addFilesButton.UseVisualStyleBackColor = true;
-            this.addFilesButton.Click += new EventHandler(this.OnPreviewRequested);
+            this.addFilesButton.Click += new EventHandler(this.OnStopRequested);
             // mainTabs
             this.mainTabs.Controls.Add(this.burnTab);
             this.mainTabs.Controls.Add(this.verifyTab);
@@ -533,22 +533,22 @@ namespace DVDBurner
             resources.ApplyResources(this.removeButton, StringTable.GetString328());
             this.removeButton.Name = StringTable.GetString328();
             this.removeButton.UseVisualStyleBackColor = true;
-            this.removeButton.Click += new EventHandler(this.OnThirdActionClicked);
+            this.removeButton.Click += new EventHandler(this.OnClearButtonClicked);
             // clearButton
             resources.ApplyResources(this.clearButton, StringTable.GetString329());
             this.clearButton.Name = StringTable.GetString329();
             this.clearButton.UseVisualStyleBackColor = true;
-            this.clearButton.Click += new EventHandler(this.OnSecondActionClicked);
+            this.clearButton.Click += new EventHandler(this.OnRemoveButtonClicked);
             // moveUpButton
             resources.ApplyResources(this.moveUpButton, StringTable.GetString330());
             this.moveUpButton.Name = StringTable.GetString330();
             this.moveUpButton.UseVisualStyleBackColor = true;
-            this.moveUpButton.Click += new EventHandler(this.OnFirstActionClicked);
+            this.moveUpButton.Click += new EventHandler(this.OnAddFilesButtonClicked);
             // moveDownButton
             resources.ApplyResources(this.moveDownButton, StringTable.GetString331());
             this.moveDownButton.Name = StringTable.GetString331();
             this.moveDownButton.UseVisualStyleBackColor = true;
-            this.moveDownButton.Click += new EventHandler(this.OnFourthActionClicked);
+            this.moveDownButton.Click += new EventHandler(this.OnAssistantButtonClicked);
             // fileListView
             this.fileListView.Columns.AddRange(new ColumnHeader[] { this.sizeHeader, this.nameColumn, this.dateColumn, this.sizeColumn });
             this.fileListView.ContextMenuStrip = this.contextMenu;
@@ -693,11 +693,11 @@ namespace DVDBurner
             // toolSaveButton
             resources.ApplyResources(this.toolSaveButton, StringTable.GetString365());
             this.toolSaveButton.Name = StringTable.GetString365();
-            this.toolSaveButton.Click += new EventHandler(this.OnEraseKeyPressed);
+            this.toolSaveButton.Click += new EventHandler(this.OnRefreshKeyPressed);
             // toolHelpButton
             resources.ApplyResources(this.toolHelpButton, StringTable.GetString366());
             this.toolHelpButton.Name = StringTable.GetString366();
-            this.toolHelpButton.Click += new EventHandler(this.OnPlaceholderKeyPressed);
+            this.toolHelpButton.Click += new EventHandler(this.OnAssistantKeyPressed);
             // toolPrintButton
             resources.ApplyResources(this.toolPrintButton, StringTable.GetString367());
             this.toolPrintButton.Name = StringTable.GetString367();
@@ -711,7 +711,7 @@ namespace DVDBurner
             // imageOpenDialog
             resources.ApplyResources(this.imageOpenDialog, StringTable.GetString370());
             // uiTimer
-            this.uiTimer.Tick += new EventHandler(this.OnRefreshClicked2);
+            this.uiTimer.Tick += new EventHandler(this.OnUiTimerTick);
             // saveFileDialog
             this.saveFileDialog.DefaultExt = StringTable.GetString371();
             resources.ApplyResources(this.saveFileDialog, StringTable.GetString372());
@@ -944,7 +944,7 @@ namespace DVDBurner
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.Name = StringTable.GetString474();
-            this.FormClosing += new FormClosingEventHandler(this.OnFormClosingAsync);
+            this.FormClosing += new FormClosingEventHandler(this.OnFormClosing);
             this.FormClosed += new FormClosedEventHandler(this.OnFormClosed);
             this.Load += new EventHandler(this.OnFormLoad);
             if (typeof(Form).GetEvent("DpiChanged") != null)

@@ -21,10 +21,10 @@ namespace DVDBurner
             // list, or the form stays referenced by the burner and handlers fire twice after a
             // resubscribe.
             discService.BurnerEngine.BurnDoneEvent += new FoxSDK.Burner.BurnDoneEventHandler(OnBurnDone);
-            discService.BurnerEngine.JobDoneEvent += new FoxSDK.Burner.JobDoneEventHandler(OnScanStarted);
+            discService.BurnerEngine.JobDoneEvent += new FoxSDK.Burner.JobDoneEventHandler(OnJobDone);
             discService.BurnerEngine.ProcessEvent += new FoxSDK.Burner.ProcessEventHandler(OnProcessProgress);
-            discService.BurnerEngine.FinalizeEvent += new FoxSDK.Burner.FinalizeEventHandler(OnBurnStarted);
-            discService.BurnerEngine.StartVerifyEvent += new FoxSDK.Burner.StartVerifyEventHandler(OnBurnAborted);
+            discService.BurnerEngine.FinalizeEvent += new FoxSDK.Burner.FinalizeEventHandler(OnFinalize);
+            discService.BurnerEngine.StartVerifyEvent += new FoxSDK.Burner.StartVerifyEventHandler(OnVerifyStarted);
             discService.BurnerEngine.VerifyDoneEvent += new FoxSDK.Burner.VerifyDoneEventHandler(OnVerifyDone);
             discService.BurnerEngine.VerifyFileEvent += new FoxSDK.Burner.VerifyFileEventHandler(OnVerifyFile);
             discService.BurnerEngine.VerifyErrorEvent += new FoxSDK.Burner.VerifyErrorEventHandler(OnVerifyError);
@@ -42,10 +42,10 @@ namespace DVDBurner
         private void UnsubscribeBurnerEvents()
         {
             discService.BurnerEngine.BurnDoneEvent -= new FoxSDK.Burner.BurnDoneEventHandler(OnBurnDone);
-            discService.BurnerEngine.JobDoneEvent -= new FoxSDK.Burner.JobDoneEventHandler(OnScanStarted);
+            discService.BurnerEngine.JobDoneEvent -= new FoxSDK.Burner.JobDoneEventHandler(OnJobDone);
             discService.BurnerEngine.ProcessEvent -= new FoxSDK.Burner.ProcessEventHandler(OnProcessProgress);
-            discService.BurnerEngine.FinalizeEvent -= new FoxSDK.Burner.FinalizeEventHandler(OnBurnStarted);
-            discService.BurnerEngine.StartVerifyEvent -= new FoxSDK.Burner.StartVerifyEventHandler(OnBurnAborted);
+            discService.BurnerEngine.FinalizeEvent -= new FoxSDK.Burner.FinalizeEventHandler(OnFinalize);
+            discService.BurnerEngine.StartVerifyEvent -= new FoxSDK.Burner.StartVerifyEventHandler(OnVerifyStarted);
             discService.BurnerEngine.VerifyDoneEvent -= new FoxSDK.Burner.VerifyDoneEventHandler(OnVerifyDone);
             discService.BurnerEngine.VerifyFileEvent -= new FoxSDK.Burner.VerifyFileEventHandler(OnVerifyFile);
             discService.BurnerEngine.VerifyErrorEvent -= new FoxSDK.Burner.VerifyErrorEventHandler(OnVerifyError);
@@ -159,7 +159,7 @@ namespace DVDBurner
         /// <summary>
         /// Fill the drive list and select the first entry.
         /// </summary>
-        private void RefreshFileList()
+        private void RefreshDriveList()
         {
             // The combo is rebuilt from scratch, so repeated calls never duplicate entries.
             comboDrive.Items.Clear();

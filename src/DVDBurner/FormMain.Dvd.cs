@@ -32,7 +32,7 @@ namespace DVDBurner
                 }
                 PostStatusMessage(Path.GetFileName(entry.VolumeName));
                 dvdSplitter = editor.CreateSplitter();
-                editor.SetSplitterMode(dvdSplitter, any);
+                editor.SetSplitterMode(dvdSplitter, transformMode);
                 editor.SetSplitterAspectRatio(dvdSplitter, 4, 3);
                 result = await editor.SplitToDvdStreamAsync(dvdSplitter, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, convertProgressCallback, convertStatusCallback);
                 editor.ReleaseSplitter(dvdSplitter);

@@ -257,19 +257,9 @@ namespace DVDBurner
         private void OnOptionCChecked(object sender, EventArgs e)
         {
             // Each of these handlers checks exactly one of C, D and E before the profile is
-            // applied again. The option names and the controls they check do not line up one to
-            // one.
+            // applied again.
             radioOptionC.Checked = true;
             radioOptionE.Checked = false;
-            radioOptionD.Checked = false;
-            ErrorCode profile = GetMediaProfile();
-            ApplyMediaProfile(profile);
-        }
-
-        private void OnOptionDChecked(object sender, EventArgs e)
-        {
-            radioOptionC.Checked = false;
-            radioOptionE.Checked = true;
             radioOptionD.Checked = false;
             ErrorCode profile = GetMediaProfile();
             ApplyMediaProfile(profile);
@@ -278,13 +268,22 @@ namespace DVDBurner
         private void OnOptionEChecked(object sender, EventArgs e)
         {
             radioOptionC.Checked = false;
+            radioOptionE.Checked = true;
+            radioOptionD.Checked = false;
+            ErrorCode profile = GetMediaProfile();
+            ApplyMediaProfile(profile);
+        }
+
+        private void OnOptionDChecked(object sender, EventArgs e)
+        {
+            radioOptionC.Checked = false;
             radioOptionE.Checked = false;
             radioOptionD.Checked = true;
             ErrorCode profile = GetMediaProfile();
             ApplyMediaProfile(profile);
         }
 
-        private void OnToolChanged(object sender, EventArgs e)
+        private void OnDiscKindChanged(object sender, EventArgs e)
         {
             LicenseType kind = GetBurnKind();
             ApplyBurnKind(kind);
@@ -315,9 +314,9 @@ namespace DVDBurner
             RefreshBurnOptions();
         }
 
-        private void OnTrackListChanged(object sender, EventArgs e)
+        private void OnRefreshDrivesClicked(object sender, EventArgs e)
         {
-            RefreshFileList();
+            RefreshDriveList();
         }
         #endregion
 
@@ -327,7 +326,7 @@ namespace DVDBurner
             StartBurnJob();
         }
 
-        private void OnPreviewRequested(object sender, EventArgs e)
+        private void OnStopRequested(object sender, EventArgs e)
         {
             StopBurnJob();
         }
@@ -337,7 +336,7 @@ namespace DVDBurner
             StartBurnJob();
         }
 
-        private void OnPreviewClicked(object sender, EventArgs e)
+        private void OnStopClicked(object sender, EventArgs e)
         {
             StopBurnJob();
         }
@@ -448,12 +447,12 @@ namespace DVDBurner
 
         private void OnRefreshClicked(object sender, EventArgs e)
         {
-            RefreshFileList();
+            RefreshDriveList();
         }
 
-        private void OnSkipClicked(object sender, EventArgs e)
+        private void OnAssistantClicked(object sender, EventArgs e)
         {
-            SkipCurrentStep();
+            StartDvdAssistantStep();
         }
 
         private void OnHomepageClicked(object sender, EventArgs e)
@@ -491,14 +490,14 @@ namespace DVDBurner
             ShowSettingsDialog();
         }
 
-        private void OnEraseKeyPressed(object sender, EventArgs e)
+        private void OnRefreshKeyPressed(object sender, EventArgs e)
         {
-            RefreshFileList();
+            RefreshDriveList();
         }
 
-        private void OnPlaceholderKeyPressed(object sender, EventArgs e)
+        private void OnAssistantKeyPressed(object sender, EventArgs e)
         {
-            SkipCurrentStep();
+            StartDvdAssistantStep();
         }
 
         private void OnFeedbackClicked(object sender, EventArgs e)

@@ -8,7 +8,7 @@ namespace DVDBurner
 {
     public partial class FormMain : Form
     {
-        private int any;
+        private int transformMode;
 
         /// <summary>
         /// The item holds the place of a feature of a higher edition: it offers the upgrade.
@@ -22,7 +22,7 @@ namespace DVDBurner
         /// Goes on to the DVD assistant's authoring step: the DVD-Video kind from the listed
         /// videos, authored on uiTimer's next tick. Not while a job runs (the kind is locked).
         /// </summary>
-        private void SkipCurrentStep()
+        private void StartDvdAssistantStep()
         {
             if (burnDriveCombo.Enabled)
             {
@@ -43,7 +43,7 @@ namespace DVDBurner
         private void MakeDVDAssistant()
         {
             ShowAddFilesDialog();
-            SkipCurrentStep();
+            StartDvdAssistantStep();
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace DVDBurner
         /// <summary>
         /// Small, medium or large icons (1, 2, 3) for the screen's DPI: 16, 24 or 32 pixels at 96.
         /// </summary>
-        private void UpdateServicesInfo()
+        private void ApplyIconSizesForDpi()
         {
             float dpi;
             using (Graphics graphics = CreateGraphics())
@@ -94,7 +94,7 @@ namespace DVDBurner
         /// <summary>
         /// The close check, once: ConfirmClose's own guard stops a second run.
         /// </summary>
-        private void OnFormClosingAsync(object sender, FormClosingEventArgs e)
+        private void OnFormClosing(object sender, FormClosingEventArgs e)
         {
             ConfirmClose();
         }

@@ -20,7 +20,7 @@ namespace DVDBurner
             syncContext = SynchronizationContext.Current;
             InitializeDisplays();
             ApplyLocalizedMenuText();
-            UpdateServicesInfo();
+            ApplyIconSizesForDpi();
             isLogEnabled = true;
         }
 

@@ -1036,11 +1036,11 @@ namespace DVDBurner
 			syncContext.Post(UpdateProcessProgress, reading);
 		}
 
-		private void OnBurnStarted(object sender, EventArgs e)
+		private void OnFinalize(object sender, EventArgs e)
 		{
 		}
 
-		private void OnBurnAborted(object sender, EventArgs e)
+		private void OnVerifyStarted(object sender, EventArgs e)
 		{
 		}
 
@@ -1056,7 +1056,7 @@ namespace DVDBurner
 		{
 		}
 
-		private void OnScanStarted(object sender, EventArgs e)
+		private void OnJobDone(object sender, EventArgs e)
 		{
 		}
 
@@ -1281,7 +1281,7 @@ namespace DVDBurner
         private void InitializeDisplays()
 		{
 			SubscribeBurnerEvents();
-			RefreshFileList();
+			RefreshDriveList();
 			RefreshBurnOptions();
 			SetBusyState(false);
 		}

@@ -18,7 +18,7 @@ namespace DVDBurner.Tests
                 {
                     FormDriver.Get<ToolStripItem>(form, name).Image = null;
                 }
-                FormDriver.Call(form, "UpdateServicesInfo");
+                FormDriver.Call(form, "ApplyIconSizesForDpi");
                 foreach (string name in names)
                 {
                     Assert.NotNull(FormDriver.Get<ToolStripItem>(form, name).Image);
