@@ -61,7 +61,7 @@ namespace DVDBurner
             button_Erase.Enabled = true;
             button_Cancel.Enabled = true;
             progressBar_Erase.Style = ProgressBarStyle.Blocks;
-            // Back to Idle so OnCRW accepts a new erase.
+            // Back to Idle so OnEraseClick accepts a new erase.
             m_State = ActivationMode.Idle;
             // Any string other than the finish resource is treated as an error text and shown as
             // is.
@@ -74,7 +74,7 @@ namespace DVDBurner
             LicenseManager.Instance().ShowMessage(title);
         }
 
-        private void OnCRW(object sender, System.EventArgs e)
+        private void OnEraseClick(object sender, System.EventArgs e)
 		{
             // Ignores clicks while an erase is running, so only one erase is in flight per form.
             if (Device == null || m_State != ActivationMode.Idle) return;
@@ -116,7 +116,7 @@ namespace DVDBurner
         /// Repaint re-applies the button and bar state from m_State, so a hidden and reshown form
         /// matches an erase still running.
         /// </summary>
-        private void OnCRW(object sender, PaintEventArgs e)
+        private void OnFormPaint(object sender, PaintEventArgs e)
         {
             if (m_State == ActivationMode.Erasing)
             {
@@ -180,7 +180,7 @@ namespace DVDBurner
             resources.ApplyResources(this.button_Erase, "ag");
             this.button_Erase.Name = "ag";
             this.button_Erase.UseVisualStyleBackColor = true;
-            this.button_Erase.Click += new System.EventHandler(this.OnCRW);
+            this.button_Erase.Click += new System.EventHandler(this.OnEraseClick);
             // 
             // checkBox_Quick
             // 
@@ -217,7 +217,7 @@ namespace DVDBurner
             this.Name = "FormEraseCDRW";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.OnClose);
             this.Load += new System.EventHandler(this.OnLoad);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.OnCRW);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.OnFormPaint);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
