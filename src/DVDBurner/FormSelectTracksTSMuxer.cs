@@ -102,12 +102,12 @@ namespace DVDBurner
                         int codecType = streaminfo.Top;
                         // The type comes from the codec in Top. A category other than 1, 2 or 3
                         // leaves the type column empty.
-                        int typeType = DvdHelper.GetErrorCategory(codecType);
+                        int streamType = DvdHelper.GetErrorCategory(codecType);
 
                         string typeName = StringTable.GetString9();
-                        if (typeType == 1) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
-                        if (typeType == 2) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
-                        if (typeType == 3) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
+                        if (streamType == 1) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
+                        if (streamType == 2) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
+                        if (streamType == 3) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
 
                         string codecName = streaminfo.Title;
 
