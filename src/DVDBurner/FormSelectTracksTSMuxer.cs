@@ -111,15 +111,7 @@ namespace DVDBurner
 
                         string codecName = streaminfo.Title;
 
-                        // Read but not used for any column.
-                        string streamStreamType = streaminfo.Subtitle;
-
-                        string v1 = streaminfo.Caption;
-                        string v1a = v1;
-                        string v2 = streaminfo.Footer;
-                        string v2a = v2;
-                        // The language column shows Caption. Footer is read but not displayed.
-                        string langstr = v1a;
+                        string langstr = streaminfo.Caption;
 
                         ListViewItem item = new ListViewItem();
                         // IncludeSubtitles is not consulted here, so subtitle streams are always
