@@ -127,7 +127,6 @@ namespace DVDBurner
                             int width = iter.MaxSpeed;
                             int height = iter.CurrentSpeed;
                             double frameRate = iter.TotalSize;
-                            Int64 bitRate = (Int64)iter.FreeSize;
 
                             typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
                             labelStr = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString534()), lang, width, height, frameRate);
@@ -138,7 +137,6 @@ namespace DVDBurner
                             int channels = iter.BlockSize;
                             int sampleRate = iter.SectorCount;
                             double frameRate = iter.TotalSize;
-                            Int64 bitRate = (Int64)iter.FreeSize;
 
                             typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
                             labelStr = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString536()), lang, channels, sampleRate, frameRate);
@@ -150,7 +148,6 @@ namespace DVDBurner
                             if (!IncludeSubtitles) continue;
 
                             String lang = iter.VolumeLabel;
-                            Int64 bitRate = (Int64)iter.FreeSize;
 
                             typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
                             labelStr = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString538()), lang);
