@@ -195,10 +195,10 @@ namespace DVDBurner
                 {
                     // A missing or non-int Tag becomes -1, which matches no stream unless one
                     // really has index -1.
-                    int? x = (item.Tag as int?);
-                    if (!x.HasValue) x = -1;
+                    int? idx = (item.Tag as int?);
+                    if (!idx.HasValue) idx = -1;
 
-                    MediumDetails info = _findStreamInfo(x.Value);
+                    MediumDetails info = _findStreamInfo(idx.Value);
                     if (info != null && info.SessionCount == type) ret++;
                 }
             }

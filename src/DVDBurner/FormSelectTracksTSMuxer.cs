@@ -155,10 +155,10 @@ namespace DVDBurner
                 ListViewItem item = listViewStreams.Items[i];
                 if (item.Checked)
                 {
-                    int? x = (item.Tag as int?);
-                    if (!x.HasValue) x = -1;
+                    int? idx = (item.Tag as int?);
+                    if (!idx.HasValue) idx = -1;
 
-                    ConnectionInfo info = _findStreamInfo(x.Value);
+                    ConnectionInfo info = _findStreamInfo(idx.Value);
                     // The category is computed again from Top, so it always agrees with the type
                     // column shown at load.
                     if (info != null && DvdHelper.GetErrorCategory(info.Top) == type) ret++;
