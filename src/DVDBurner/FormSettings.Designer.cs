@@ -41,7 +41,7 @@ namespace DVDBurner
             textBoxTempDir = new TextBox();
             labelTempDir = new Label();
             comboBox_DiscType = new ComboBox();
-            labelUIStyle = new Label();
+            labelDiscType = new Label();
             comboBox_DiscTitle = new ComboBox();
             labelDiscTitle = new Label();
             checkBoxDeletePartialFilesWhenBurningFinished = new CheckBox();
@@ -75,7 +75,7 @@ namespace DVDBurner
             groupBoxGeneral.Controls.Add(textBoxTempDir);
             groupBoxGeneral.Controls.Add(labelTempDir);
             groupBoxGeneral.Controls.Add(comboBox_DiscType);
-            groupBoxGeneral.Controls.Add(labelUIStyle);
+            groupBoxGeneral.Controls.Add(labelDiscType);
             groupBoxGeneral.Controls.Add(comboBox_DiscTitle);
             groupBoxGeneral.Controls.Add(labelDiscTitle);
             groupBoxGeneral.Controls.Add(checkBoxDeletePartialFilesWhenBurningFinished);
@@ -130,10 +130,10 @@ namespace DVDBurner
             resources.ApplyResources(comboBox_DiscType, "comboBox_DiscType");
             comboBox_DiscType.Name = "comboBox_DiscType";
             // 
-            // labelUIStyle
+            // labelDiscType
             // 
-            resources.ApplyResources(labelUIStyle, "labelUIStyle");
-            labelUIStyle.Name = "labelUIStyle";
+            resources.ApplyResources(labelDiscType, "labelUIStyle");
+            labelDiscType.Name = "labelUIStyle";
             // 
             // comboBox_DiscTitle
             // 
@@ -207,7 +207,7 @@ namespace DVDBurner
         private CheckBox checkBoxDeletePartialFilesWhenBurningFinished;
         private CheckBox checkBoxBackupIso;
         private ComboBox comboBox_DiscType;
-        private Label labelUIStyle;
+        private Label labelDiscType;
         private ComboBox comboBox_DiscTitle;
         private Label labelDiscTitle;
         private Button buttonBrowseSaveFolder;
