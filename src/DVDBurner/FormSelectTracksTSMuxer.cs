@@ -102,24 +102,16 @@ namespace DVDBurner
                         int codecType = streaminfo.Top;
                         // The type comes from the codec in Top. A category other than 1, 2 or 3
                         // leaves the type column empty.
-                        int typeType = DvdHelper.GetErrorCategory(codecType);
+                        int streamType = DvdHelper.GetErrorCategory(codecType);
 
                         string typeName = StringTable.GetString9();
-                        if (typeType == 1) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
-                        if (typeType == 2) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
-                        if (typeType == 3) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
+                        if (streamType == 1) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
+                        if (streamType == 2) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
+                        if (streamType == 3) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
 
                         string codecName = streaminfo.Title;
 
-                        // Read but not used for any column.
-                        string streamStreamType = streaminfo.Subtitle;
-
-                        string v1 = streaminfo.Caption;
-                        string v1a = v1;
-                        string v2 = streaminfo.Footer;
-                        string v2a = v2;
-                        // The language column shows Caption. Footer is read but not displayed.
-                        string langstr = v1a;
+                        string langstr = streaminfo.Caption;
 
                         ListViewItem item = new ListViewItem();
                         // IncludeSubtitles is not consulted here, so subtitle streams are always
@@ -163,10 +155,10 @@ namespace DVDBurner
                 ListViewItem item = listViewStreams.Items[i];
                 if (item.Checked)
                 {
-                    int? x = (item.Tag as int?);
-                    if (!x.HasValue) x = -1;
+                    int? idx = (item.Tag as int?);
+                    if (!idx.HasValue) idx = -1;
 
-                    ConnectionInfo info = _findStreamInfo(x.Value);
+                    ConnectionInfo info = _findStreamInfo(idx.Value);
                     // The category is computed again from Top, so it always agrees with the type
                     // column shown at load.
                     if (info != null && DvdHelper.GetErrorCategory(info.Top) == type) ret++;
