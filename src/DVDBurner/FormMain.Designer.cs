@@ -40,7 +40,7 @@ namespace DVDBurner
             this.burnDriveCombo = new ComboBox();
             this.radioOptionE = new RadioButton();
             this.radioOptionC = new RadioButton();
-            this.browseButton = new Button();
+            this.refreshDrivesButton = new Button();
             this.pathLabel = new Label();
             this.comboDrive = new ComboBox();
             this.burnModeRadioB = new RadioButton();
@@ -51,24 +51,24 @@ namespace DVDBurner
             this.progressStatusLabel = new ToolStripStatusLabel();
             this.mainMenuStrip = new MenuStrip();
             this.fileMenu = new ToolStripMenuItem();
-            this.newDiscItem = new ToolStripMenuItem();
-            this.openImageItem = new ToolStripMenuItem();
+            this.burnItem = new ToolStripMenuItem();
+            this.stopItem = new ToolStripMenuItem();
             this.fileMenuSeparatorA = new ToolStripSeparator();
-            this.saveImageItem = new ToolStripMenuItem();
-            this.saveAsItem = new ToolStripMenuItem();
-            this.closeImageItem = new ToolStripMenuItem();
-            this.printLabelItem = new ToolStripMenuItem();
             this.exitItem = new ToolStripMenuItem();
+            this.saveAsItem = new ToolStripMenuItem();
+            this.addFilesItem = new ToolStripMenuItem();
+            this.removeItem = new ToolStripMenuItem();
+            this.clearItem = new ToolStripMenuItem();
             this.fileMenuSeparatorB = new ToolStripSeparator();
-            this.contextDeleteItem = new ToolStripMenuItem();
-            this.contextExtraItem = new ToolStripMenuItem();
+            this.moveUpItem = new ToolStripMenuItem();
+            this.moveDownItem = new ToolStripMenuItem();
             this.contextSeparatorB = new ToolStripSeparator();
             this.themeItemOne = new ToolStripMenuItem();
             this.toolsMenu = new ToolStripMenuItem();
-            this.eraseItem = new ToolStripMenuItem();
+            this.settingsItem = new ToolStripMenuItem();
             this.formatItem = new ToolStripMenuItem();
-            this.toolsExtraItem = new ToolStripMenuItem();
-            this.copyItem = new ToolStripMenuItem();
+            this.eraseItem = new ToolStripMenuItem();
+            this.upgradeItem = new ToolStripMenuItem();
             this.aboutItem = new ToolStripMenuItem();
             this.reportItem = new ToolStripMenuItem();
             this.burnRetryItem = new ToolStripMenuItem();
@@ -104,13 +104,13 @@ namespace DVDBurner
             this.statusTextLabel = new Label();
             this.speedLabel = new Label();
             this.toolTip = new ToolTip(this.components);
-            this.addFilesButton = new Button();
+            this.stopButton = new Button();
             this.mainTabs = new TabControl();
             this.burnTab = new TabPage();
-            this.removeButton = new Button();
             this.clearButton = new Button();
-            this.moveUpButton = new Button();
-            this.moveDownButton = new Button();
+            this.removeButton = new Button();
+            this.addFilesButton = new Button();
+            this.assistantButton = new Button();
             this.fileListView = new ListView();
             this.sizeHeader = new ColumnHeader();
             this.nameColumn = new ColumnHeader();
@@ -139,14 +139,14 @@ namespace DVDBurner
             this.outputTextBox = new TextBox();
             this.outputValueLabel = new Label();
             this.mainToolStrip = new ToolStrip();
-            this.toolNewButton = new ToolStripButton();
-            this.toolCloseButton = new ToolStripButton();
+            this.toolAddFilesButton = new ToolStripButton();
+            this.toolRemoveButton = new ToolStripButton();
             this.toolSeparatorB = new ToolStripSeparator();
-            this.toolOpenButton = new ToolStripButton();
+            this.toolSettingsButton = new ToolStripButton();
             this.toolSeparatorA = new ToolStripSeparator();
-            this.toolSaveButton = new ToolStripButton();
-            this.toolHelpButton = new ToolStripButton();
-            this.toolPrintButton = new ToolStripButton();
+            this.toolRefreshButton = new ToolStripButton();
+            this.toolAssistantButton = new ToolStripButton();
+            this.toolSupportButton = new ToolStripButton();
             this.dateLabel = new Label();
             this.openFileDialog = new OpenFileDialog();
             this.folderBrowserDialog = new FolderBrowserDialog();
@@ -192,7 +192,7 @@ namespace DVDBurner
             this.burnGroupBox.Controls.Add(this.burnDriveCombo);
             this.burnGroupBox.Controls.Add(this.radioOptionE);
             this.burnGroupBox.Controls.Add(this.radioOptionC);
-            this.burnGroupBox.Controls.Add(this.browseButton);
+            this.burnGroupBox.Controls.Add(this.refreshDrivesButton);
             this.burnGroupBox.Controls.Add(this.pathLabel);
             this.burnGroupBox.Controls.Add(this.comboDrive);
             this.burnGroupBox.Controls.Add(this.burnModeRadioB);
@@ -252,11 +252,11 @@ namespace DVDBurner
             this.radioOptionC.Name = StringTable.GetString259();
             this.radioOptionC.UseVisualStyleBackColor = true;
             this.radioOptionC.Click += new EventHandler(this.OnOptionCChecked);
-            // browseButton
-            resources.ApplyResources(this.browseButton, StringTable.GetString260());
-            this.browseButton.Name = StringTable.GetString260();
-            this.browseButton.UseVisualStyleBackColor = true;
-            this.browseButton.Click += new EventHandler(this.OnRefreshDrivesClicked);
+            // refreshDrivesButton
+            resources.ApplyResources(this.refreshDrivesButton, StringTable.GetString260());
+            this.refreshDrivesButton.Name = StringTable.GetString260();
+            this.refreshDrivesButton.UseVisualStyleBackColor = true;
+            this.refreshDrivesButton.Click += new EventHandler(this.OnRefreshDrivesClicked);
             // pathLabel
             resources.ApplyResources(this.pathLabel, StringTable.GetString261());
             this.pathLabel.Name = StringTable.GetString261();
@@ -303,51 +303,51 @@ namespace DVDBurner
             resources.ApplyResources(this.mainMenuStrip, StringTable.GetString271());
             this.mainMenuStrip.Name = StringTable.GetString271();
             // fileMenu
-            this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.newDiscItem, this.openImageItem, this.fileMenuSeparatorA, this.saveImageItem });
+            this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.burnItem, this.stopItem, this.fileMenuSeparatorA, this.exitItem });
             this.fileMenu.Name = StringTable.GetString272();
             resources.ApplyResources(this.fileMenu, StringTable.GetString272());
-            // newDiscItem
-            resources.ApplyResources(this.newDiscItem, StringTable.GetString273());
-            this.newDiscItem.Name = StringTable.GetString273();
-            this.newDiscItem.Click += new EventHandler(this.OnBurnClicked);
-            // openImageItem
-            this.openImageItem.Name = StringTable.GetString274();
-            resources.ApplyResources(this.openImageItem, StringTable.GetString274());
-            this.openImageItem.Click += new EventHandler(this.OnStopClicked);
+            // burnItem
+            resources.ApplyResources(this.burnItem, StringTable.GetString273());
+            this.burnItem.Name = StringTable.GetString273();
+            this.burnItem.Click += new EventHandler(this.OnBurnClicked);
+            // stopItem
+            this.stopItem.Name = StringTable.GetString274();
+            resources.ApplyResources(this.stopItem, StringTable.GetString274());
+            this.stopItem.Click += new EventHandler(this.OnStopClicked);
             // fileMenuSeparatorA
             this.fileMenuSeparatorA.Name = StringTable.GetString275();
             resources.ApplyResources(this.fileMenuSeparatorA, StringTable.GetString275());
-            // saveImageItem
-            resources.ApplyResources(this.saveImageItem, StringTable.GetString276());
-            this.saveImageItem.Name = StringTable.GetString276();
-            this.saveImageItem.Click += new EventHandler(this.OnExitClicked);
+            // exitItem
+            resources.ApplyResources(this.exitItem, StringTable.GetString276());
+            this.exitItem.Name = StringTable.GetString276();
+            this.exitItem.Click += new EventHandler(this.OnExitClicked);
             // saveAsItem
-            this.saveAsItem.DropDownItems.AddRange(new ToolStripItem[] { this.closeImageItem, this.printLabelItem, this.exitItem, this.fileMenuSeparatorB, this.contextDeleteItem, this.contextExtraItem, this.contextSeparatorB, this.themeItemOne });
+            this.saveAsItem.DropDownItems.AddRange(new ToolStripItem[] { this.addFilesItem, this.removeItem, this.clearItem, this.fileMenuSeparatorB, this.moveUpItem, this.moveDownItem, this.contextSeparatorB, this.themeItemOne });
             this.saveAsItem.Name = StringTable.GetString277();
             resources.ApplyResources(this.saveAsItem, StringTable.GetString277());
-            // closeImageItem
-            resources.ApplyResources(this.closeImageItem, StringTable.GetString278());
-            this.closeImageItem.Name = StringTable.GetString278();
-            this.closeImageItem.Click += new EventHandler(this.OnAddFilesClicked);
-            // printLabelItem
-            resources.ApplyResources(this.printLabelItem, StringTable.GetString279());
-            this.printLabelItem.Name = StringTable.GetString279();
-            this.printLabelItem.Click += new EventHandler(this.OnRemoveTrackClicked);
-            // exitItem
-            this.exitItem.Name = StringTable.GetString280();
-            resources.ApplyResources(this.exitItem, StringTable.GetString280());
-            this.exitItem.Click += new EventHandler(this.OnClearTracksClicked);
+            // addFilesItem
+            resources.ApplyResources(this.addFilesItem, StringTable.GetString278());
+            this.addFilesItem.Name = StringTable.GetString278();
+            this.addFilesItem.Click += new EventHandler(this.OnAddFilesClicked);
+            // removeItem
+            resources.ApplyResources(this.removeItem, StringTable.GetString279());
+            this.removeItem.Name = StringTable.GetString279();
+            this.removeItem.Click += new EventHandler(this.OnRemoveTrackClicked);
+            // clearItem
+            this.clearItem.Name = StringTable.GetString280();
+            resources.ApplyResources(this.clearItem, StringTable.GetString280());
+            this.clearItem.Click += new EventHandler(this.OnClearTracksClicked);
             // fileMenuSeparatorB
             this.fileMenuSeparatorB.Name = StringTable.GetString281();
             resources.ApplyResources(this.fileMenuSeparatorB, StringTable.GetString281());
-            // contextDeleteItem
-            resources.ApplyResources(this.contextDeleteItem, StringTable.GetString282());
-            this.contextDeleteItem.Name = StringTable.GetString282();
-            this.contextDeleteItem.Click += new EventHandler(this.OnMoveUpClicked);
-            // contextExtraItem
-            resources.ApplyResources(this.contextExtraItem, StringTable.GetString283());
-            this.contextExtraItem.Name = StringTable.GetString283();
-            this.contextExtraItem.Click += new EventHandler(this.OnMoveDownClicked);
+            // moveUpItem
+            resources.ApplyResources(this.moveUpItem, StringTable.GetString282());
+            this.moveUpItem.Name = StringTable.GetString282();
+            this.moveUpItem.Click += new EventHandler(this.OnMoveUpClicked);
+            // moveDownItem
+            resources.ApplyResources(this.moveDownItem, StringTable.GetString283());
+            this.moveDownItem.Name = StringTable.GetString283();
+            this.moveDownItem.Click += new EventHandler(this.OnMoveDownClicked);
             // contextSeparatorB
             this.contextSeparatorB.Name = StringTable.GetString284();
             resources.ApplyResources(this.contextSeparatorB, StringTable.GetString284());
@@ -356,25 +356,25 @@ namespace DVDBurner
             this.themeItemOne.Name = StringTable.GetString285();
             this.themeItemOne.Click += new EventHandler(this.OnBlankClicked);
             // toolsMenu
-            this.toolsMenu.DropDownItems.AddRange(new ToolStripItem[] { this.eraseItem });
+            this.toolsMenu.DropDownItems.AddRange(new ToolStripItem[] { this.settingsItem });
             this.toolsMenu.Name = StringTable.GetString286();
             resources.ApplyResources(this.toolsMenu, StringTable.GetString286());
-            // eraseItem
-            resources.ApplyResources(this.eraseItem, StringTable.GetString287());
-            this.eraseItem.Name = StringTable.GetString287();
-            this.eraseItem.Click += new EventHandler(this.OnSettingsClicked);
+            // settingsItem
+            resources.ApplyResources(this.settingsItem, StringTable.GetString287());
+            this.settingsItem.Name = StringTable.GetString287();
+            this.settingsItem.Click += new EventHandler(this.OnSettingsClicked);
             // formatItem
-            this.formatItem.DropDownItems.AddRange(new ToolStripItem[] { this.toolsExtraItem, this.copyItem, this.aboutItem });
+            this.formatItem.DropDownItems.AddRange(new ToolStripItem[] { this.eraseItem, this.upgradeItem, this.aboutItem });
             this.formatItem.Name = StringTable.GetString288();
             resources.ApplyResources(this.formatItem, StringTable.GetString288());
-            // toolsExtraItem
-            resources.ApplyResources(this.toolsExtraItem, StringTable.GetString289());
-            this.toolsExtraItem.Name = StringTable.GetString289();
-            this.toolsExtraItem.Click += new EventHandler(this.OnEraseClicked);
-            // copyItem
-            this.copyItem.Name = StringTable.GetString290();
-            resources.ApplyResources(this.copyItem, StringTable.GetString290());
-            this.copyItem.Click += new EventHandler(this.OnPlaceholderClicked);
+            // eraseItem
+            resources.ApplyResources(this.eraseItem, StringTable.GetString289());
+            this.eraseItem.Name = StringTable.GetString289();
+            this.eraseItem.Click += new EventHandler(this.OnEraseClicked);
+            // upgradeItem
+            this.upgradeItem.Name = StringTable.GetString290();
+            resources.ApplyResources(this.upgradeItem, StringTable.GetString290());
+            this.upgradeItem.Click += new EventHandler(this.OnPlaceholderClicked);
             // aboutItem
             this.aboutItem.DropDownItems.AddRange(new ToolStripItem[]
             {
@@ -507,11 +507,11 @@ namespace DVDBurner
             // speedLabel
             resources.ApplyResources(this.speedLabel, StringTable.GetString324());
             this.speedLabel.Name = StringTable.GetString324();
-            // addFilesButton
-            resources.ApplyResources(this.addFilesButton, StringTable.GetString325());
-            this.addFilesButton.Name = StringTable.GetString325();
-            this.addFilesButton.UseVisualStyleBackColor = true;
-            this.addFilesButton.Click += new EventHandler(this.OnStopRequested);
+            // stopButton
+            resources.ApplyResources(this.stopButton, StringTable.GetString325());
+            this.stopButton.Name = StringTable.GetString325();
+            this.stopButton.UseVisualStyleBackColor = true;
+            this.stopButton.Click += new EventHandler(this.OnStopRequested);
             // mainTabs
             this.mainTabs.Controls.Add(this.burnTab);
             this.mainTabs.Controls.Add(this.verifyTab);
@@ -521,34 +521,34 @@ namespace DVDBurner
             this.mainTabs.SelectedIndex = 0;
             this.mainTabs.SelectedIndexChanged += new EventHandler(this.OnTabIndexChanged);
             // burnTab
-            this.burnTab.Controls.Add(this.removeButton);
             this.burnTab.Controls.Add(this.clearButton);
-            this.burnTab.Controls.Add(this.moveUpButton);
-            this.burnTab.Controls.Add(this.moveDownButton);
+            this.burnTab.Controls.Add(this.removeButton);
+            this.burnTab.Controls.Add(this.addFilesButton);
+            this.burnTab.Controls.Add(this.assistantButton);
             this.burnTab.Controls.Add(this.fileListView);
             resources.ApplyResources(this.burnTab, StringTable.GetString327());
             this.burnTab.Name = StringTable.GetString327();
             this.burnTab.UseVisualStyleBackColor = true;
-            // removeButton
-            resources.ApplyResources(this.removeButton, StringTable.GetString328());
-            this.removeButton.Name = StringTable.GetString328();
-            this.removeButton.UseVisualStyleBackColor = true;
-            this.removeButton.Click += new EventHandler(this.OnClearButtonClicked);
             // clearButton
-            resources.ApplyResources(this.clearButton, StringTable.GetString329());
-            this.clearButton.Name = StringTable.GetString329();
+            resources.ApplyResources(this.clearButton, StringTable.GetString328());
+            this.clearButton.Name = StringTable.GetString328();
             this.clearButton.UseVisualStyleBackColor = true;
-            this.clearButton.Click += new EventHandler(this.OnRemoveButtonClicked);
-            // moveUpButton
-            resources.ApplyResources(this.moveUpButton, StringTable.GetString330());
-            this.moveUpButton.Name = StringTable.GetString330();
-            this.moveUpButton.UseVisualStyleBackColor = true;
-            this.moveUpButton.Click += new EventHandler(this.OnAddFilesButtonClicked);
-            // moveDownButton
-            resources.ApplyResources(this.moveDownButton, StringTable.GetString331());
-            this.moveDownButton.Name = StringTable.GetString331();
-            this.moveDownButton.UseVisualStyleBackColor = true;
-            this.moveDownButton.Click += new EventHandler(this.OnAssistantButtonClicked);
+            this.clearButton.Click += new EventHandler(this.OnClearButtonClicked);
+            // removeButton
+            resources.ApplyResources(this.removeButton, StringTable.GetString329());
+            this.removeButton.Name = StringTable.GetString329();
+            this.removeButton.UseVisualStyleBackColor = true;
+            this.removeButton.Click += new EventHandler(this.OnRemoveButtonClicked);
+            // addFilesButton
+            resources.ApplyResources(this.addFilesButton, StringTable.GetString330());
+            this.addFilesButton.Name = StringTable.GetString330();
+            this.addFilesButton.UseVisualStyleBackColor = true;
+            this.addFilesButton.Click += new EventHandler(this.OnAddFilesButtonClicked);
+            // assistantButton
+            resources.ApplyResources(this.assistantButton, StringTable.GetString331());
+            this.assistantButton.Name = StringTable.GetString331();
+            this.assistantButton.UseVisualStyleBackColor = true;
+            this.assistantButton.Click += new EventHandler(this.OnAssistantButtonClicked);
             // fileListView
             this.fileListView.Columns.AddRange(new ColumnHeader[] { this.sizeHeader, this.nameColumn, this.dateColumn, this.sizeColumn });
             this.fileListView.ContextMenuStrip = this.contextMenu;
@@ -668,40 +668,40 @@ namespace DVDBurner
             this.mainToolStrip.ImageScalingSize = new Size(32, 32);
             this.mainToolStrip.Items.AddRange(new ToolStripItem[]
             {
-                this.toolNewButton, this.toolCloseButton, this.toolSeparatorB, this.toolOpenButton,
-                this.toolSeparatorA, this.toolSaveButton, this.toolHelpButton, this.toolPrintButton
+                this.toolAddFilesButton, this.toolRemoveButton, this.toolSeparatorB, this.toolSettingsButton,
+                this.toolSeparatorA, this.toolRefreshButton, this.toolAssistantButton, this.toolSupportButton
             });
             this.mainToolStrip.Name = StringTable.GetString359();
-            // toolNewButton
-            resources.ApplyResources(this.toolNewButton, StringTable.GetString360());
-            this.toolNewButton.Name = StringTable.GetString360();
-            this.toolNewButton.Click += new EventHandler(this.OnAddFilesKeyPressed);
-            // toolCloseButton
-            resources.ApplyResources(this.toolCloseButton, StringTable.GetString361());
-            this.toolCloseButton.Name = StringTable.GetString361();
-            this.toolCloseButton.Click += new EventHandler(this.OnRemoveKeyPressed);
+            // toolAddFilesButton
+            resources.ApplyResources(this.toolAddFilesButton, StringTable.GetString360());
+            this.toolAddFilesButton.Name = StringTable.GetString360();
+            this.toolAddFilesButton.Click += new EventHandler(this.OnAddFilesKeyPressed);
+            // toolRemoveButton
+            resources.ApplyResources(this.toolRemoveButton, StringTable.GetString361());
+            this.toolRemoveButton.Name = StringTable.GetString361();
+            this.toolRemoveButton.Click += new EventHandler(this.OnRemoveKeyPressed);
             // toolSeparatorB
             this.toolSeparatorB.Name = StringTable.GetString362();
             resources.ApplyResources(this.toolSeparatorB, StringTable.GetString362());
-            // toolOpenButton
-            resources.ApplyResources(this.toolOpenButton, StringTable.GetString363());
-            this.toolOpenButton.Name = StringTable.GetString363();
-            this.toolOpenButton.Click += new EventHandler(this.OnSettingsKeyPressed);
+            // toolSettingsButton
+            resources.ApplyResources(this.toolSettingsButton, StringTable.GetString363());
+            this.toolSettingsButton.Name = StringTable.GetString363();
+            this.toolSettingsButton.Click += new EventHandler(this.OnSettingsKeyPressed);
             // toolSeparatorA
             this.toolSeparatorA.Name = StringTable.GetString364();
             resources.ApplyResources(this.toolSeparatorA, StringTable.GetString364());
-            // toolSaveButton
-            resources.ApplyResources(this.toolSaveButton, StringTable.GetString365());
-            this.toolSaveButton.Name = StringTable.GetString365();
-            this.toolSaveButton.Click += new EventHandler(this.OnRefreshKeyPressed);
-            // toolHelpButton
-            resources.ApplyResources(this.toolHelpButton, StringTable.GetString366());
-            this.toolHelpButton.Name = StringTable.GetString366();
-            this.toolHelpButton.Click += new EventHandler(this.OnAssistantKeyPressed);
-            // toolPrintButton
-            resources.ApplyResources(this.toolPrintButton, StringTable.GetString367());
-            this.toolPrintButton.Name = StringTable.GetString367();
-            this.toolPrintButton.Click += new EventHandler(this.OnFeedbackClicked);
+            // toolRefreshButton
+            resources.ApplyResources(this.toolRefreshButton, StringTable.GetString365());
+            this.toolRefreshButton.Name = StringTable.GetString365();
+            this.toolRefreshButton.Click += new EventHandler(this.OnRefreshKeyPressed);
+            // toolAssistantButton
+            resources.ApplyResources(this.toolAssistantButton, StringTable.GetString366());
+            this.toolAssistantButton.Name = StringTable.GetString366();
+            this.toolAssistantButton.Click += new EventHandler(this.OnAssistantKeyPressed);
+            // toolSupportButton
+            resources.ApplyResources(this.toolSupportButton, StringTable.GetString367());
+            this.toolSupportButton.Name = StringTable.GetString367();
+            this.toolSupportButton.Click += new EventHandler(this.OnFeedbackClicked);
             // dateLabel
             resources.ApplyResources(this.dateLabel, StringTable.GetString368());
             this.dateLabel.Name = StringTable.GetString368();
@@ -931,7 +931,7 @@ namespace DVDBurner
             this.Controls.Add(this.dateLabel);
             this.Controls.Add(this.mainToolStrip);
             this.Controls.Add(this.mainTabs);
-            this.Controls.Add(this.addFilesButton);
+            this.Controls.Add(this.stopButton);
             this.Controls.Add(this.speedLabel);
             this.Controls.Add(this.burnProgressBar);
             this.Controls.Add(this.burnProgressLabel);

@@ -99,14 +99,14 @@ namespace DVDBurner
             // speed label width can change with its text.
             dateLabel.Left = speedLabel.Left + speedLabel.Width;
 
-            // The idle branch enables everything except addFilesButton and openImageItem, which
+            // The idle branch enables everything except stopButton and stopItem, which
             // are enabled only while busy.
             if (!busy)
             {
                 burnButton.Enabled = true;
-                addFilesButton.Enabled = false;
-                newDiscItem.Enabled = true;
-                openImageItem.Enabled = false;
+                stopButton.Enabled = false;
+                burnItem.Enabled = true;
+                stopItem.Enabled = false;
                 comboDrive.Enabled = true;
                 burnDriveCombo.Enabled = true;
                 burnModeRadioB.Enabled = true;
@@ -114,10 +114,10 @@ namespace DVDBurner
                 radioOptionC.Enabled = true;
                 radioOptionE.Enabled = true;
                 radioOptionD.Enabled = true;
-                moveUpButton.Enabled = true;
-                clearButton.Enabled = true;
+                addFilesButton.Enabled = true;
                 removeButton.Enabled = true;
-                browseButton.Enabled = true;
+                clearButton.Enabled = true;
+                refreshDrivesButton.Enabled = true;
                 outputPathBox.Enabled = true;
                 volumeButton.Enabled = true;
                 mainTabs.Enabled = true;
@@ -133,9 +133,9 @@ namespace DVDBurner
             }
 
             burnButton.Enabled = false;
-            addFilesButton.Enabled = true;
-            newDiscItem.Enabled = false;
-            openImageItem.Enabled = true;
+            stopButton.Enabled = true;
+            burnItem.Enabled = false;
+            stopItem.Enabled = true;
             comboDrive.Enabled = false;
             burnDriveCombo.Enabled = false;
             burnModeRadioB.Enabled = false;
@@ -143,10 +143,10 @@ namespace DVDBurner
             radioOptionC.Enabled = false;
             radioOptionE.Enabled = false;
             radioOptionD.Enabled = false;
-            moveUpButton.Enabled = false;
-            clearButton.Enabled = false;
+            addFilesButton.Enabled = false;
             removeButton.Enabled = false;
-            browseButton.Enabled = false;
+            clearButton.Enabled = false;
+            refreshDrivesButton.Enabled = false;
             outputPathBox.Enabled = false;
             volumeButton.Enabled = false;
             mainTabs.Enabled = false;

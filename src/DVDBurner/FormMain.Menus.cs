@@ -80,7 +80,7 @@ namespace DVDBurner
         /// </summary>
         private void ApplyTertiaryMenuIcons(ImageList icons)
         {
-            ToolStripMenuItem[] items = { openImageItem, themeItemOne, aboutItem, reportItem, burnRetryItem,
+            ToolStripMenuItem[] items = { stopItem, themeItemOne, aboutItem, reportItem, burnRetryItem,
                 burnOptionsItem, exportItem, themeItemTwo, helpItem, checkDriveItem, updateItem, supportItem,
                 verifyItem, importItem, logItem, clearLogItem, burnAbortItem };
             for (int i = 0; i < items.Length && i < icons.Images.Count; i++)

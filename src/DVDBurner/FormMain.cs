@@ -137,33 +137,33 @@ namespace DVDBurner
 
 		private ToolStripMenuItem fileMenu;
 
-		private ToolStripMenuItem newDiscItem;
+		private ToolStripMenuItem burnItem;
 
-		private ToolStripMenuItem openImageItem;
+		private ToolStripMenuItem stopItem;
 
 		private ToolStripSeparator fileMenuSeparatorA;
 
-		private ToolStripMenuItem saveImageItem;
+		private ToolStripMenuItem exitItem;
 
 		private ToolStripMenuItem saveAsItem;
 
-		private ToolStripMenuItem closeImageItem;
+		private ToolStripMenuItem addFilesItem;
 
-		private ToolStripMenuItem printLabelItem;
+		private ToolStripMenuItem removeItem;
 
-		private ToolStripMenuItem exitItem;
+		private ToolStripMenuItem clearItem;
 
 		private ToolStripSeparator fileMenuSeparatorB;
 
 		private ToolStripMenuItem toolsMenu;
 
-		private ToolStripMenuItem eraseItem;
+		private ToolStripMenuItem settingsItem;
 
 		private ToolStripMenuItem formatItem;
 
-		private ToolStripMenuItem toolsExtraItem;
+		private ToolStripMenuItem eraseItem;
 
-		private ToolStripMenuItem copyItem;
+		private ToolStripMenuItem upgradeItem;
 
 		private ToolStripMenuItem aboutItem;
 
@@ -209,7 +209,7 @@ namespace DVDBurner
 
 		private Label speedLabel;
 
-		private Button browseButton;
+		private Button refreshDrivesButton;
 
 		private Label pathLabel;
 
@@ -219,7 +219,7 @@ namespace DVDBurner
 
 		private OpenFileDialog openFileDialog;
 
-		private Button addFilesButton;
+		private Button stopButton;
 
 		private TabControl mainTabs;
 
@@ -235,13 +235,13 @@ namespace DVDBurner
 
 		private ColumnHeader sizeColumn;
 
-		private Button removeButton;
-
 		private Button clearButton;
 
-		private Button moveUpButton;
+		private Button removeButton;
 
-		private Button moveDownButton;
+		private Button addFilesButton;
+
+		private Button assistantButton;
 
 		private FolderBrowserDialog folderBrowserDialog;
 
@@ -281,9 +281,9 @@ namespace DVDBurner
 
 		private ToolStripMenuItem contextCutItem;
 
-		private ToolStripMenuItem contextDeleteItem;
+		private ToolStripMenuItem moveUpItem;
 
-		private ToolStripMenuItem contextExtraItem;
+		private ToolStripMenuItem moveDownItem;
 
 		private ToolStripSeparator contextSeparatorB;
 
@@ -291,21 +291,21 @@ namespace DVDBurner
 
 		private ToolStrip mainToolStrip;
 
-		private ToolStripButton toolNewButton;
+		private ToolStripButton toolAddFilesButton;
 
-		private ToolStripButton toolOpenButton;
+		private ToolStripButton toolSettingsButton;
 
 		private ToolStripSeparator toolSeparatorA;
 
-		private ToolStripButton toolSaveButton;
+		private ToolStripButton toolRefreshButton;
 
-		private ToolStripButton toolPrintButton;
+		private ToolStripButton toolSupportButton;
 
-		private ToolStripButton toolCloseButton;
+		private ToolStripButton toolRemoveButton;
 
 		private ToolStripSeparator toolSeparatorB;
 
-		private ToolStripButton toolHelpButton;
+		private ToolStripButton toolAssistantButton;
 
 		private System.Windows.Forms.Timer uiTimer;
 
@@ -1169,21 +1169,21 @@ namespace DVDBurner
 		}
 
 		/// <summary>
-		/// The image order is fixed. Index 0 is newDiscItem and index 9 is copyItem, so reordering
+		/// The image order is fixed. Index 0 is burnItem and index 9 is upgradeItem, so reordering
 		/// a list changes which item gets which picture.
 		/// </summary>
 		private void ApplyMainMenuIcons(ImageList icons)
 		{
-			newDiscItem.Image = icons.Images[0];
-			saveImageItem.Image = icons.Images[1];
-			closeImageItem.Image = icons.Images[2];
-			printLabelItem.Image = icons.Images[3];
-			exitItem.Image = icons.Images[4];
-			contextDeleteItem.Image = icons.Images[5];
-			contextExtraItem.Image = icons.Images[6];
-			eraseItem.Image = icons.Images[7];
-			toolsExtraItem.Image = icons.Images[8];
-			copyItem.Image = icons.Images[9];
+			burnItem.Image = icons.Images[0];
+			exitItem.Image = icons.Images[1];
+			addFilesItem.Image = icons.Images[2];
+			removeItem.Image = icons.Images[3];
+			clearItem.Image = icons.Images[4];
+			moveUpItem.Image = icons.Images[5];
+			moveDownItem.Image = icons.Images[6];
+			settingsItem.Image = icons.Images[7];
+			eraseItem.Image = icons.Images[8];
+			upgradeItem.Image = icons.Images[9];
 		}
 
 		/// <summary>
@@ -1230,12 +1230,12 @@ namespace DVDBurner
 			}
 			// Index order is new, close, open, save, help, print. This is not the order the
 			// buttons appear on the strip.
-			toolNewButton.Image = icons.Images[0];
-			toolCloseButton.Image = icons.Images[1];
-			toolOpenButton.Image = icons.Images[2];
-			toolSaveButton.Image = icons.Images[3];
-			toolHelpButton.Image = icons.Images[4];
-			toolPrintButton.Image = icons.Images[5];
+			toolAddFilesButton.Image = icons.Images[0];
+			toolRemoveButton.Image = icons.Images[1];
+			toolSettingsButton.Image = icons.Images[2];
+			toolRefreshButton.Image = icons.Images[3];
+			toolAssistantButton.Image = icons.Images[4];
+			toolSupportButton.Image = icons.Images[5];
 		}
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace DVDBurner.Tests
                 // The add-files dialog is given the video's path and its Open button is clicked.
                 FormDriver.WithDialogs(() =>
                 {
-                    FormDriver.Get<Button>(form, "moveDownButton").PerformClick();
+                    FormDriver.Get<Button>(form, "assistantButton").PerformClick();
                     Assert.True(FormDriver.Pump(() => !FormDriver.Get<Timer>(form, "uiTimer").Enabled && FormDriver.Get<Button>(form, "burnButton").Enabled, 300));
                 }, DialogResult.OK, dialog => FormDriver.ChooseFile(dialog, Path.Combine(folder, "a.mp4")));
                 Assert.Empty(FormDriver.DialogTexts);

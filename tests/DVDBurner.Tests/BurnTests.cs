@@ -179,7 +179,7 @@ namespace DVDBurner.Tests
                 FormDriver.Burn(form, () => FormDriver.Get<ToolStripStatusLabel>(form, "progressStatusLabel").Text.Contains("/"), 120);
                 FormDriver.WithDialogs(() =>
                 {
-                    FormDriver.Get<Button>(form, "addFilesButton").PerformClick();
+                    FormDriver.Get<Button>(form, "stopButton").PerformClick();
                     Assert.True(FormDriver.Pump(() => Idle(form), 30));
                 });
                 Assert.Contains("a.mp4 failed (error 8)", FormDriver.DialogTexts.Single());

@@ -28,7 +28,7 @@ namespace DVDBurner.Tests
             {
                 FormDriver.DialogTexts.Clear();
                 bool clicked = false;
-                FormDriver.WithDialogs(() => FormDriver.Get<ToolStripMenuItem>(form, "toolsExtraItem").PerformClick(), DialogResult.OK, f =>
+                FormDriver.WithDialogs(() => FormDriver.Get<ToolStripMenuItem>(form, "eraseItem").PerformClick(), DialogResult.OK, f =>
                 {
                     if (!(f is FormEraseCDRW) || clicked)
                     {

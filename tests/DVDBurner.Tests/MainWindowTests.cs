@@ -117,10 +117,10 @@ namespace DVDBurner.Tests
                 Assert.Equal(Entries(form), Rows(form));
                 list.SelectedItems.Clear();
                 list.Items[1].Selected = true;
-                Get<Button>(form, "clearButton").PerformClick();
+                Get<Button>(form, "removeButton").PerformClick();
                 Assert.Equal(new[] { "v0.mp4", "v2.mp4" }, Rows(form));
                 Assert.Equal(Entries(form), Rows(form));
-                Get<Button>(form, "removeButton").PerformClick();
+                Get<Button>(form, "clearButton").PerformClick();
                 Assert.Empty(Rows(form));
                 Assert.Empty(Entries(form));
             }

@@ -13,7 +13,7 @@ namespace DVDBurner.Tests
             FormMain form = FormDriver.Open();
             try
             {
-                string[] names = { "newDiscItem", "languageItemOne", "aboutItem", "clearLogItem", "toolNewButton", "contextCopyItem" };
+                string[] names = { "burnItem", "languageItemOne", "aboutItem", "clearLogItem", "toolAddFilesButton", "contextCopyItem" };
                 foreach (string name in names)
                 {
                     FormDriver.Get<ToolStripItem>(form, name).Image = null;

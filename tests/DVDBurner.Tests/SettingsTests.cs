@@ -35,7 +35,7 @@ namespace DVDBurner.Tests
             FormMain form = FormDriver.Open();
             try
             {
-                FormDriver.WithDialogs(() => FormDriver.Get<ToolStripMenuItem>(form, "eraseItem").PerformClick(), DialogResult.OK, f =>
+                FormDriver.WithDialogs(() => FormDriver.Get<ToolStripMenuItem>(form, "settingsItem").PerformClick(), DialogResult.OK, f =>
                 {
                     var s = f as FormSettings;
                     if (s == null || shown != null)
