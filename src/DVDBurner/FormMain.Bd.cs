@@ -23,8 +23,8 @@ namespace DVDBurner
 
         private async Task<int> BurnBdFromVideosAsync()
         {
-            int num = await MakeBd1080pFolderWithProgressAsync();
-            return num != 0 ? num : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
+            int result = await MakeBd1080pFolderWithProgressAsync();
+            return result != 0 ? result : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
         }
 
         private async Task<int> BurnBdFromFolderAsync()
@@ -49,8 +49,8 @@ namespace DVDBurner
 
         private async Task<int> BurnBd4kFromVideosAsync()
         {
-            int num = await MakeBd4kByModeAsync();
-            return num != 0 ? num : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
+            int result = await MakeBd4kByModeAsync();
+            return result != 0 ? result : await WriteBdFolderAsync(Path.Combine(GetBdFolder(), "BDMV"));
         }
 
         private string GetBdFolder()
@@ -96,21 +96,21 @@ namespace DVDBurner
                 string name = currentFileIndex.ToString("D3");
                 int[] tracks = entry.TrackSizes;
                 int count = tracks == null ? 0 : tracks.Length;
-                int num;
+                int status;
                 if (uhd)
                 {
                     bd4kSplitter = handle;
-                    num = await editor.SplitToBd4kStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
+                    status = await editor.SplitToBd4kStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
                 }
                 else
                 {
                     bd1080pSplitter = handle;
-                    num = await editor.SplitToBd1080pStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
+                    status = await editor.SplitToBd1080pStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
                 }
                 editor.ReleaseSplitter(handle);
-                if (num != 0)
+                if (status != 0)
                 {
-                    return num;
+                    return status;
                 }
             }
             if (!direct)
@@ -134,12 +134,12 @@ namespace DVDBurner
         {
             if (project.Store == ValidationResult.Image)
             {
-                int num = await DvdHelper.GetInstance().StartBdIsoFromFolderAsync(folder, outputPathBox.Text, bdIsoProgressCallback, bdIsoCompleteCallback);
-                if (num != 0)
+                int result = await DvdHelper.GetInstance().StartBdIsoFromFolderAsync(folder, outputPathBox.Text, bdIsoProgressCallback, bdIsoCompleteCallback);
+                if (result != 0)
                 {
                     statusText = DvdHelper.GetInstance().GetMakeBdErrorMessage();
                 }
-                return num;
+                return result;
             }
             return await AwaitBurnAsync(discService.CreateProject(GetBurnKind()) && discService.AddDirectory(folder, StringTable.GetString9()) && discService.BurnDisc());
         }

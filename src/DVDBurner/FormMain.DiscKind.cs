@@ -166,9 +166,9 @@ namespace DVDBurner
 
             string[] driveArray = discService.ListDevices();
             string diskImage;
-            foreach (string str in driveArray)
+            foreach (string drive in driveArray)
             {
-                comboDrive.Items.Add(str);
+                comboDrive.Items.Add(drive);
             }
 
             diskImage = LicenseManager.Instance().GetResourceString(StringTable.GetString149());
@@ -1020,10 +1020,10 @@ namespace DVDBurner
         {
             // A value equal to the maximum still counts as within capacity. Only a strictly larger
             // value reports over capacity.
-            int value1 = imageFiles.Value;
-            int value2 = imageFiles.Maximum;
+            int value = imageFiles.Value;
+            int maximum = imageFiles.Maximum;
 
-            if (value1 > value2)
+            if (value > maximum)
             {
                 return true;
             }

@@ -15,11 +15,11 @@ namespace DVDBurner
             DvdHelper.GetInstance().SetMakeBdMessageCallback(makeBdMessageCallback);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(makeBdProgressCallback);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(makeBdCompleteCallback);
-            int num = await MakeBd4kFolderAsync();
+            int result = await MakeBd4kFolderAsync();
             DvdHelper.GetInstance().SetMakeBdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(null);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
-            return num;
+            return result;
         }
 
         private async Task<int> DispatchVcdByModeAsync()
@@ -42,11 +42,11 @@ namespace DVDBurner
         private async Task<int> BurnVcdFromImageAsync()
         {
             string text = outputTextBox.Text;
-            int num = await BurnIsoFileAsync(text);
+            int result = await BurnIsoFileAsync(text);
             // Any nonzero code from BurnIsoFileAsync passes through unchanged; 0 means success.
-            if (num != 0)
+            if (result != 0)
             {
-                return num;
+                return result;
             }
             return 0;
         }
@@ -63,9 +63,9 @@ namespace DVDBurner
             DvdHelper.GetInstance().SetMakeDvdCompleteCallback(makeDvdCompleteCallback);
             DvdHelper.GetInstance().SetMakeDvdIsoCompleteCallback(makeDvdIsoCompleteCallback);
             // The DVD message, progress and completion handlers are set before the mux run and all
-            // nine are cleared after it; the mux status is kept in num so it survives the
+            // nine are cleared after it; the mux status is kept in result so it survives the
             // clearing.
-            int num = await RunMuxAsync();
+            int result = await RunMuxAsync();
             DvdHelper.GetInstance().SetMPlexMessageCallback(null);
             DvdHelper.GetInstance().SetMakeDvdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeDvdIsoMessageCallback(null);
@@ -75,58 +75,58 @@ namespace DVDBurner
             DvdHelper.GetInstance().SetMPlexCompleteCallback(null);
             DvdHelper.GetInstance().SetMakeDvdCompleteCallback(null);
             DvdHelper.GetInstance().SetMakeDvdIsoCompleteCallback(null);
-            return num;
+            return result;
         }
 
         private async Task<int> BurnBdAsync()
         {
-            int num;
+            int result;
             switch (modeIndex)
             {
                 case 0:
-                    num = await BurnBdFromVideosAsync();
+                    result = await BurnBdFromVideosAsync();
                     break;
                 case 1:
-                    num = await BurnBdFromFolderAsync();
+                    result = await BurnBdFromFolderAsync();
                     break;
                 case 2:
-                    num = await BurnBdFromImageAsync();
+                    result = await BurnBdFromImageAsync();
                     break;
                 default:
                     // An unknown mode returns -1 without touching burnPhase.
                     return -1;
             }
-            if (num == 0)
+            if (result == 0)
             {
                 // The burn state returns to its default only when the chosen step reports 0; a
                 // failed step leaves it as it was.
                 burnPhase = default(ProductEdition);
             }
-            return num;
+            return result;
         }
 
         private async Task<int> BurnBd4kAsync()
         {
-            int num;
+            int result;
             switch (modeIndex)
             {
                 case 0:
-                    num = await BurnBd4kFromVideosAsync();
+                    result = await BurnBd4kFromVideosAsync();
                     break;
                 case 1:
-                    num = await BurnBd4kFromFolderAsync();
+                    result = await BurnBd4kFromFolderAsync();
                     break;
                 case 2:
-                    num = await BurnBd4kFromImageAsync();
+                    result = await BurnBd4kFromImageAsync();
                     break;
                 default:
                     return -1;
             }
-            if (num == 0)
+            if (result == 0)
             {
                 burnPhase = default(ProductEdition);
             }
-            return num;
+            return result;
         }
 
         private async Task<int> BurnBd4kFromImageAsync()

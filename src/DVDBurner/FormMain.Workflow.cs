@@ -112,12 +112,12 @@ namespace DVDBurner
             DvdHelper.GetInstance().SetMakeBdProgressCallback(makeBdProgressCallback);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(makeBdCompleteCallback);
 
-            int num = await MakeBd1080pFolderAsync();
+            int result = await MakeBd1080pFolderAsync();
 
             DvdHelper.GetInstance().SetMakeBdMessageCallback(null);
             DvdHelper.GetInstance().SetMakeBdProgressCallback(null);
             DvdHelper.GetInstance().SetMakeBdCompleteCallback(null);
-            return num;
+            return result;
         }
 
         private async Task<int> MakeBd4kByModeAsync()

@@ -1102,8 +1102,8 @@ namespace DVDBurner
 			else
 			{
 				pendingPaths.Dequeue();
-				ProcessTasksDelegate method2 = new ProcessTasksDelegate(ProcessPendingTasks);
-				Invoke(method2);
+				ProcessTasksDelegate processNext = new ProcessTasksDelegate(ProcessPendingTasks);
+				Invoke(processNext);
             }
 		}
 
