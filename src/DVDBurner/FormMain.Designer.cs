@@ -37,7 +37,7 @@ namespace DVDBurner
             this.radioOptionD = new RadioButton();
             this.burnSpeedLabel = new Label();
             this.burnDriveLabel = new Label();
-            this.burnDriveCombo = new ComboBox();
+            this.discKindCombo = new ComboBox();
             this.radioOptionE = new RadioButton();
             this.radioOptionC = new RadioButton();
             this.refreshDrivesButton = new Button();
@@ -168,7 +168,7 @@ namespace DVDBurner
             this.menuIconsC = new ImageList(this.components);
             this.toolIconsA = new ImageList(this.components);
             this.toolIconsB = new ImageList(this.components);
-            this.imageFiles = new LevelGaugeControl();
+            this.capacityGauge = new LevelGaugeControl();
             this.burnGroupBox.SuspendLayout();
             this.statusStrip.SuspendLayout();
             this.mainMenuStrip.SuspendLayout();
@@ -189,7 +189,7 @@ namespace DVDBurner
             this.burnGroupBox.Controls.Add(this.radioOptionD);
             this.burnGroupBox.Controls.Add(this.burnSpeedLabel);
             this.burnGroupBox.Controls.Add(this.burnDriveLabel);
-            this.burnGroupBox.Controls.Add(this.burnDriveCombo);
+            this.burnGroupBox.Controls.Add(this.discKindCombo);
             this.burnGroupBox.Controls.Add(this.radioOptionE);
             this.burnGroupBox.Controls.Add(this.radioOptionC);
             this.burnGroupBox.Controls.Add(this.refreshDrivesButton);
@@ -226,10 +226,10 @@ namespace DVDBurner
             // burnDriveLabel
             resources.ApplyResources(this.burnDriveLabel, StringTable.GetString251());
             this.burnDriveLabel.Name = StringTable.GetString251();
-            // burnDriveCombo
-            this.burnDriveCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.burnDriveCombo.FormattingEnabled = true;
-            this.burnDriveCombo.Items.AddRange(new object[]
+            // discKindCombo
+            this.discKindCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.discKindCombo.FormattingEnabled = true;
+            this.discKindCombo.Items.AddRange(new object[]
             {
                 resources.GetString(StringTable.GetString252()),
                 resources.GetString(StringTable.GetString253()),
@@ -237,9 +237,9 @@ namespace DVDBurner
                 resources.GetString(StringTable.GetString255()),
                 resources.GetString(StringTable.GetString256())
             });
-            resources.ApplyResources(this.burnDriveCombo, StringTable.GetString257());
-            this.burnDriveCombo.Name = StringTable.GetString257();
-            this.burnDriveCombo.SelectedIndexChanged += new EventHandler(this.OnDiscKindChanged);
+            resources.ApplyResources(this.discKindCombo, StringTable.GetString257());
+            this.discKindCombo.Name = StringTable.GetString257();
+            this.discKindCombo.SelectedIndexChanged += new EventHandler(this.OnDiscKindChanged);
             // radioOptionE
             this.radioOptionE.AutoCheck = false;
             resources.ApplyResources(this.radioOptionE, StringTable.GetString258());
@@ -913,21 +913,21 @@ namespace DVDBurner
             this.toolIconsB.Images.SetKeyName(4, StringTable.GetString447());
             this.toolIconsB.Images.SetKeyName(5, StringTable.GetString448());
             this.toolIconsB.Images.SetKeyName(6, StringTable.GetString449());
-            // imageFiles
-            this.imageFiles.MidThreshold = 100;
-            this.imageFiles.MidText = StringTable.GetString41();
-            this.imageFiles.LowThreshold = 88;
-            this.imageFiles.LowText = StringTable.GetString43();
-            this.imageFiles.MaxText = StringTable.GetString45();
-            this.imageFiles.Value = 0;
-            this.imageFiles.Maximum = 112;
-            this.imageFiles.MinText = StringTable.GetString39();
-            resources.ApplyResources(this.imageFiles, StringTable.GetString473());
-            this.imageFiles.Name = StringTable.GetString473();
+            // capacityGauge
+            this.capacityGauge.MidThreshold = 100;
+            this.capacityGauge.MidText = StringTable.GetString41();
+            this.capacityGauge.LowThreshold = 88;
+            this.capacityGauge.LowText = StringTable.GetString43();
+            this.capacityGauge.MaxText = StringTable.GetString45();
+            this.capacityGauge.Value = 0;
+            this.capacityGauge.Maximum = 112;
+            this.capacityGauge.MinText = StringTable.GetString39();
+            resources.ApplyResources(this.capacityGauge, StringTable.GetString473());
+            this.capacityGauge.Name = StringTable.GetString473();
             // FormMain
             resources.ApplyResources(this, StringTable.GetString23());
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(this.imageFiles);
+            this.Controls.Add(this.capacityGauge);
             this.Controls.Add(this.dateLabel);
             this.Controls.Add(this.mainToolStrip);
             this.Controls.Add(this.mainTabs);

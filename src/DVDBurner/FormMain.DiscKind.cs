@@ -108,7 +108,7 @@ namespace DVDBurner
                 burnItem.Enabled = true;
                 stopItem.Enabled = false;
                 comboDrive.Enabled = true;
-                burnDriveCombo.Enabled = true;
+                discKindCombo.Enabled = true;
                 burnModeRadioB.Enabled = true;
                 burnModeRadioA.Enabled = true;
                 radioOptionC.Enabled = true;
@@ -137,7 +137,7 @@ namespace DVDBurner
             burnItem.Enabled = false;
             stopItem.Enabled = true;
             comboDrive.Enabled = false;
-            burnDriveCombo.Enabled = false;
+            discKindCombo.Enabled = false;
             burnModeRadioB.Enabled = false;
             burnModeRadioA.Enabled = false;
             radioOptionC.Enabled = false;
@@ -211,7 +211,7 @@ namespace DVDBurner
 
             if (mode == ValidationResult.Drive)
             {
-                burnDriveCombo.Items.Clear();
+                discKindCombo.Items.Clear();
 
                 string fileFormatInfo = LicenseManager.Instance().GetResourceString(StringTable.GetString150());
                 string udfInfo = LicenseManager.Instance().GetResourceString(StringTable.GetString151());
@@ -219,22 +219,22 @@ namespace DVDBurner
                 string hybridInfo = LicenseManager.Instance().GetResourceString(StringTable.GetString153());
                 string isoInfo = LicenseManager.Instance().GetResourceString(StringTable.GetString154());
 
-                burnDriveCombo.Items.Add(fileFormatInfo);
-                burnDriveCombo.Items.Add(udfInfo);
-                burnDriveCombo.Items.Add(isoudfInfo);
-                burnDriveCombo.Items.Add(hybridInfo);
-                burnDriveCombo.Items.Add(isoInfo);
+                discKindCombo.Items.Add(fileFormatInfo);
+                discKindCombo.Items.Add(udfInfo);
+                discKindCombo.Items.Add(isoudfInfo);
+                discKindCombo.Items.Add(hybridInfo);
+                discKindCombo.Items.Add(isoInfo);
 
                 // Index 2 is the third entry added above. It must match the ISO_UDF kind passed to
                 // project.SetKindAndRebuild, and GetBurnKind maps index 2 back to ISO_UDF in drive mode.
-                burnDriveCombo.SelectedIndex = 2;
+                discKindCombo.SelectedIndex = 2;
                 project.SetKindAndRebuild(LicenseType.ISO_UDF);
                 return;
             }
 
             if (mode == ValidationResult.Image)
             {
-                burnDriveCombo.Items.Clear();
+                discKindCombo.Items.Clear();
 
                 // These two lookups discard their results, because image mode offers only the last
                 // three kinds.
@@ -244,13 +244,13 @@ namespace DVDBurner
                 string hybridInfo = LicenseManager.Instance().GetResourceString(StringTable.GetString153());
                 string isoInfo = LicenseManager.Instance().GetResourceString(StringTable.GetString154());
 
-                burnDriveCombo.Items.Add(isoudfInfo);
-                burnDriveCombo.Items.Add(hybridInfo);
-                burnDriveCombo.Items.Add(isoInfo);
+                discKindCombo.Items.Add(isoudfInfo);
+                discKindCombo.Items.Add(hybridInfo);
+                discKindCombo.Items.Add(isoInfo);
 
                 // Image mode lists only three kinds, so index 0 here is the same kind as index 2
                 // in drive mode. GetBurnKind relies on this per-mode offset.
-                burnDriveCombo.SelectedIndex = 0;
+                discKindCombo.SelectedIndex = 0;
                 project.SetKindAndRebuild(LicenseType.ISO_UDF);
             }
         }
@@ -264,7 +264,7 @@ namespace DVDBurner
             // The meaning of the index depends on the project mode, because RefreshBurnOptions
             // fills the combo with five entries in drive mode but only three in image mode. A
             // changed item order there must be mirrored here.
-            int selectedIndex = burnDriveCombo.SelectedIndex;
+            int selectedIndex = discKindCombo.SelectedIndex;
             ValidationResult currentProjectMode = project.Store;
 
             if (currentProjectMode == ValidationResult.Drive)
@@ -558,10 +558,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString171(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.CdShort)
             {
@@ -590,10 +590,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString171(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.Dvd)
             {
@@ -624,10 +624,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdSingle)
             {
@@ -664,10 +664,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdDual)
             {
@@ -699,10 +699,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdTriple)
             {
@@ -734,10 +734,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdSingleLong)
             {
@@ -770,10 +770,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdDualLong)
             {
@@ -805,10 +805,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
             else if (profile == ErrorCode.BdTripleLong)
             {
@@ -840,10 +840,10 @@ namespace DVDBurner
                     usableText = String.Format(StringTable.GetString180(), usableSize);
                 }
 
-                imageFiles.MinText = title;
-                imageFiles.LowText = usableText;
-                imageFiles.MaxText = caption;
-                imageFiles.MidText = capacityText;
+                capacityGauge.MinText = title;
+                capacityGauge.LowText = usableText;
+                capacityGauge.MaxText = caption;
+                capacityGauge.MidText = capacityText;
             }
 
             // The display is refreshed even when the profile matches none of the branches, so it
@@ -1020,8 +1020,8 @@ namespace DVDBurner
         {
             // A value equal to the maximum still counts as within capacity. Only a strictly larger
             // value reports over capacity.
-            int value = imageFiles.Value;
-            int maximum = imageFiles.Maximum;
+            int value = capacityGauge.Value;
+            int maximum = capacityGauge.Maximum;
 
             if (value > maximum)
             {

@@ -24,9 +24,9 @@ namespace DVDBurner
         /// </summary>
         private void StartDvdAssistantStep()
         {
-            if (burnDriveCombo.Enabled)
+            if (discKindCombo.Enabled)
             {
-                burnDriveCombo.SelectedIndex = project.Store == ValidationResult.Drive ? 2 : 0;
+                discKindCombo.SelectedIndex = project.Store == ValidationResult.Drive ? 2 : 0;
                 mainTabs.SelectedIndex = 0;
                 uiTimer.Start();
             }

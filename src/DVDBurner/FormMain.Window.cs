@@ -121,7 +121,7 @@ namespace DVDBurner
             int profile = GetMediaProfile() - ErrorCode.CdStandard;
             double capacity = modeIndex == 0 ? new[] { 60, 40, 120, 100, 200, 400, 43, 86, 172 }[profile] * 60
                 : new[] { 700, 700, 4482, 23841, 47683, 95366, 23841, 47683, 95366 }[profile];
-            imageFiles.Value = (int)((modeIndex == 0 ? totalSeconds : LicenseManager.Instance().GetTotalFileSize()) * 100 / capacity);
+            capacityGauge.Value = (int)((modeIndex == 0 ? totalSeconds : LicenseManager.Instance().GetTotalFileSize()) * 100 / capacity);
         }
     }
 }

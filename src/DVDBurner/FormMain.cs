@@ -121,7 +121,7 @@ namespace DVDBurner
 
 		private Button burnButton;
 
-		private ComboBox burnDriveCombo;
+		private ComboBox discKindCombo;
 
 		private Label burnDriveLabel;
 
@@ -385,7 +385,7 @@ namespace DVDBurner
 
 		private ToolStripMenuItem reportItem;
 
-		private LevelGaugeControl imageFiles;
+		private LevelGaugeControl capacityGauge;
 
 		private ToolStripMenuItem burnRetryItem;
 

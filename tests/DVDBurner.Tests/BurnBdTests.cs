@@ -22,7 +22,7 @@ namespace DVDBurner.Tests
         private FormMain Open(int kindIndex, int tab)
         {
             FormMain form = FormDriver.Open();
-            FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = kindIndex;
+            FormDriver.Get<ComboBox>(form, "discKindCombo").SelectedIndex = kindIndex;
             FormDriver.Get<TabControl>(form, "mainTabs").SelectedIndex = tab;
             FormDriver.Get<TextBox>(form, "outputPathBox").Text = Path.Combine(folder, "out.iso");
             return form;

@@ -30,7 +30,7 @@ namespace DVDBurner.Tests
         private FormMain OpenWithVideos(int kindIndex, params int[] seconds)
         {
             FormMain form = FormDriver.Open();
-            FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = kindIndex;
+            FormDriver.Get<ComboBox>(form, "discKindCombo").SelectedIndex = kindIndex;
             for (int i = 0; i < seconds.Length; i++)
             {
                 string path = Path.Combine(folder, (char)('a' + i) + ".mp4");
@@ -89,7 +89,7 @@ namespace DVDBurner.Tests
             FormMain form = FormDriver.Open();
             try
             {
-                FormDriver.Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = 1;
+                FormDriver.Get<ComboBox>(form, "discKindCombo").SelectedIndex = 1;
                 FormDriver.Burn(form, () => FormDriver.DialogTexts.Count > 0 && Idle(form), 120);
                 Assert.Contains("The project holds no files.", FormDriver.DialogTexts.Single());
                 Assert.False(File.Exists(Path.Combine(folder, "discs", drive + ".iso")));

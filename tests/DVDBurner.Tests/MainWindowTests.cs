@@ -55,7 +55,7 @@ namespace DVDBurner.Tests
                 Assert.Equal(ValidationResult.Image, Get<EntryList>(form, "project").Store);
                 Assert.True(Get<TextBox>(form, "outputPathBox").Visible);
                 Assert.Equal(LicenseManager.Instance().GetDefaultOutputPath(), Get<TextBox>(form, "outputPathBox").Text);
-                Assert.Equal(3, Get<ComboBox>(form, "burnDriveCombo").Items.Count);
+                Assert.Equal(3, Get<ComboBox>(form, "discKindCombo").Items.Count);
             }
             finally
             {
@@ -68,7 +68,7 @@ namespace DVDBurner.Tests
                 Assert.Equal(2, Get<ComboBox>(form, "comboDrive").Items.Count);
                 Assert.Equal(ValidationResult.Drive, Get<EntryList>(form, "project").Store);
                 Assert.False(Get<TextBox>(form, "outputPathBox").Visible);
-                Assert.Equal(5, Get<ComboBox>(form, "burnDriveCombo").Items.Count);
+                Assert.Equal(5, Get<ComboBox>(form, "discKindCombo").Items.Count);
                 Assert.Equal(LicenseType.ISO_UDF, Get<EntryList>(form, "project").EntryKind);
                 // With no selection the project has no drive.
                 Get<ComboBox>(form, "comboDrive").SelectedIndex = -1;
@@ -94,7 +94,7 @@ namespace DVDBurner.Tests
                 Assert.Equal("2:30", list.Items[0].SubItems[1].Text);
                 Assert.Equal("1:06", list.Items[1].SubItems[1].Text);
                 // DVD in mode 0: 100 is 120 minutes, so 216 s give 3.
-                Assert.Equal(3, Get<LevelGaugeControl>(form, "imageFiles").Value);
+                Assert.Equal(3, Get<LevelGaugeControl>(form, "capacityGauge").Value);
             }
             finally
             {
@@ -136,9 +136,9 @@ namespace DVDBurner.Tests
             FormMain form = OpenWithVideos(216);
             try
             {
-                LevelGaugeControl gauge = Get<LevelGaugeControl>(form, "imageFiles");
+                LevelGaugeControl gauge = Get<LevelGaugeControl>(form, "capacityGauge");
                 string dvd = gauge.MinText;
-                Get<ComboBox>(form, "burnDriveCombo").SelectedIndex = 1;
+                Get<ComboBox>(form, "discKindCombo").SelectedIndex = 1;
                 Assert.NotEqual(dvd, gauge.MinText);
                 Assert.True(Get<RadioButton>(form, "radioOptionC").Visible);
                 Assert.False(Get<RadioButton>(form, "burnModeRadioB").Visible);
