@@ -1228,8 +1228,8 @@ namespace DVDBurner
 				mainToolStrip.ImageScalingSize = new Size(64, 64);
 				icons = smallIconsB;
 			}
-			// Index order is new, close, open, save, help, print. This is not the order the
-			// buttons appear on the strip.
+			// Index order is add files, remove, settings, refresh, assistant, support. This is not
+			// the order the buttons appear on the strip.
 			toolAddFilesButton.Image = icons.Images[0];
 			toolRemoveButton.Image = icons.Images[1];
 			toolSettingsButton.Image = icons.Images[2];
