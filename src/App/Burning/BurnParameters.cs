@@ -27,7 +27,7 @@ namespace App.Burning
 		    /// <summary>
 		    /// Takes the path of the listed file; it is kept in VolumeName.
 		    /// </summary>
-		    public void akm(string path)
+		    public void SetSourcePath(string path)
 		    {
 		        VolumeName = path;
 		    }

@@ -42,7 +42,7 @@ namespace App.Burning
             foreach (var item in Entries)
             {
                 // Sources are rebuilt from VolumeName, whereas AddEntry passes the raw path; the
-                // two match only if akm stores that path in VolumeName.
+                // two match only if SetSourcePath stores that path in VolumeName.
                 AddSource(item.VolumeName);
             }
             return 0;
@@ -52,7 +52,7 @@ namespace App.Burning
         public int AddEntry(string strPath)
         {
             var item = new BurnParameters();
-            item.akm(strPath);
+            item.SetSourcePath(strPath);
             Entries.Add(item);
             return AddSource(strPath);
         }
