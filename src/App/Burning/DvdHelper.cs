@@ -14,7 +14,7 @@ namespace App.Burning
         public delegate void MessageCallback(string msg);
 
         [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public delegate void ProgressCallback(int GTFileDst, long lCur, long lAll);
+        public delegate void ProgressCallback(int percent, long done, long total);
 
         [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public delegate void CompleteCallback(int error);
@@ -343,9 +343,9 @@ namespace App.Burning
             m_callbackOnMessageMPlex?.Invoke(msg);
         }
 
-        public static void RaiseMPlexProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMPlexProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMPlex?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMPlex?.Invoke(percent, done, total);
         }
 
         public static void RaiseMPlexComplete(int error)
@@ -358,9 +358,9 @@ namespace App.Burning
             m_callbackOnMessageMakeDVDISO?.Invoke(msg);
         }
 
-        public static void RaiseMakeDvdIsoProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMakeDvdIsoProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMakeDVDISO?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMakeDVDISO?.Invoke(percent, done, total);
         }
 
         public static void RaiseMakeDvdIsoComplete(int error)
@@ -373,9 +373,9 @@ namespace App.Burning
             m_callbackOnMessageMakeDVD?.Invoke(msg);
         }
 
-        public static void RaiseMakeDvdProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMakeDvdProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMakeDVD?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMakeDVD?.Invoke(percent, done, total);
         }
 
         public static void RaiseMakeDvdComplete(int error)
@@ -388,9 +388,9 @@ namespace App.Burning
             m_callbackOnMessageMakeBD?.Invoke(msg);
         }
 
-        public static void RaiseMakeBdProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMakeBdProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMakeBD?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMakeBD?.Invoke(percent, done, total);
         }
 
         public static void RaiseMakeBdComplete(int error)

@@ -15,7 +15,7 @@ namespace App.Burning
 	{
         // call back define
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-        public delegate void ProgressCallback(int type, Int64 currentTime, Int64 totalTime);
+        public delegate void ProgressCallback(int percent, Int64 currentTime, Int64 totalTime);
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         public delegate void StatusCallback(int status);
