@@ -845,12 +845,12 @@ namespace App.Burning
         }
 
         /// <summary>
-        /// 1:DVD, 2:BD, 3:VideoCD, 0
+        /// 1:video, 2:audio, 3:subtitle, 0
         /// </summary>
         /// <param name="nType"></param>
         public static int GetErrorCategory(int nType)
         {
-            // Maps a disc type to 1 for DVD, 2 for Blu-ray and 3 for Video CD; any code not
+            // Maps a codec type to 1 for video, 2 for audio and 3 for subtitles; any code not
             // listed, including 0 or negative values, gives 0.
             if (nType == 6)
             {
@@ -876,7 +876,7 @@ namespace App.Burning
             {
                 return 1;
             }
-            // Types 2, 3, 4, 5, 8, 9, 10 and 17 are Blu-ray.
+            // Types 2, 3, 4, 5, 8, 9, 10 and 17 are audio.
             if (nType == 2)
             {
                 return 2;
@@ -909,7 +909,7 @@ namespace App.Burning
             {
                 return 2;
             }
-            // Types 11, 12 and 13 are Video CD.
+            // Types 11, 12 and 13 are subtitles.
             if (nType == 11)
             {
                 return 3;
