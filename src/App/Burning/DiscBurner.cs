@@ -43,38 +43,38 @@ namespace App.Burning
                 BurnerEngine.DeleteProject();
                 projectCreated = false;
             }
-            bool flag = true;
+            bool created = true;
             if (deType == LicenseType.de_From_Directory1)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)3);
+                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)3);
             }
             else if (deType == LicenseType.de_From_Directory2)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)4);
+                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)4);
             }
             else if (deType == LicenseType.de_From_Directory3)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)5);
+                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)5);
             }
             else if (deType == LicenseType.de_From_Disc)
             {
                 // Disc and ISO kinds share the same engine project type, 8.
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
+                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
             }
             else if (deType == LicenseType.de_From_ISO)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
+                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
             }
             else
             {
                 // An unknown kind creates nothing.
-                flag = false;
+                created = false;
             }
-            if (flag)
+            if (created)
             {
                 projectCreated = true;
             }
-            return flag;
+            return created;
         }
 
 
@@ -129,15 +129,15 @@ namespace App.Burning
         }
 
 
-        public bool AddFile(string path, string destIndex)
+        public bool AddFile(string path, string discName)
         {
-            return BurnerEngine.AddFile(path, StringTable.GetString90(), destIndex, true, 0);
+            return BurnerEngine.AddFile(path, StringTable.GetString90(), discName, true, 0);
         }
 
 
-        public bool AddFileAs(string path, string title, string destPath)
+        public bool AddFileAs(string path, string discFolder, string discName)
         {
-            return BurnerEngine.AddFile(path, title, destPath, false, 0);
+            return BurnerEngine.AddFile(path, discFolder, discName, false, 0);
         }
 
 
@@ -157,9 +157,9 @@ namespace App.Burning
             return BurnerEngine.ClearAll();
         }
 
-        public bool AddDirectory(string srcPath, string destIndex)
+        public bool AddDirectory(string srcPath, string discFolder)
         {
-            return BurnerEngine.AddDir(srcPath, destIndex, StringTable.GetString91(), (FoxSDK.FileAttributes)127, true, (FoxSDK.SavePathOption)2);
+            return BurnerEngine.AddDir(srcPath, discFolder, StringTable.GetString91(), (FoxSDK.FileAttributes)127, true, (FoxSDK.SavePathOption)2);
         }
 
 
