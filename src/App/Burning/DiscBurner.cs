@@ -196,13 +196,11 @@ namespace App.Burning
         /// </summary>
         public double GetPreparedImageSize()
         {
-            double num = 0.0d;
-            bool flag = BurnerEngine.Prepare();
-            if (flag)
+            if (BurnerEngine.Prepare())
             {
                 return BurnerEngine.GetImageSize();
             }
-            return num;
+            return 0.0d;
         }
 
 
@@ -273,8 +271,8 @@ namespace App.Burning
         public int GetUsedPercent()
         {
             FoxSDK.MediumInfo mediumInfo = BurnerEngine.GetMediumInfo();
-            double num = mediumInfo.UsedSize / mediumInfo.Size * 100.0d;
-            return (int)System.Math.Ceiling(num);
+            double usedPercent = mediumInfo.UsedSize / mediumInfo.Size * 100.0d;
+            return (int)System.Math.Ceiling(usedPercent);
         }
 
 
@@ -355,8 +353,7 @@ namespace App.Burning
         {
             if (BurnerEngine.GetLastError() != 0)
             {
-                int num = (int)BurnerEngine.GetLastError();
-                return BurnerEngine.GetText(num);
+                return BurnerEngine.GetText(BurnerEngine.GetLastError());
             }
             return StringTable.GetString9();
         }
@@ -371,8 +368,7 @@ namespace App.Burning
         {
             if (BurnerEngine.GetLastError() != 0)
             {
-                int num = (int)BurnerEngine.GetLastError();
-                string text = BurnerEngine.GetText(num);
+                string text = BurnerEngine.GetText(BurnerEngine.GetLastError());
                 string caption = LicenseManager.Instance().GetProductName();
                 System.Windows.Forms.MessageBox.Show(text, caption);
                 return true;
