@@ -46,24 +46,24 @@ namespace App.Burning
             bool created = true;
             if (deType == LicenseType.de_From_Directory1)
             {
-                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)3);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.VideoCd);
             }
             else if (deType == LicenseType.de_From_Directory2)
             {
-                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)4);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.SuperVideoCd);
             }
             else if (deType == LicenseType.de_From_Directory3)
             {
-                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)5);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.DvdVideo);
             }
             else if (deType == LicenseType.de_From_Disc)
             {
                 // Disc and ISO kinds share the same engine project type, 8.
-                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.BluRayVideo);
             }
             else if (deType == LicenseType.de_From_ISO)
             {
-                created = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.BluRayVideo);
             }
             else
             {
@@ -159,7 +159,7 @@ namespace App.Burning
 
         public bool AddDirectory(string srcPath, string discFolder)
         {
-            return BurnerEngine.AddDir(srcPath, discFolder, StringTable.GetString91(), (FoxSDK.FileAttributes)127, true, (FoxSDK.SavePathOption)2);
+            return BurnerEngine.AddDir(srcPath, discFolder, StringTable.GetString91(), FoxSDK.FileAttributes.All, true, FoxSDK.SavePathOption.WithFolderName);
         }
 
 
