@@ -62,10 +62,10 @@ namespace App.Burning
         /// Removes from both lists at the same index; an index that is out of range throws before
         /// the source list is touched.
         /// </summary>
-        public int RemoveEntryAt(int startIndex)
+        public int RemoveEntryAt(int index)
         {
-            Entries.RemoveAt(startIndex);
-            return RemoveSourceAt(startIndex);
+            Entries.RemoveAt(index);
+            return RemoveSourceAt(index);
         }
 
         public void ClearEntries()
@@ -124,27 +124,27 @@ namespace App.Burning
         /// If nothing was added for the current kind, this removes nothing, and the lists stay out
         /// of step.
         /// </summary>
-        private int RemoveSourceAt(int startIndex)
+        private int RemoveSourceAt(int index)
         {
             if (EntryKind == LicenseType.de_From_Directory1)
             {
-                CdSources.RemoveAt(startIndex);
+                CdSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_Directory2)
             {
-                DvdSources.RemoveAt(startIndex);
+                DvdSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_Directory3)
             {
-                DataSources.RemoveAt(startIndex);
+                DataSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_Disc)
             {
-                AudioSources.RemoveAt(startIndex);
+                AudioSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_ISO)
             {
-                VideoSources.RemoveAt(startIndex);
+                VideoSources.RemoveAt(index);
             }
             return 0;
         }
