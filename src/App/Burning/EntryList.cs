@@ -81,42 +81,41 @@ namespace App.Burning
         /// </summary>
         private int AddSource(string strPath)
         {
-            int num = 0;
             if (EntryKind == LicenseType.de_From_Directory1)
             {
-                TitleText acViewer = new TitleText();
-                acViewer.SetText(strPath);
-                CdSources.Add(acViewer);
-                return num;
+                TitleText source = new TitleText();
+                source.SetText(strPath);
+                CdSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_Directory2)
             {
-                SubtitleText adViewer = new SubtitleText();
-                adViewer.SetText(strPath);
-                DvdSources.Add(adViewer);
-                return num;
+                SubtitleText source = new SubtitleText();
+                source.SetText(strPath);
+                DvdSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_Directory3)
             {
-                DataSource filViewer = new DataSource();
-                filViewer.ParseSource(strPath);
-                DataSources.Add(filViewer);
-                return num;
+                DataSource source = new DataSource();
+                source.ParseSource(strPath);
+                DataSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_Disc)
             {
-                AudioSource filViewer = new AudioSource();
-                filViewer.ParseSource(strPath);
-                AudioSources.Add(filViewer);
-                return num;
+                AudioSource source = new AudioSource();
+                source.ParseSource(strPath);
+                AudioSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_ISO)
             {
-                var filViewer = new App.Sources.VideoSource();
-                filViewer.ParseSource(strPath);
-                VideoSources.Add(filViewer);
+                var source = new App.Sources.VideoSource();
+                source.ParseSource(strPath);
+                VideoSources.Add(source);
             }
-            return num;
+            return 0;
         }
 
 
