@@ -40,8 +40,8 @@ namespace App.Burning
 
         [DllImport("GTVideoEditorDll_x64.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         private static extern int GetStreamInfo(string path, int count,
-                                                int[] trackCounts, int[] sessionCounts, int[] firstTrackNumbers, IntPtr labels, double[] totalSizes, double[] freeSizes,
-                                                int[] maxSpeeds, int[] currentSpeeds, UInt64[] totalBytes, int[] blockSizes, int[] sectorCounts);
+                                                int[] streamIndexes, int[] streamTypes, int[] firstTrackNumbers, IntPtr labels, double[] frameRates, double[] bitRates,
+                                                int[] widths, int[] heights, UInt64[] totalBytes, int[] channelCounts, int[] sampleRates);
 
         // turbo 转换器
         [DllImport("GTVideoEditorDll_x64.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
@@ -225,43 +225,43 @@ namespace App.Burning
             // stream it is 4.
             streamCount = videoCount + audioCount + subtitleCount;
 
-            int[] trackCounts = new int[streamCount];
-            int[] sessionCounts = new int[streamCount];
+            int[] streamIndexes = new int[streamCount];
+            int[] streamTypes = new int[streamCount];
             int[] firstTrackNumbers = new int[streamCount];
             // One block holds every label, StreamLabelSize bytes per stream; stream i's label
             // starts at i * StreamLabelSize, so with 3 streams the block is 1536 bytes and the
             // third label starts at offset 1024.
             IntPtr labelBuffer = Marshal.AllocHGlobal(StreamLabelSize * streamCount);
-            double[] totalSizes = new double[streamCount];
-            double[] freeSizes = new double[streamCount];
-            int[] maxSpeeds = new int[streamCount];
-            int[] currentSpeeds = new int[streamCount];
+            double[] frameRates = new double[streamCount];
+            double[] bitRates = new double[streamCount];
+            int[] widths = new int[streamCount];
+            int[] heights = new int[streamCount];
             UInt64[] totalBytes = new UInt64[streamCount];
-            int[] blockSizes = new int[streamCount];
-            int[] sectorCounts = new int[streamCount];
+            int[] channelCounts = new int[streamCount];
+            int[] sampleRates = new int[streamCount];
 
-            result = GetStreamInfo(path, streamCount, trackCounts, sessionCounts, firstTrackNumbers, labelBuffer, totalSizes, freeSizes, maxSpeeds, currentSpeeds, totalBytes, blockSizes, sectorCounts);
+            result = GetStreamInfo(path, streamCount, streamIndexes, streamTypes, firstTrackNumbers, labelBuffer, frameRates, bitRates, widths, heights, totalBytes, channelCounts, sampleRates);
             if (result == 0)
             {
                 var labelAddress = labelBuffer.ToInt64();
                 for (int index = 0; index < streamCount; index++)
                 {
                     MediumDetails item = new MediumDetails();
-                    item.TrackCount = trackCounts[index];
-                    item.SessionCount = sessionCounts[index];
+                    item.TrackCount = streamIndexes[index];
+                    item.SessionCount = streamTypes[index];
                     item.FirstTrackNumber = firstTrackNumbers[index];
                     // Each slot is read as a null-terminated ANSI string, so a label must end
                     // within its own StreamLabelSize bytes to keep from running into the next
                     // slot.
                     String label = Marshal.PtrToStringAnsi(new IntPtr(labelAddress));
                     item.VolumeLabel = label;
-                    item.TotalSize = totalSizes[index];
-                    item.FreeSize = freeSizes[index];
-                    item.MaxSpeed = maxSpeeds[index];
-                    item.CurrentSpeed = currentSpeeds[index];
+                    item.TotalSize = frameRates[index];
+                    item.FreeSize = bitRates[index];
+                    item.MaxSpeed = widths[index];
+                    item.CurrentSpeed = heights[index];
                     item.TotalBytes = totalBytes[index];
-                    item.BlockSize = blockSizes[index];
-                    item.SectorCount = sectorCounts[index];
+                    item.BlockSize = channelCounts[index];
+                    item.SectorCount = sampleRates[index];
 
                     streamItemList.Add(item);
                     // Moves to the next label slot; this step must match the slot size used when
