@@ -800,10 +800,10 @@ namespace App.Burning
             // back unchanged with the list empty.
             if (nRet == 0)
             {
-                long szAttribute = szAttributes.ToInt64();
-                long szType = szTypes.ToInt64();
-                long szL = szLanguage.ToInt64();
-                long szC = szCoding.ToInt64();
+                long attributeAddress = szAttributes.ToInt64();
+                long typeAddress = szTypes.ToInt64();
+                long languageAddress = szLanguage.ToInt64();
+                long codingAddress = szCoding.ToInt64();
 
                 for (int i = 0; i < count; i++)
                 {
@@ -814,18 +814,18 @@ namespace App.Burning
                     // property names.
                     tempInfo.Left = pPIDs[i];
                     tempInfo.Top = pTypes[i];
-                    tempInfo.Title = Marshal.PtrToStringAnsi(new IntPtr(szAttribute));
-                    tempInfo.Subtitle = Marshal.PtrToStringAnsi(new IntPtr(szType));
-                    tempInfo.Caption = Marshal.PtrToStringAnsi(new IntPtr(szL));
-                    tempInfo.Footer = Marshal.PtrToStringAnsi(new IntPtr(szC));
+                    tempInfo.Title = Marshal.PtrToStringAnsi(new IntPtr(attributeAddress));
+                    tempInfo.Subtitle = Marshal.PtrToStringAnsi(new IntPtr(typeAddress));
+                    tempInfo.Caption = Marshal.PtrToStringAnsi(new IntPtr(languageAddress));
+                    tempInfo.Footer = Marshal.PtrToStringAnsi(new IntPtr(codingAddress));
                     infos.Add(tempInfo);
 
                     // Advance all four cursors by one slot so entry i reads from base + i * 512;
                     // for i = 2 that is base + 1024.
-                    szAttribute += BD_sizeof_Struct;
-                    szType += BD_sizeof_Struct;
-                    szL += BD_sizeof_Struct;
-                    szC += BD_sizeof_Struct;
+                    attributeAddress += BD_sizeof_Struct;
+                    typeAddress += BD_sizeof_Struct;
+                    languageAddress += BD_sizeof_Struct;
+                    codingAddress += BD_sizeof_Struct;
                 }
             }
 
