@@ -750,11 +750,7 @@ namespace App.Burning
         /// <param name="szFilePath"></param>
         public double GetBdFileDuration(string szFilePath)
         {
-            // The value comes straight from the native library with no unit conversion or error
-            // check here.
-            double time = GTBDGetFileDuration(szFilePath);
-
-            return time;
+            return GTBDGetFileDuration(szFilePath);
         }
 
         /// <summary>
