@@ -924,7 +924,7 @@ namespace App.Burning
         /// <summary>
         /// make video
         /// </summary>
-        public static async Task<int> MakeBdFromCidsAsync()
+        public static async Task<int> RunMakeBdAsync()
         {
             string[] srcs = new string[3];
             srcs[0] = StringTable.GetString595();
