@@ -1,7 +1,6 @@
 namespace App.Burning {
     /// <summary>
-    /// The Start/End pairs look like bounds of a sampled interval, and the tick fields hold the
-    /// times at its ends.
+    /// One progress report that FormMain posts to its UI thread.
     /// </summary>
     internal class Reading {
         public int StartIndex;
@@ -13,8 +12,7 @@ namespace App.Burning {
     }
 
     /// <summary>
-    /// Status levels, each being an int constant. Compare them as ints, since no enum type exists
-    /// to enforce the range.
+    /// Status levels.
     /// </summary>
     public class LevelState {
         public const int NormalState = 0;
@@ -23,17 +21,10 @@ namespace App.Burning {
     }
 
     internal class TextHolder {
-        /// <summary>
-        /// Always returns 0, so the result carries no success or failure information.
-        /// </summary>
         public int SetText(string text) {
             Text = text;
             return 0;
         }
-        /// <summary>
-        /// Text and Description both start from the same string table entry, so a new holder is
-        /// never null.
-        /// </summary>
         public string Text = App.StringTable.GetString9();
         public string Description = App.StringTable.GetString9();
     }
@@ -44,9 +35,6 @@ namespace App.Burning {
     internal class SubtitleText : TextHolder {
     }
 
-    /// <summary>
-    /// The codes run without gaps from 0 to 17, and each constant's number matches its name.
-    /// </summary>
     public class ModeCode {
         public const int Mode00 = 0;
         public const int Mode01 = 1;

@@ -2,8 +2,7 @@ namespace App.Burning
 {
 
     /// <summary>
-    /// Plain holder of medium figures; nothing here fills it, so every field keeps its zero or null
-    /// default until a caller sets it.
+    /// One stream of a media file, as VideoEditor.ReadStreamInfos fills it in.
     /// </summary>
     public class MediumDetails
     {
