@@ -170,7 +170,7 @@ namespace App.Burning
         public bool AddDirectoryContents(string srcPath)
         {
             string path = string.Format(StringTable.GetString67(), srcPath);
-            string text = string.Format(StringTable.GetString92(), srcPath);
+            string secondPath = string.Format(StringTable.GetString92(), srcPath);
             var directoryInfo = new System.IO.DirectoryInfo(path);
             System.IO.FileInfo[] files = directoryInfo.GetFiles();
             foreach (var fileInfo in files)
@@ -179,9 +179,9 @@ namespace App.Burning
                 string name = fileInfo.Name;
                 AddFileAs(fullName, StringTable.GetString93(), name);
             }
-            var directoryInfo2 = new System.IO.DirectoryInfo(text);
-            System.IO.FileInfo[] files2 = directoryInfo2.GetFiles();
-            foreach (var fileInfo in files2)
+            var secondDirectory = new System.IO.DirectoryInfo(secondPath);
+            System.IO.FileInfo[] secondFiles = secondDirectory.GetFiles();
+            foreach (var fileInfo in secondFiles)
             {
                 string fullName = fileInfo.FullName;
                 string name = fileInfo.Name;
