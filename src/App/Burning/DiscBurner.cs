@@ -43,38 +43,38 @@ namespace App.Burning
                 BurnerEngine.DeleteProject();
                 projectCreated = false;
             }
-            bool flag = true;
+            bool created = true;
             if (deType == LicenseType.de_From_Directory1)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)3);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.VideoCd);
             }
             else if (deType == LicenseType.de_From_Directory2)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)4);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.SuperVideoCd);
             }
             else if (deType == LicenseType.de_From_Directory3)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)5);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.DvdVideo);
             }
             else if (deType == LicenseType.de_From_Disc)
             {
                 // Disc and ISO kinds share the same engine project type, 8.
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.BluRayVideo);
             }
             else if (deType == LicenseType.de_From_ISO)
             {
-                flag = BurnerEngine.CreateProject((FoxSDK.ProjectType)8);
+                created = BurnerEngine.CreateProject(FoxSDK.ProjectType.BluRayVideo);
             }
             else
             {
                 // An unknown kind creates nothing.
-                flag = false;
+                created = false;
             }
-            if (flag)
+            if (created)
             {
                 projectCreated = true;
             }
-            return flag;
+            return created;
         }
 
 
@@ -129,15 +129,15 @@ namespace App.Burning
         }
 
 
-        public bool AddFile(string path, string destIndex)
+        public bool AddFile(string path, string discName)
         {
-            return BurnerEngine.AddFile(path, StringTable.GetString90(), destIndex, true, 0);
+            return BurnerEngine.AddFile(path, StringTable.GetString90(), discName, true, 0);
         }
 
 
-        public bool AddFileAs(string path, string title, string destPath)
+        public bool AddFileAs(string path, string discFolder, string discName)
         {
-            return BurnerEngine.AddFile(path, title, destPath, false, 0);
+            return BurnerEngine.AddFile(path, discFolder, discName, false, 0);
         }
 
 
@@ -157,9 +157,9 @@ namespace App.Burning
             return BurnerEngine.ClearAll();
         }
 
-        public bool AddDirectory(string srcPath, string destIndex)
+        public bool AddDirectory(string srcPath, string discFolder)
         {
-            return BurnerEngine.AddDir(srcPath, destIndex, StringTable.GetString91(), (FoxSDK.FileAttributes)127, true, (FoxSDK.SavePathOption)2);
+            return BurnerEngine.AddDir(srcPath, discFolder, StringTable.GetString91(), FoxSDK.FileAttributes.All, true, FoxSDK.SavePathOption.WithFolderName);
         }
 
 
@@ -170,7 +170,7 @@ namespace App.Burning
         public bool AddDirectoryContents(string srcPath)
         {
             string path = string.Format(StringTable.GetString67(), srcPath);
-            string text = string.Format(StringTable.GetString92(), srcPath);
+            string secondPath = string.Format(StringTable.GetString92(), srcPath);
             var directoryInfo = new System.IO.DirectoryInfo(path);
             System.IO.FileInfo[] files = directoryInfo.GetFiles();
             foreach (var fileInfo in files)
@@ -179,9 +179,9 @@ namespace App.Burning
                 string name = fileInfo.Name;
                 AddFileAs(fullName, StringTable.GetString93(), name);
             }
-            var directoryInfo2 = new System.IO.DirectoryInfo(text);
-            System.IO.FileInfo[] files2 = directoryInfo2.GetFiles();
-            foreach (var fileInfo in files2)
+            var secondDirectory = new System.IO.DirectoryInfo(secondPath);
+            System.IO.FileInfo[] secondFiles = secondDirectory.GetFiles();
+            foreach (var fileInfo in secondFiles)
             {
                 string fullName = fileInfo.FullName;
                 string name = fileInfo.Name;
@@ -196,13 +196,11 @@ namespace App.Burning
         /// </summary>
         public double GetPreparedImageSize()
         {
-            double num = 0.0d;
-            bool flag = BurnerEngine.Prepare();
-            if (flag)
+            if (BurnerEngine.Prepare())
             {
                 return BurnerEngine.GetImageSize();
             }
-            return num;
+            return 0.0d;
         }
 
 
@@ -273,8 +271,8 @@ namespace App.Burning
         public int GetUsedPercent()
         {
             FoxSDK.MediumInfo mediumInfo = BurnerEngine.GetMediumInfo();
-            double num = mediumInfo.UsedSize / mediumInfo.Size * 100.0d;
-            return (int)System.Math.Ceiling(num);
+            double usedPercent = mediumInfo.UsedSize / mediumInfo.Size * 100.0d;
+            return (int)System.Math.Ceiling(usedPercent);
         }
 
 
@@ -355,8 +353,7 @@ namespace App.Burning
         {
             if (BurnerEngine.GetLastError() != 0)
             {
-                int num = (int)BurnerEngine.GetLastError();
-                return BurnerEngine.GetText(num);
+                return BurnerEngine.GetText(BurnerEngine.GetLastError());
             }
             return StringTable.GetString9();
         }
@@ -371,8 +368,7 @@ namespace App.Burning
         {
             if (BurnerEngine.GetLastError() != 0)
             {
-                int num = (int)BurnerEngine.GetLastError();
-                string text = BurnerEngine.GetText(num);
+                string text = BurnerEngine.GetText(BurnerEngine.GetLastError());
                 string caption = LicenseManager.Instance().GetProductName();
                 System.Windows.Forms.MessageBox.Show(text, caption);
                 return true;

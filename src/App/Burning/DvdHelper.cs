@@ -14,7 +14,7 @@ namespace App.Burning
         public delegate void MessageCallback(string msg);
 
         [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.StdCall, CharSet = CharSet.Unicode)]
-        public delegate void ProgressCallback(int GTFileDst, long lCur, long lAll);
+        public delegate void ProgressCallback(int percent, long done, long total);
 
         [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public delegate void CompleteCallback(int error);
@@ -343,9 +343,9 @@ namespace App.Burning
             m_callbackOnMessageMPlex?.Invoke(msg);
         }
 
-        public static void RaiseMPlexProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMPlexProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMPlex?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMPlex?.Invoke(percent, done, total);
         }
 
         public static void RaiseMPlexComplete(int error)
@@ -358,9 +358,9 @@ namespace App.Burning
             m_callbackOnMessageMakeDVDISO?.Invoke(msg);
         }
 
-        public static void RaiseMakeDvdIsoProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMakeDvdIsoProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMakeDVDISO?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMakeDVDISO?.Invoke(percent, done, total);
         }
 
         public static void RaiseMakeDvdIsoComplete(int error)
@@ -373,9 +373,9 @@ namespace App.Burning
             m_callbackOnMessageMakeDVD?.Invoke(msg);
         }
 
-        public static void RaiseMakeDvdProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMakeDvdProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMakeDVD?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMakeDVD?.Invoke(percent, done, total);
         }
 
         public static void RaiseMakeDvdComplete(int error)
@@ -388,9 +388,9 @@ namespace App.Burning
             m_callbackOnMessageMakeBD?.Invoke(msg);
         }
 
-        public static void RaiseMakeBdProgress(int GTFileDst, long lCur, long lAll)
+        public static void RaiseMakeBdProgress(int percent, long done, long total)
         {
-            m_callbackOnProgressMakeBD?.Invoke(GTFileDst, lCur, lAll);
+            m_callbackOnProgressMakeBD?.Invoke(percent, done, total);
         }
 
         public static void RaiseMakeBdComplete(int error)
@@ -750,11 +750,7 @@ namespace App.Burning
         /// <param name="szFilePath"></param>
         public double GetBdFileDuration(string szFilePath)
         {
-            // The value comes straight from the native library with no unit conversion or error
-            // check here.
-            double time = GTBDGetFileDuration(szFilePath);
-
-            return time;
+            return GTBDGetFileDuration(szFilePath);
         }
 
         /// <summary>
@@ -800,10 +796,10 @@ namespace App.Burning
             // back unchanged with the list empty.
             if (nRet == 0)
             {
-                long szAttribute = szAttributes.ToInt64();
-                long szType = szTypes.ToInt64();
-                long szL = szLanguage.ToInt64();
-                long szC = szCoding.ToInt64();
+                long attributeAddress = szAttributes.ToInt64();
+                long typeAddress = szTypes.ToInt64();
+                long languageAddress = szLanguage.ToInt64();
+                long codingAddress = szCoding.ToInt64();
 
                 for (int i = 0; i < count; i++)
                 {
@@ -814,18 +810,18 @@ namespace App.Burning
                     // property names.
                     tempInfo.Left = pPIDs[i];
                     tempInfo.Top = pTypes[i];
-                    tempInfo.Title = Marshal.PtrToStringAnsi(new IntPtr(szAttribute));
-                    tempInfo.Subtitle = Marshal.PtrToStringAnsi(new IntPtr(szType));
-                    tempInfo.Caption = Marshal.PtrToStringAnsi(new IntPtr(szL));
-                    tempInfo.Footer = Marshal.PtrToStringAnsi(new IntPtr(szC));
+                    tempInfo.Title = Marshal.PtrToStringAnsi(new IntPtr(attributeAddress));
+                    tempInfo.Subtitle = Marshal.PtrToStringAnsi(new IntPtr(typeAddress));
+                    tempInfo.Caption = Marshal.PtrToStringAnsi(new IntPtr(languageAddress));
+                    tempInfo.Footer = Marshal.PtrToStringAnsi(new IntPtr(codingAddress));
                     infos.Add(tempInfo);
 
                     // Advance all four cursors by one slot so entry i reads from base + i * 512;
                     // for i = 2 that is base + 1024.
-                    szAttribute += BD_sizeof_Struct;
-                    szType += BD_sizeof_Struct;
-                    szL += BD_sizeof_Struct;
-                    szC += BD_sizeof_Struct;
+                    attributeAddress += BD_sizeof_Struct;
+                    typeAddress += BD_sizeof_Struct;
+                    languageAddress += BD_sizeof_Struct;
+                    codingAddress += BD_sizeof_Struct;
                 }
             }
 
@@ -845,12 +841,12 @@ namespace App.Burning
         }
 
         /// <summary>
-        /// 1:DVD, 2:BD, 3:VideoCD, 0
+        /// 1:video, 2:audio, 3:subtitle, 0
         /// </summary>
         /// <param name="nType"></param>
         public static int GetErrorCategory(int nType)
         {
-            // Maps a disc type to 1 for DVD, 2 for Blu-ray and 3 for Video CD; any code not
+            // Maps a codec type to 1 for video, 2 for audio and 3 for subtitles; any code not
             // listed, including 0 or negative values, gives 0.
             if (nType == 6)
             {
@@ -876,7 +872,7 @@ namespace App.Burning
             {
                 return 1;
             }
-            // Types 2, 3, 4, 5, 8, 9, 10 and 17 are Blu-ray.
+            // Types 2, 3, 4, 5, 8, 9, 10 and 17 are audio.
             if (nType == 2)
             {
                 return 2;
@@ -909,7 +905,7 @@ namespace App.Burning
             {
                 return 2;
             }
-            // Types 11, 12 and 13 are Video CD.
+            // Types 11, 12 and 13 are subtitles.
             if (nType == 11)
             {
                 return 3;
@@ -928,7 +924,7 @@ namespace App.Burning
         /// <summary>
         /// make video
         /// </summary>
-        public static async Task<int> MakeBdFromCidsAsync()
+        public static async Task<int> RunMakeBdAsync()
         {
             string[] srcs = new string[3];
             srcs[0] = StringTable.GetString595();

@@ -42,7 +42,7 @@ namespace App.Burning
             foreach (var item in Entries)
             {
                 // Sources are rebuilt from VolumeName, whereas AddEntry passes the raw path; the
-                // two match only if akm stores that path in VolumeName.
+                // two match only if SetSourcePath stores that path in VolumeName.
                 AddSource(item.VolumeName);
             }
             return 0;
@@ -52,7 +52,7 @@ namespace App.Burning
         public int AddEntry(string strPath)
         {
             var item = new BurnParameters();
-            item.akm(strPath);
+            item.SetSourcePath(strPath);
             Entries.Add(item);
             return AddSource(strPath);
         }
@@ -62,10 +62,10 @@ namespace App.Burning
         /// Removes from both lists at the same index; an index that is out of range throws before
         /// the source list is touched.
         /// </summary>
-        public int RemoveEntryAt(int startIndex)
+        public int RemoveEntryAt(int index)
         {
-            Entries.RemoveAt(startIndex);
-            return RemoveSourceAt(startIndex);
+            Entries.RemoveAt(index);
+            return RemoveSourceAt(index);
         }
 
         public void ClearEntries()
@@ -81,42 +81,41 @@ namespace App.Burning
         /// </summary>
         private int AddSource(string strPath)
         {
-            int num = 0;
             if (EntryKind == LicenseType.de_From_Directory1)
             {
-                TitleText acViewer = new TitleText();
-                acViewer.SetText(strPath);
-                CdSources.Add(acViewer);
-                return num;
+                TitleText source = new TitleText();
+                source.SetText(strPath);
+                CdSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_Directory2)
             {
-                SubtitleText adViewer = new SubtitleText();
-                adViewer.SetText(strPath);
-                DvdSources.Add(adViewer);
-                return num;
+                SubtitleText source = new SubtitleText();
+                source.SetText(strPath);
+                DvdSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_Directory3)
             {
-                DataSource filViewer = new DataSource();
-                filViewer.ParseSource(strPath);
-                DataSources.Add(filViewer);
-                return num;
+                DataSource source = new DataSource();
+                source.ParseSource(strPath);
+                DataSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_Disc)
             {
-                AudioSource filViewer = new AudioSource();
-                filViewer.ParseSource(strPath);
-                AudioSources.Add(filViewer);
-                return num;
+                AudioSource source = new AudioSource();
+                source.ParseSource(strPath);
+                AudioSources.Add(source);
+                return 0;
             }
             if (EntryKind == LicenseType.de_From_ISO)
             {
-                var filViewer = new App.Sources.VideoSource();
-                filViewer.ParseSource(strPath);
-                VideoSources.Add(filViewer);
+                var source = new App.Sources.VideoSource();
+                source.ParseSource(strPath);
+                VideoSources.Add(source);
             }
-            return num;
+            return 0;
         }
 
 
@@ -124,27 +123,27 @@ namespace App.Burning
         /// If nothing was added for the current kind, this removes nothing, and the lists stay out
         /// of step.
         /// </summary>
-        private int RemoveSourceAt(int startIndex)
+        private int RemoveSourceAt(int index)
         {
             if (EntryKind == LicenseType.de_From_Directory1)
             {
-                CdSources.RemoveAt(startIndex);
+                CdSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_Directory2)
             {
-                DvdSources.RemoveAt(startIndex);
+                DvdSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_Directory3)
             {
-                DataSources.RemoveAt(startIndex);
+                DataSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_Disc)
             {
-                AudioSources.RemoveAt(startIndex);
+                AudioSources.RemoveAt(index);
             }
             else if (EntryKind == LicenseType.de_From_ISO)
             {
-                VideoSources.RemoveAt(startIndex);
+                VideoSources.RemoveAt(index);
             }
             return 0;
         }
