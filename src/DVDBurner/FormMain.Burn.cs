@@ -137,12 +137,12 @@ namespace DVDBurner
                 if (vcd)
                 {
                     vcdConverter = handle;
-                    result = await editor.ConvertToVcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
+                    result = await editor.ConvertToVcdAsync(handle, entry.VolumeName, AppDefaults.InputIndex, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
                 }
                 else
                 {
                     svcdConverter = handle;
-                    result = await editor.ConvertToSvcdAsync(handle, entry.VolumeName, AppDefaults.kb, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
+                    result = await editor.ConvertToSvcdAsync(handle, entry.VolumeName, AppDefaults.InputIndex, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
                 }
                 vcdConverter = svcdConverter = IntPtr.Zero;
                 editor.ReleaseConverter(handle);
@@ -207,8 +207,8 @@ namespace DVDBurner
         private void UpdateProcessProgress(object state)
         {
             Reading reading = (Reading)state;
-            reading.StartTicks = (long)reading.Ratio;
-            reading.EndTicks = (long)reading.Scale;
+            reading.Done = (long)reading.BytesWritten;
+            reading.Total = (long)reading.ImageSize;
             UpdateCopyProgressBars(reading);
         }
 

@@ -34,7 +34,7 @@ namespace DVDBurner
                 dvdSplitter = editor.CreateSplitter();
                 editor.SetSplitterMode(dvdSplitter, transformMode);
                 editor.SetSplitterAspectRatio(dvdSplitter, 4, 3);
-                result = await editor.SplitToDvdStreamAsync(dvdSplitter, entry.VolumeName, AppDefaults.kb, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, convertProgressCallback, convertStatusCallback);
+                result = await editor.SplitToDvdStreamAsync(dvdSplitter, entry.VolumeName, AppDefaults.InputIndex, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, convertProgressCallback, convertStatusCallback);
                 editor.ReleaseSplitter(dvdSplitter);
                 dvdSplitter = IntPtr.Zero;
                 if (result != 0)

@@ -434,8 +434,8 @@ namespace DVDBurner
 		}
 
 		/// <summary>
-		/// Runs on the UI thread. StartIndex is the current file's percent and goes to
-		/// scanProgressBar. EndIndex is an overall figure from 0 to 100 that is halved before it
+		/// Runs on the UI thread. FilePercent is the current file's percent and goes to
+		/// scanProgressBar. TotalPercent is an overall figure from 0 to 100 that is halved before it
 		/// goes to burnProgressBar.
 		/// </summary>
 		private void UpdateBurnProgressBars(object state)
@@ -443,7 +443,7 @@ namespace DVDBurner
 			Reading reading = (Reading)state;
 			// Clamp to 0..100 because ProgressBar.Value throws ArgumentOutOfRangeException outside
 			// Minimum..Maximum.
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -454,7 +454,7 @@ namespace DVDBurner
 			}
 			// Halving maps 0..100 onto 0..50 of the bar. For example, an overall 37 becomes 18
 			// after the int cast truncates 18.5.
-			int totalPercent = (int)(0.5 * reading.EndIndex);
+			int totalPercent = (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -465,8 +465,8 @@ namespace DVDBurner
 			}
 			scanProgressBar.Value = filePercent;
 			burnProgressBar.Value = totalPercent;
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			// The format takes two arguments, {0} for done and {1} for total.
 			string format = LicenseManager.Instance().GetResourceString(StringTable.GetString116());
 			progressStatusLabel.Text = string.Format(format, done, total);
@@ -496,7 +496,7 @@ namespace DVDBurner
 		private void UpdateVerifyProgressBars(object state)
 		{
 			Reading reading = (Reading)state;
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -505,7 +505,7 @@ namespace DVDBurner
 			{
 				filePercent = 100;
 			}
-			int totalPercent = (int)(0.5 * reading.EndIndex);
+			int totalPercent = (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -516,8 +516,8 @@ namespace DVDBurner
 			}
 			scanProgressBar.Value = filePercent;
 			burnProgressBar.Value = totalPercent;
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			string format = LicenseManager.Instance().GetResourceString(StringTable.GetString118());
 			progressStatusLabel.Text = string.Format(format, done, total);
 		}
@@ -541,12 +541,12 @@ namespace DVDBurner
 
 		/// <summary>
 		/// Same clamping and halving as UpdateBurnProgressBars. PostScanProgress always passes
-		/// EndIndex 50, so this bar sits at 25.
+		/// TotalPercent 50, so this bar sits at 25.
 		/// </summary>
 		private void UpdateScanProgressBars(object state)
 		{
 			Reading reading = (Reading)state;
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -555,7 +555,7 @@ namespace DVDBurner
 			{
 				filePercent = 100;
 			}
-			int totalPercent = (int)(0.5 * reading.EndIndex);
+			int totalPercent = (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -566,8 +566,8 @@ namespace DVDBurner
 			}
 			scanProgressBar.Value = filePercent;
 			burnProgressBar.Value = totalPercent;
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			string format = LicenseManager.Instance().GetResourceString(StringTable.GetString120());
 			progressStatusLabel.Text = string.Format(format, done, total);
 		}
@@ -591,12 +591,12 @@ namespace DVDBurner
 
 		/// <summary>
 		/// Same shape as UpdateScanProgressBars, with the erase format string. PostEraseProgress
-		/// passes EndIndex 50, which gives a bar value of 25.
+		/// passes TotalPercent 50, which gives a bar value of 25.
 		/// </summary>
 		private void UpdateEraseProgressBars(object state)
 		{
 			Reading reading = (Reading)state;
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -605,7 +605,7 @@ namespace DVDBurner
 			{
 				filePercent = 100;
 			}
-			int totalPercent = (int)(0.5 * reading.EndIndex);
+			int totalPercent = (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -616,8 +616,8 @@ namespace DVDBurner
 			}
 			scanProgressBar.Value = filePercent;
 			burnProgressBar.Value = totalPercent;
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			string format = LicenseManager.Instance().GetResourceString(StringTable.GetString122());
 			progressStatusLabel.Text = string.Format(format, done, total);
 		}
@@ -641,12 +641,12 @@ namespace DVDBurner
 
 		/// <summary>
 		/// Same shape as UpdateScanProgressBars, with the finalize format string.
-		/// PostFinalizeProgress passes EndIndex 50, which gives a bar value of 25.
+		/// PostFinalizeProgress passes TotalPercent 50, which gives a bar value of 25.
 		/// </summary>
 		private void UpdateFinalizeProgressBars(object state)
 		{
 			Reading reading = (Reading)state;
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -655,7 +655,7 @@ namespace DVDBurner
 			{
 				filePercent = 100;
 			}
-			int totalPercent = (int)(0.5 * reading.EndIndex);
+			int totalPercent = (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -666,8 +666,8 @@ namespace DVDBurner
 			}
 			scanProgressBar.Value = filePercent;
 			burnProgressBar.Value = totalPercent;
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			string format = LicenseManager.Instance().GetResourceString(StringTable.GetString124());
 			progressStatusLabel.Text = string.Format(format, done, total);
 		}
@@ -691,12 +691,12 @@ namespace DVDBurner
 
 		/// <summary>
 		/// Same shape as UpdateScanProgressBars, with the image format string. PostImageProgress
-		/// passes EndIndex 50, which gives a bar value of 25.
+		/// passes TotalPercent 50, which gives a bar value of 25.
 		/// </summary>
 		private void UpdateImageProgressBars(object state)
 		{
 			Reading reading = (Reading)state;
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -705,7 +705,7 @@ namespace DVDBurner
 			{
 				filePercent = 100;
 			}
-			int totalPercent = (int)(0.5 * reading.EndIndex);
+			int totalPercent = (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -716,8 +716,8 @@ namespace DVDBurner
 			}
 			scanProgressBar.Value = filePercent;
 			burnProgressBar.Value = totalPercent;
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			string format = LicenseManager.Instance().GetResourceString(StringTable.GetString126());
 			progressStatusLabel.Text = string.Format(format, done, total);
 		}
@@ -731,13 +731,13 @@ namespace DVDBurner
 		}
 
 		/// <summary>
-		/// Copy fills the upper half of burnProgressBar. The 50 offset puts EndIndex 0..100 on
+		/// Copy fills the upper half of burnProgressBar. The 50 offset puts TotalPercent 0..100 on
 		/// 50..100. For example, 40 percent gives 50 + 20 = 70.
 		/// </summary>
 		private void UpdateCopyProgressBars(object state)
 		{
 			Reading reading = (Reading)state;
-			int filePercent = reading.StartIndex;
+			int filePercent = reading.FilePercent;
 			if (filePercent < 0)
 			{
 				filePercent = 0;
@@ -746,9 +746,9 @@ namespace DVDBurner
 			{
 				filePercent = 100;
 			}
-			// The upper clamp only matters when EndIndex is above 100. The lower clamp only
-			// matters when EndIndex is below -100.
-			int totalPercent = 50 + (int)(0.5 * reading.EndIndex);
+			// The upper clamp only matters when TotalPercent is above 100. The lower clamp only
+			// matters when TotalPercent is below -100.
+			int totalPercent = 50 + (int)(0.5 * reading.TotalPercent);
 			if (totalPercent < 0)
 			{
 				totalPercent = 0;
@@ -759,8 +759,8 @@ namespace DVDBurner
 			}
 			// This method sets the text before the bars, unlike the other Update methods. Both
 			// happen in the same UI-thread call, so the order has no visible effect.
-			long done = reading.StartTicks;
-			long total = reading.EndTicks;
+			long done = reading.Done;
+			long total = reading.Total;
 			string text = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString127()), done, total);
 			progressStatusLabel.Text = text;
 			scanProgressBar.Value = filePercent;
@@ -843,10 +843,10 @@ namespace DVDBurner
 			// Reusing one instance could let later values overwrite earlier ones before they are
 			// drawn.
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = overall;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = overall;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateBurnProgressBars, reading);
 		}
 
@@ -874,10 +874,10 @@ namespace DVDBurner
 				overall = 100;
 			}
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = overall;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = overall;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateVerifyProgressBars, reading);
 		}
 
@@ -893,10 +893,10 @@ namespace DVDBurner
 		private void PostScanProgress(int percent, long done, long total)
 		{
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = 50;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = 50;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateScanProgressBars, reading);
 		}
 
@@ -908,10 +908,10 @@ namespace DVDBurner
 		private void PostEraseProgress(int percent, long done, long total)
 		{
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = 50;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = 50;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateEraseProgressBars, reading);
 		}
 
@@ -923,10 +923,10 @@ namespace DVDBurner
 		private void PostFinalizeProgress(int percent, long done, long total)
 		{
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = 50;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = 50;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateFinalizeProgressBars, reading);
 		}
 
@@ -938,10 +938,10 @@ namespace DVDBurner
 		private void PostImageProgress(int percent, long done, long total)
 		{
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = 50;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = 50;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateImageProgressBars, reading);
 		}
 
@@ -951,16 +951,16 @@ namespace DVDBurner
 		}
 
 		/// <summary>
-		/// EndIndex equals percent here. UpdateCopyProgressBars turns it into 50 + percent/2, so
+		/// TotalPercent equals percent here. UpdateCopyProgressBars turns it into 50 + percent/2, so
 		/// both bars move together.
 		/// </summary>
 		private void PostCopyProgress(int percent, long done, long total)
 		{
 			Reading reading = new Reading();
-			reading.StartIndex = percent;
-			reading.EndIndex = percent;
-			reading.StartTicks = done;
-			reading.EndTicks = total;
+			reading.FilePercent = percent;
+			reading.TotalPercent = percent;
+			reading.Done = done;
+			reading.Total = total;
 			syncContext.Post(UpdateCopyProgressBars, reading);
 		}
 
@@ -1021,7 +1021,7 @@ namespace DVDBurner
 
 		/// <summary>
 		/// The percent is truncated from float to int. The byte counts are passed through unchanged
-		/// in Ratio and Scale.
+		/// in BytesWritten and ImageSize.
 		/// </summary>
 		private void OnProcessProgress(object sender, ProcessEventArgs e)
 		{
@@ -1029,10 +1029,10 @@ namespace DVDBurner
 			double bytesWritten = e.m_dBytesWritten;
 			double imageSize = e.m_dImageSize;
 			Reading reading = new Reading();
-            reading.StartIndex = percent;
-			reading.EndIndex = percent;
-			reading.Ratio = bytesWritten;
-			reading.Scale = imageSize;
+            reading.FilePercent = percent;
+			reading.TotalPercent = percent;
+			reading.BytesWritten = bytesWritten;
+			reading.ImageSize = imageSize;
 			syncContext.Post(UpdateProcessProgress, reading);
 		}
 

@@ -11,7 +11,7 @@ namespace DVDBurner
     {
         /// <summary>
         /// Blu-ray counterpart of the FFmpeg dialog. It reads streams through
-        /// DvdHelper.GetBdFileStreams and maps each codec to a type with GetErrorCategory.
+        /// DvdHelper.GetBdFileStreams and maps each codec to a type with GetStreamKind.
         /// </summary>
         public FormSelectTracksTSMuxer()
         {
@@ -40,7 +40,7 @@ namespace DVDBurner
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            // At least one video and one audio stream, by GetErrorCategory types 1 and 2, must be
+            // At least one video and one audio stream, by GetStreamKind types 1 and 2, must be
             // checked before the dialog can close with OK.
             if (!_checkTracks())
             {
@@ -102,7 +102,7 @@ namespace DVDBurner
                         int codecType = streaminfo.Top;
                         // The type comes from the codec in Top. A category other than 1, 2 or 3
                         // leaves the type column empty.
-                        int streamType = DvdHelper.GetErrorCategory(codecType);
+                        int streamType = DvdHelper.GetStreamKind(codecType);
 
                         string typeName = StringTable.GetString9();
                         if (streamType == 1) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
@@ -161,7 +161,7 @@ namespace DVDBurner
                     ConnectionInfo info = _findStreamInfo(idx.Value);
                     // The category is computed again from Top, so it always agrees with the type
                     // column shown at load.
-                    if (info != null && DvdHelper.GetErrorCategory(info.Top) == type) ret++;
+                    if (info != null && DvdHelper.GetStreamKind(info.Top) == type) ret++;
                 }
             }
             return ret;

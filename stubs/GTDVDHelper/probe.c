@@ -9,7 +9,7 @@
  * Streams counted and listed are the video, audio and subtitle streams, in file order.
  * Per stream (as DvdHelper.GetBdFileStreams reads it back):
  *   pPIDs[i]        the MPEG-TS PID (ffprobe "id") when the container has one, else the index
- *   pTypes[i]       one fixed code per codec, grouped as DvdHelper.GetErrorCategory groups them:
+ *   pTypes[i]       one fixed code per codec, grouped as DvdHelper.GetStreamKind groups them:
  *                   video    1 h264, 6 mpeg2video, 7 vc1, 14 mpeg1video, 15 hevc, 16 other video
  *                   audio    2 ac3, 3 dts, 5 pcm (LPCM), 9 eac3, 10 truehd, 4 aac,
  *                            8 mp2/mp3, 17 other audio

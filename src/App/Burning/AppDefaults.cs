@@ -8,7 +8,7 @@ namespace App.Burning
         /// <summary>
         /// Index of the input that the conversions read: the first one.
         /// </summary>
-        public const int kb = 0;
+        public const int InputIndex = 0;
 
         public const int DefaultSetting = 0;
 

@@ -3,12 +3,12 @@ namespace App.Burning {
     /// One progress report that FormMain posts to its UI thread.
     /// </summary>
     internal class Reading {
-        public int StartIndex;
-        public int EndIndex;
-        public double Ratio;
-        public double Scale;
-        public long StartTicks;
-        public long EndTicks;
+        public int FilePercent;
+        public int TotalPercent;
+        public double BytesWritten;
+        public double ImageSize;
+        public long Done;
+        public long Total;
     }
 
     /// <summary>

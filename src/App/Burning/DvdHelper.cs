@@ -844,7 +844,7 @@ namespace App.Burning
         /// 1:video, 2:audio, 3:subtitle, 0
         /// </summary>
         /// <param name="nType"></param>
-        public static int GetErrorCategory(int nType)
+        public static int GetStreamKind(int nType)
         {
             // Maps a codec type to 1 for video, 2 for audio and 3 for subtitles; any code not
             // listed, including 0 or negative values, gives 0.

@@ -576,7 +576,7 @@ namespace App.Burning
             // Keeps the progress and status delegates alive from the caller's side while the
             // library may still call them, because the await holds them in the state machine until
             // the native call returns.
-            var result = await GetInstance().ConvertToVcdAsync(handle, inputPath, AppDefaults.kb, outputPath, streams, size, progress, status);
+            var result = await GetInstance().ConvertToVcdAsync(handle, inputPath, AppDefaults.InputIndex, outputPath, streams, size, progress, status);
 
             // 如果返回错误 则失败
             if (result == 0)
@@ -644,7 +644,7 @@ namespace App.Burning
 
             // Passes video standard 2 (NTSC) with aspect mode 1 (4:3), and sends all three stream
             // indices in the list.
-            int result = await GetInstance().SplitToDvdStreamAsync(handle, inputPath, AppDefaults.kb, outputDirectory, outputName, 2, 1, streams, size, progress, status);
+            int result = await GetInstance().SplitToDvdStreamAsync(handle, inputPath, AppDefaults.InputIndex, outputDirectory, outputName, 2, 1, streams, size, progress, status);
 
             if (result == 0)
             {
