@@ -94,18 +94,18 @@ namespace DVDBurner
                 editor.SetSplitterMode(handle, VideoEditor.ModeLetterbox);
                 editor.SetSplitterAspectRatio(handle, 16, 9);
                 string name = currentFileIndex.ToString("D3");
-                int[] tracks = entry.TrackSizes;
+                int[] tracks = entry.StreamIndexes;
                 int count = tracks == null ? 0 : tracks.Length;
                 int status;
                 if (uhd)
                 {
                     bd4kSplitter = handle;
-                    status = await editor.SplitToBd4kStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
+                    status = await editor.SplitToBd4kStreamAsync(handle, entry.SourcePath, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
                 }
                 else
                 {
                     bd1080pSplitter = handle;
-                    status = await editor.SplitToBd1080pStreamAsync(handle, entry.VolumeName, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
+                    status = await editor.SplitToBd1080pStreamAsync(handle, entry.SourcePath, streamFolder, name, 2, 2, tracks, count, convertProgressCallback, convertStatusCallback);
                 }
                 editor.ReleaseSplitter(handle);
                 if (status != 0)

@@ -129,26 +129,26 @@ namespace DVDBurner
                 string track = Path.Combine(jobFolder, (currentFileIndex + 1) + ".mpg");
                 tracks.Add(track);
                 jobFiles.Add(track);
-                PostStatusMessage(Path.GetFileName(entry.VolumeName));
+                PostStatusMessage(Path.GetFileName(entry.SourcePath));
                 IntPtr handle = editor.CreateConverter();
                 editor.SetConverterMode(handle, transformMode);
                 editor.SetConverterAspectRatio(handle, 4, 3);
-                int count = entry.TrackSizes == null ? 0 : entry.TrackSizes.Length;
+                int count = entry.StreamIndexes == null ? 0 : entry.StreamIndexes.Length;
                 if (vcd)
                 {
                     vcdConverter = handle;
-                    result = await editor.ConvertToVcdAsync(handle, entry.VolumeName, AppDefaults.InputIndex, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
+                    result = await editor.ConvertToVcdAsync(handle, entry.SourcePath, AppDefaults.InputIndex, track, entry.StreamIndexes, count, convertProgressCallback, convertStatusCallback);
                 }
                 else
                 {
                     svcdConverter = handle;
-                    result = await editor.ConvertToSvcdAsync(handle, entry.VolumeName, AppDefaults.InputIndex, track, entry.TrackSizes, count, convertProgressCallback, convertStatusCallback);
+                    result = await editor.ConvertToSvcdAsync(handle, entry.SourcePath, AppDefaults.InputIndex, track, entry.StreamIndexes, count, convertProgressCallback, convertStatusCallback);
                 }
                 vcdConverter = svcdConverter = IntPtr.Zero;
                 editor.ReleaseConverter(handle);
                 if (result != 0)
                 {
-                    statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
+                    statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.SourcePath, result);
                 }
             }
             if (result != 0)

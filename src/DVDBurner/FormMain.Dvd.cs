@@ -30,16 +30,16 @@ namespace DVDBurner
                 {
                     Directory.Delete(folder, true);
                 }
-                PostStatusMessage(Path.GetFileName(entry.VolumeName));
+                PostStatusMessage(Path.GetFileName(entry.SourcePath));
                 dvdSplitter = editor.CreateSplitter();
                 editor.SetSplitterMode(dvdSplitter, transformMode);
                 editor.SetSplitterAspectRatio(dvdSplitter, 4, 3);
-                result = await editor.SplitToDvdStreamAsync(dvdSplitter, entry.VolumeName, AppDefaults.InputIndex, folder, Path.GetFileNameWithoutExtension(entry.VolumeName), 2, 1, entry.TrackSizes, entry.TrackSizes == null ? 0 : entry.TrackSizes.Length, convertProgressCallback, convertStatusCallback);
+                result = await editor.SplitToDvdStreamAsync(dvdSplitter, entry.SourcePath, AppDefaults.InputIndex, folder, Path.GetFileNameWithoutExtension(entry.SourcePath), 2, 1, entry.StreamIndexes, entry.StreamIndexes == null ? 0 : entry.StreamIndexes.Length, convertProgressCallback, convertStatusCallback);
                 editor.ReleaseSplitter(dvdSplitter);
                 dvdSplitter = IntPtr.Zero;
                 if (result != 0)
                 {
-                    statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.VolumeName, result);
+                    statusText = string.Format(LicenseManager.Instance().GetResourceString("DlgConvertFailed"), entry.SourcePath, result);
                 }
             }
             return result != 0 ? result : await MuxWithProgressAsync();

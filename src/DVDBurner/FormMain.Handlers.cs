@@ -517,7 +517,7 @@ namespace DVDBurner
                 {
                     return;
                 }
-                string path = project.Entries[index].VolumeName;
+                string path = project.Entries[index].SourcePath;
                 LicenseType kind = GetBurnKind();
                 FormSelectTracksFFMpeg ffmpegForm;
                 // Both special-case branches return, so the FFmpeg dialog opens only when neither
@@ -526,18 +526,19 @@ namespace DVDBurner
                 {
                     FormSelectTracksTSMuxer tsMuxerForm = new FormSelectTracksTSMuxer();
                     tsMuxerForm.SourcePath = path;
-                    tsMuxerForm.SelectedTrackIds = project.Entries[index].SectorOffsets;
+                    tsMuxerForm.SelectedTrackIds = project.Entries[index].StreamPids;
                     tsMuxerForm.IncludeSubtitles = true;
                     // Entry fields are written only on OK; cancelling leaves the earlier selection
                     // and counts unchanged.
                     if (tsMuxerForm.ShowDialog() == DialogResult.OK)
                     {
-                        // The TSMuxer dialog stores its result in SectorOffsets, Mode and Timeout.
-                        // The FFmpeg dialog below stores its result in TrackSizes, BufferSize and
-                        // Retries, so each tool keeps its own selection.
-                        project.Entries[index].SectorOffsets = tsMuxerForm.SelectedTrackIds;
-                        project.Entries[index].Mode = tsMuxerForm.AudioTrackCount;
-                        project.Entries[index].Timeout = tsMuxerForm.SubtitleTrackCount;
+                        // The TSMuxer dialog stores its result in StreamPids, PidAudioCount and
+                        // PidSubtitleCount.
+                        // The FFmpeg dialog below stores its result in StreamIndexes, AudioCount and
+                        // SubtitleCount, so each tool keeps its own selection.
+                        project.Entries[index].StreamPids = tsMuxerForm.SelectedTrackIds;
+                        project.Entries[index].PidAudioCount = tsMuxerForm.AudioTrackCount;
+                        project.Entries[index].PidSubtitleCount = tsMuxerForm.SubtitleTrackCount;
                     }
                     return;
                 }
@@ -545,21 +546,21 @@ namespace DVDBurner
                 {
                     FormSelectTracksTSMuxer tsMuxerForm = new FormSelectTracksTSMuxer();
                     tsMuxerForm.SourcePath = path;
-                    tsMuxerForm.SelectedTrackIds = project.Entries[index].SectorOffsets;
+                    tsMuxerForm.SelectedTrackIds = project.Entries[index].StreamPids;
                     tsMuxerForm.IncludeSubtitles = true;
                     if (tsMuxerForm.ShowDialog() == DialogResult.OK)
                     {
-                        project.Entries[index].SectorOffsets = tsMuxerForm.SelectedTrackIds;
-                        project.Entries[index].Mode = tsMuxerForm.AudioTrackCount;
-                        project.Entries[index].Timeout = tsMuxerForm.SubtitleTrackCount;
+                        project.Entries[index].StreamPids = tsMuxerForm.SelectedTrackIds;
+                        project.Entries[index].PidAudioCount = tsMuxerForm.AudioTrackCount;
+                        project.Entries[index].PidSubtitleCount = tsMuxerForm.SubtitleTrackCount;
                     }
                     return;
                 }
                 ffmpegForm = new FormSelectTracksFFMpeg();
                 ffmpegForm.MediaPath = path;
-                // Starts the dialog from the entry's current TrackSizes, so reopening it shows the
+                // Starts the dialog from the entry's current StreamIndexes, so reopening it shows the
                 // earlier choice.
-                ffmpegForm.SelectedTrackIds = project.Entries[index].TrackSizes;
+                ffmpegForm.SelectedTrackIds = project.Entries[index].StreamIndexes;
                 if (kind == LicenseType.Video)
                 {
                     ffmpegForm.IncludeSubtitles = false;
@@ -570,9 +571,9 @@ namespace DVDBurner
                 }
                 if (ffmpegForm.ShowDialog() == DialogResult.OK)
                 {
-                    project.Entries[index].TrackSizes = ffmpegForm.SelectedTrackIds;
-                    project.Entries[index].BufferSize = ffmpegForm.AudioTrackCount;
-                    project.Entries[index].Retries = ffmpegForm.SubtitleTrackCount;
+                    project.Entries[index].StreamIndexes = ffmpegForm.SelectedTrackIds;
+                    project.Entries[index].AudioCount = ffmpegForm.AudioTrackCount;
+                    project.Entries[index].SubtitleCount = ffmpegForm.SubtitleTrackCount;
                 }
             }
         }
@@ -789,7 +790,7 @@ namespace DVDBurner
             // An empty project makes this true, because no entry fails the check.
             for (int count = project.Entries.Count, i = 0; i < count; i++)
             {
-                string path = project.Entries[i].VolumeName;
+                string path = project.Entries[i].SourcePath;
                 if (!CanUseTsMuxer(path))
                 {
                     result = false;
@@ -805,7 +806,7 @@ namespace DVDBurner
             // As above: true for an empty project, false at the first entry that fails the check.
             for (int count = project.Entries.Count, i = 0; i < count; i++)
             {
-                string path = project.Entries[i].VolumeName;
+                string path = project.Entries[i].SourcePath;
                 if (!CanUseFfmpeg(path))
                 {
                     result = false;
@@ -816,14 +817,14 @@ namespace DVDBurner
         }
 
         /// <summary>
-        /// Builds a stream descriptor file for the source in parameters.VolumeName, keeping the
-        /// stream ids in SectorOffsets. The output path comes from
+        /// Builds a stream descriptor file for the source in parameters.SourcePath, keeping the
+        /// stream ids in StreamPids. The output path comes from
         /// LicenseManager.FormatProductAndDate.
         /// </summary>
         private Tuple<string, int> WriteTsMuxerMeta(BurnParameters parameters)
         {
-            string sourcePath = parameters.VolumeName;
-            int[] selectedTracks = parameters.SectorOffsets;
+            string sourcePath = parameters.SourcePath;
+            int[] selectedTracks = parameters.StreamPids;
             string metaPath = LicenseManager.Instance().FormatProductAndDate();
             List<ConnectionInfo> streams = new List<ConnectionInfo>();
             // A non-zero result from stream probing ends the method before any file is created.
@@ -929,12 +930,12 @@ namespace DVDBurner
         /// <summary>
         /// Same layout as WriteTsMuxerMeta, but with a different header line and two more stream
         /// types, 15 and 16, that can fill the single video line. The kept stream ids are read from
-        /// SectorOffsets here as well.
+        /// StreamPids here as well.
         /// </summary>
         private Tuple<string, int> WriteFfmpegMeta(BurnParameters parameters)
         {
-            string sourcePath = parameters.VolumeName;
-            int[] selectedTracks = parameters.SectorOffsets;
+            string sourcePath = parameters.SourcePath;
+            int[] selectedTracks = parameters.StreamPids;
             string metaPath = LicenseManager.Instance().FormatProductAndDate();
             List<ConnectionInfo> streams = new List<ConnectionInfo>();
             if (DvdHelper.GetInstance().GetBdFileStreams(sourcePath, streams) != 0)

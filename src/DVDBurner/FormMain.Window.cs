@@ -73,7 +73,7 @@ namespace DVDBurner
         {
             int index = fileListView.Items.Count;
             FileSource source = GetListedSource(index);
-            FileInfo info = new FileInfo(project.Entries[index].VolumeName);
+            FileInfo info = new FileInfo(project.Entries[index].SourcePath);
             fileListView.Items.Add(new ListViewItem(new string[] { info.Name, String.Format("{0}:{1:00}", source.Minutes, source.Seconds),
                 String.Format("{0:0.0} MB", info.Length / 1048576d), info.LastWriteTime.ToString("g") }));
         }
@@ -90,7 +90,7 @@ namespace DVDBurner
             if (source == null)
             {
                 source = new FileSource();
-                source.ParseSource(project.Entries[index].VolumeName);
+                source.ParseSource(project.Entries[index].SourcePath);
             }
             return source;
         }
@@ -106,7 +106,7 @@ namespace DVDBurner
             {
                 FileSource source = GetListedSource(i);
                 totalSeconds += source.Minutes * 60 + source.Seconds;
-                bytes += new FileInfo(project.Entries[i].VolumeName).Length;
+                bytes += new FileInfo(project.Entries[i].SourcePath).Length;
             }
             LicenseManager.Instance().TotalFileSize = bytes / 1048576;
             UpdateCapacityDisplay();

@@ -25,7 +25,7 @@ namespace DVDBurner.Tests
 
         private static string[] Entries(FormMain form)
         {
-            return Get<EntryList>(form, "project").Entries.Select(e => Path.GetFileName(e.VolumeName)).ToArray();
+            return Get<EntryList>(form, "project").Entries.Select(e => Path.GetFileName(e.SourcePath)).ToArray();
         }
 
         /// <summary>

@@ -67,8 +67,8 @@ namespace DVDBurner.Tests
                     return true;
                 });
                 Assert.Equal(3, rows);
-                Assert.Equal(new[] { 0, 1 }, entry.TrackSizes);
-                Assert.Equal(1, entry.BufferSize);
+                Assert.Equal(new[] { 0, 1 }, entry.StreamIndexes);
+                Assert.Equal(1, entry.AudioCount);
                 bool[] shown = null;
                 Pick(form, list =>
                 {
@@ -77,7 +77,7 @@ namespace DVDBurner.Tests
                     return false;
                 });
                 Assert.Equal(new[] { true, true, false }, shown);
-                Assert.Equal(new[] { 0, 1 }, entry.TrackSizes);
+                Assert.Equal(new[] { 0, 1 }, entry.StreamIndexes);
             }
             finally
             {
@@ -98,7 +98,7 @@ namespace DVDBurner.Tests
                     return true;
                 });
                 Assert.Contains(LicenseManager.Instance().GetResourceString(StringTable.GetString539()), string.Join("\n", FormDriver.DialogTexts));
-                Assert.Null(entry.TrackSizes);
+                Assert.Null(entry.StreamIndexes);
             }
             finally
             {

@@ -9,27 +9,27 @@ namespace App.Burning
 	/// </summary>
 	internal class BurnParameters
 	{
-		    public string	VolumeName;
+		    public string	SourcePath;
 		    public int		FirstTrack;
 		    public int		LastTrack;
 		    public int		SectorCount;
-            public int[]    TrackSizes;
+            public int[]    StreamIndexes;
 		    public int		WriteSpeed;
-		    public int		BufferSize;
-		    public int		Retries;
-		    public int[]    SectorOffsets;
+		    public int		AudioCount;
+		    public int		SubtitleCount;
+		    public int[]    StreamPids;
 			    public int		Flags;
-			    public int		Mode;
-		    public int		Timeout;
+			    public int		PidAudioCount;
+		    public int		PidSubtitleCount;
 		    public double	ElapsedSeconds;
 		    public double	TotalSeconds;
 
 		    /// <summary>
-		    /// Takes the path of the listed file; it is kept in VolumeName.
+		    /// Takes the path of the listed file; it is kept in SourcePath.
 		    /// </summary>
 		    public void SetSourcePath(string path)
 		    {
-		        VolumeName = path;
+		        SourcePath = path;
 		    }
 	}
 }

@@ -41,9 +41,9 @@ namespace App.Burning
             ClearSources();
             foreach (var item in Entries)
             {
-                // Sources are rebuilt from VolumeName, whereas AddEntry passes the raw path; the
-                // two match only if SetSourcePath stores that path in VolumeName.
-                AddSource(item.VolumeName);
+                // Sources are rebuilt from SourcePath, whereas AddEntry passes the raw path; the
+                // two match only if SetSourcePath stores that path in SourcePath.
+                AddSource(item.SourcePath);
             }
             return 0;
         }
