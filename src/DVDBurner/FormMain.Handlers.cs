@@ -850,8 +850,8 @@ namespace DVDBurner
                 for (int i = 0; i < streams.Count; i++)
                 {
                     ConnectionInfo stream = streams[i];
-                    int streamType = stream.Top;
-                    int trackId = stream.Left;
+                    int streamType = stream.CodecType;
+                    int trackId = stream.Pid;
                     // A null or empty selection keeps every stream; otherwise only the stream ids
                     // listed in the selection are written.
                     if (selectedTracks != null && selectedTracks.Length != 0 && !selectedTracks.Contains(trackId))
@@ -954,8 +954,8 @@ namespace DVDBurner
                 for (int i = 0; i < streams.Count; i++)
                 {
                     ConnectionInfo stream = streams[i];
-                    int streamType = stream.Top;
-                    int trackId = stream.Left;
+                    int streamType = stream.CodecType;
+                    int trackId = stream.Pid;
                     if (selectedTracks != null && selectedTracks.Length != 0 && !selectedTracks.Contains(trackId))
                     {
                         continue;

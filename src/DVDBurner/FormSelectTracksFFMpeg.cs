@@ -33,7 +33,7 @@ namespace DVDBurner
         public int SubtitleTrackCount = 0;
 
         /// <summary>
-        /// Filled by ReadStreamInfos. Each entry is matched to its list row through TrackCount,
+        /// Filled by ReadStreamInfos. Each entry is matched to its list row through StreamIndex,
         /// which is stored in the row's Tag.
         /// </summary>
         List<MediumDetails> m_streamInfoList = new List<MediumDetails>();
@@ -110,12 +110,11 @@ namespace DVDBurner
                 {
                     foreach (MediumDetails iter in m_streamInfoList)
                     {
-                        // TrackCount serves as the stream index and SessionCount as the stream
-                        // type: 1, 2 or 3.
-                        int idx = iter.TrackCount;
+                        // The stream type is 1, 2 or 3.
+                        int idx = iter.StreamIndex;
                         String idxStr = string.Format(StringTable.GetString532(), idx);
 
-                        int type = iter.SessionCount;
+                        int type = iter.StreamType;
                         string typeName = StringTable.GetString9();
                         string labelStr = StringTable.GetString9();
                         // Any other type still gets a row, with empty type and label text. It is
@@ -123,20 +122,20 @@ namespace DVDBurner
                         // check.
                         if (type == 1)
                         {
-                            String lang = iter.VolumeLabel;
-                            int width = iter.MaxSpeed;
-                            int height = iter.CurrentSpeed;
-                            double frameRate = iter.TotalSize;
+                            String lang = iter.Language;
+                            int width = iter.Width;
+                            int height = iter.Height;
+                            double frameRate = iter.FrameRate;
 
                             typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString533());
                             labelStr = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString534()), lang, width, height, frameRate);
                         }
                         else if (type == 2)
                         {
-                            String lang = iter.VolumeLabel;
-                            int channels = iter.BlockSize;
-                            int sampleRate = iter.SectorCount;
-                            double frameRate = iter.TotalSize;
+                            String lang = iter.Language;
+                            int channels = iter.Channels;
+                            int sampleRate = iter.SampleRate;
+                            double frameRate = iter.FrameRate;
 
                             typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
                             labelStr = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString536()), lang, channels, sampleRate, frameRate);
@@ -147,7 +146,7 @@ namespace DVDBurner
                             // in SelectedTrackIds is silently dropped from the next result.
                             if (!IncludeSubtitles) continue;
 
-                            String lang = iter.VolumeLabel;
+                            String lang = iter.Language;
 
                             typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
                             labelStr = string.Format(LicenseManager.Instance().GetResourceString(StringTable.GetString538()), lang);
@@ -199,7 +198,7 @@ namespace DVDBurner
                     if (!idx.HasValue) idx = -1;
 
                     MediumDetails info = _findStreamInfo(idx.Value);
-                    if (info != null && info.SessionCount == type) ret++;
+                    if (info != null && info.StreamType == type) ret++;
                 }
             }
             return ret;
@@ -209,7 +208,7 @@ namespace DVDBurner
         {
             foreach (MediumDetails iter in m_streamInfoList)
             {
-                if (iter.TrackCount == idx) return iter;
+                if (iter.StreamIndex == idx) return iter;
             }
             return null;
         }

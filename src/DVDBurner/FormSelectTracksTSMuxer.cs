@@ -96,10 +96,10 @@ namespace DVDBurner
                 {
                     foreach (ConnectionInfo streaminfo in m_streamInfoList)
                     {
-                        int idx = streaminfo.Left;
+                        int idx = streaminfo.Pid;
                         String idxStr = string.Format(StringTable.GetString532(), idx);
 
-                        int codecType = streaminfo.Top;
+                        int codecType = streaminfo.CodecType;
                         // The type comes from the codec in Top. A category other than 1, 2 or 3
                         // leaves the type column empty.
                         int streamType = DvdHelper.GetStreamKind(codecType);
@@ -109,9 +109,9 @@ namespace DVDBurner
                         if (streamType == 2) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString535());
                         if (streamType == 3) typeName = LicenseManager.Instance().GetResourceString(StringTable.GetString537());
 
-                        string codecName = streaminfo.Title;
+                        string codecName = streaminfo.Attributes;
 
-                        string langstr = streaminfo.Caption;
+                        string langstr = streaminfo.Language;
 
                         ListViewItem item = new ListViewItem();
                         // IncludeSubtitles is not consulted here, so subtitle streams are always
@@ -161,7 +161,7 @@ namespace DVDBurner
                     ConnectionInfo info = _findStreamInfo(idx.Value);
                     // The category is computed again from Top, so it always agrees with the type
                     // column shown at load.
-                    if (info != null && DvdHelper.GetStreamKind(info.Top) == type) ret++;
+                    if (info != null && DvdHelper.GetStreamKind(info.CodecType) == type) ret++;
                 }
             }
             return ret;
@@ -176,7 +176,7 @@ namespace DVDBurner
         {
             foreach (ConnectionInfo iter in m_streamInfoList)
             {
-                if (iter.Left == idx) return iter;
+                if (iter.Pid == idx) return iter;
             }
             return null;
         }

@@ -480,20 +480,20 @@ GTAPI double GetDuration(const uint16_t *path)
 
 /* Fills entry i of each array for the i-th video, audio or subtitle stream in file order, at most
  * count entries, the way ReadStreamInfos reads them back into MediumDetails:
- *   trackCounts (TrackCount)        stream index in the file
- *   sessionCounts (SessionCount)    1 video, 2 audio, 3 subtitle
+ *   streamIndexes                   stream index in the file
+ *   streamTypes                     1 video, 2 audio, 3 subtitle
  *   firstTrackNumbers               position among the streams of its type (0-based)
- *   labels (VolumeLabel)            language tag ("und" if none), NUL-terminated, 512 bytes a slot
- *   totalSizes (TotalSize)          frame rate (0 for audio/subtitles)
- *   freeSizes (FreeSize)            bit rate in bits/s (0 if unknown)
- *   maxSpeeds / currentSpeeds       width / height (video)
+ *   labels                          language tag ("und" if none), NUL-terminated, 512 bytes a slot
+ *   frameRates                      frame rate (0 for audio/subtitles)
+ *   bitRates                        bit rate in bits/s (0 if unknown)
+ *   widths / heights                width / height (video)
  *   totalBytes                      stream size in bytes (from its bit rate and duration, or the
  *                                   container's byte count; 0 if unknown)
- *   blockSizes / sectorCounts       channels / sample rate (audio) */
-GTAPI int GetStreamInfo(const uint16_t *path, int count, int *trackCounts, int *sessionCounts,
-                        int *firstTrackNumbers, char *labels, double *totalSizes, double *freeSizes,
-                        int *maxSpeeds, int *currentSpeeds, uint64_t *totalBytes, int *blockSizes,
-                        int *sectorCounts)
+ *   channelCounts / sampleRates     channels / sample rate (audio) */
+GTAPI int GetStreamInfo(const uint16_t *path, int count, int *streamIndexes, int *streamTypes,
+                        int *firstTrackNumbers, char *labels, double *frameRates, double *bitRates,
+                        int *widths, int *heights, uint64_t *totalBytes, int *channelCounts,
+                        int *sampleRates)
 {
     gt_probe p;
     char *file = gt_path(path);
@@ -507,17 +507,17 @@ GTAPI int GetStreamInfo(const uint16_t *path, int count, int *trackCounts, int *
         double bytes = s->tag_bytes > 0 ? s->tag_bytes : s->bit_rate * dur / 8.0;
         if (s->type == GT_OTHER)
             continue;
-        if (trackCounts) trackCounts[o] = s->index;
-        if (sessionCounts) sessionCounts[o] = s->type;
+        if (streamIndexes) streamIndexes[o] = s->index;
+        if (streamTypes) streamTypes[o] = s->type;
         if (firstTrackNumbers) firstTrackNumbers[o] = s->ord;
         if (labels) snprintf(labels + (size_t)o * LABEL_SLOT, LABEL_SLOT, "%s", s->lang[0] ? s->lang : "und");
-        if (totalSizes) totalSizes[o] = s->type == GT_VIDEO ? s->fps : 0.0;
-        if (freeSizes) freeSizes[o] = s->bit_rate;
-        if (maxSpeeds) maxSpeeds[o] = s->width;
-        if (currentSpeeds) currentSpeeds[o] = s->height;
+        if (frameRates) frameRates[o] = s->type == GT_VIDEO ? s->fps : 0.0;
+        if (bitRates) bitRates[o] = s->bit_rate;
+        if (widths) widths[o] = s->width;
+        if (heights) heights[o] = s->height;
         if (totalBytes) totalBytes[o] = bytes > 0 ? (uint64_t)(bytes + 0.5) : 0;
-        if (blockSizes) blockSizes[o] = s->channels;
-        if (sectorCounts) sectorCounts[o] = s->sample_rate;
+        if (channelCounts) channelCounts[o] = s->channels;
+        if (sampleRates) sampleRates[o] = s->sample_rate;
         o++;
     }
     gt_probe_free(&p);

@@ -57,11 +57,11 @@ namespace App.Burning {
     }
 
     public class ConnectionInfo {
-        public int Left;
-        public int Top;
-        public string Title;
-        public string Subtitle;
-        public string Caption;
-        public string Footer;
+        public int Pid;
+        public int CodecType;
+        public string Attributes;
+        public string StreamType;
+        public string Language;
+        public string Coding;
     }
 }

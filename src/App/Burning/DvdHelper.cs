@@ -805,15 +805,14 @@ namespace App.Burning
                 {
                     ConnectionInfo tempInfo = new ConnectionInfo();
 
-                    // PID and type codes go into Left and Top, and the four strings into Title,
-                    // Subtitle, Caption and Footer, in that order; callers read them back by these
-                    // property names.
-                    tempInfo.Left = pPIDs[i];
-                    tempInfo.Top = pTypes[i];
-                    tempInfo.Title = Marshal.PtrToStringAnsi(new IntPtr(attributeAddress));
-                    tempInfo.Subtitle = Marshal.PtrToStringAnsi(new IntPtr(typeAddress));
-                    tempInfo.Caption = Marshal.PtrToStringAnsi(new IntPtr(languageAddress));
-                    tempInfo.Footer = Marshal.PtrToStringAnsi(new IntPtr(codingAddress));
+                    // The PID, the type code and the four strings, in the order the library
+                    // returns them.
+                    tempInfo.Pid = pPIDs[i];
+                    tempInfo.CodecType = pTypes[i];
+                    tempInfo.Attributes = Marshal.PtrToStringAnsi(new IntPtr(attributeAddress));
+                    tempInfo.StreamType = Marshal.PtrToStringAnsi(new IntPtr(typeAddress));
+                    tempInfo.Language = Marshal.PtrToStringAnsi(new IntPtr(languageAddress));
+                    tempInfo.Coding = Marshal.PtrToStringAnsi(new IntPtr(codingAddress));
                     infos.Add(tempInfo);
 
                     // Advance all four cursors by one slot so entry i reads from base + i * 512;

@@ -6,16 +6,16 @@ namespace App.Burning
     /// </summary>
     public class MediumDetails
     {
-        public int TrackCount;
-        public int SessionCount;
+        public int StreamIndex;
+        public int StreamType;
         public int FirstTrackNumber;
-        public string VolumeLabel;
-        public double TotalSize;
-        public double FreeSize;
-        public int MaxSpeed;
-        public int CurrentSpeed;
+        public string Language;
+        public double FrameRate;
+        public double BitRate;
+        public int Width;
+        public int Height;
         public ulong TotalBytes;
-        public int BlockSize;
-        public int SectorCount;
+        public int Channels;
+        public int SampleRate;
     }
 }

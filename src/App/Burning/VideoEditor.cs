@@ -247,21 +247,21 @@ namespace App.Burning
                 for (int index = 0; index < streamCount; index++)
                 {
                     MediumDetails item = new MediumDetails();
-                    item.TrackCount = streamIndexes[index];
-                    item.SessionCount = streamTypes[index];
+                    item.StreamIndex = streamIndexes[index];
+                    item.StreamType = streamTypes[index];
                     item.FirstTrackNumber = firstTrackNumbers[index];
                     // Each slot is read as a null-terminated ANSI string, so a label must end
                     // within its own StreamLabelSize bytes to keep from running into the next
                     // slot.
                     String label = Marshal.PtrToStringAnsi(new IntPtr(labelAddress));
-                    item.VolumeLabel = label;
-                    item.TotalSize = frameRates[index];
-                    item.FreeSize = bitRates[index];
-                    item.MaxSpeed = widths[index];
-                    item.CurrentSpeed = heights[index];
+                    item.Language = label;
+                    item.FrameRate = frameRates[index];
+                    item.BitRate = bitRates[index];
+                    item.Width = widths[index];
+                    item.Height = heights[index];
                     item.TotalBytes = totalBytes[index];
-                    item.BlockSize = channelCounts[index];
-                    item.SectorCount = sampleRates[index];
+                    item.Channels = channelCounts[index];
+                    item.SampleRate = sampleRates[index];
 
                     streamItemList.Add(item);
                     // Moves to the next label slot; this step must match the slot size used when
@@ -304,15 +304,14 @@ namespace App.Burning
                 return result;
             }
 
-            // The first entry whose SessionCount is 1 supplies the size, with width read from
-            // MaxSpeed and height from CurrentSpeed. When no entry matches, the call still returns
-            // 0 with a size of 0 x 0.
+            // The first entry whose StreamType is 1 supplies the size. When no entry matches, the
+            // call still returns 0 with a size of 0 x 0.
             foreach (MediumDetails item in items)
             {
-                if (item.SessionCount == 1)
+                if (item.StreamType == 1)
                 {
-                    foundWidth = item.MaxSpeed;
-                    foundHeight = item.CurrentSpeed;
+                    foundWidth = item.Width;
+                    foundHeight = item.Height;
                     break;
                 }
             }
