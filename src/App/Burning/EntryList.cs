@@ -41,8 +41,7 @@ namespace App.Burning
             ClearSources();
             foreach (var item in Entries)
             {
-                // Sources are rebuilt from SourcePath, whereas AddEntry passes the raw path; the
-                // two match only if SetSourcePath stores that path in SourcePath.
+                // Sources are rebuilt from each entry's SourcePath, the path AddEntry was given.
                 AddSource(item.SourcePath);
             }
             return 0;
