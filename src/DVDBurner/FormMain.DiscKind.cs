@@ -859,7 +859,7 @@ namespace DVDBurner
         {
             // The view is refreshed right after, so it never shows a stale selection.
             project.AddEntry(path);
-            RefreshSelectionView();
+            AddNextListRow();
         }
 
         /// <summary>

@@ -62,14 +62,14 @@ namespace DVDBurner
             fileListView.Items.Clear();
             while (fileListView.Items.Count < project.Entries.Count)
             {
-                RefreshSelectionView();
+                AddNextListRow();
             }
         }
 
         /// <summary>
         /// Adds the row of the first entry not yet listed: name, duration, size and date.
         /// </summary>
-        private void RefreshSelectionView()
+        private void AddNextListRow()
         {
             int index = fileListView.Items.Count;
             FileSource source = GetListedSource(index);
